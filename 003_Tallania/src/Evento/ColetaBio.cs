@@ -1,0 +1,22 @@
+namespace Tallania.Evento
+{
+    /// <summary>
+    /// Event for a message number and a device.
+    /// </summary>
+    public class ColetaBio : Evento
+    {
+        int dispositivo;
+
+        public int Dispositivo
+        {
+            get { return dispositivo; }
+            set { dispositivo = value; }
+        }
+        public ColetaBio(byte numero, int dispositivo)
+        {
+            this.NumeroMensagem = numero;
+            this.dispositivo = dispositivo;
+        }
+    }
+
+}
