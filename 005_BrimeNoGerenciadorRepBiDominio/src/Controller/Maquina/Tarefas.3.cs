@@ -4,6 +4,7 @@ using BrimeNo.GerenciadorRep.Ferramentas;
 using System;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
 using BrimeNo.MeldaLix;
+using Constantes = BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 {

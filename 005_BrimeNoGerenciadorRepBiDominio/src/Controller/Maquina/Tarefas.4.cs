@@ -6,6 +6,7 @@ using ENT = BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.InnerRep.AFRep;
 using BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
 using BrimeNo.MeldaLix;
+using Constantes = BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina.RegistroUtils;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
 using BrimeNo.GerenciadorRep.Ferramentas;

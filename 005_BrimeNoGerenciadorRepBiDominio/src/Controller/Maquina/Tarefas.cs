@@ -4,6 +4,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 
     using BrimeNo.GerenciadorRep.Bi.Entidade;
     using BrimeNo.MeldaLix;
+    using Constantes = BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
     using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
     using BrimeNo.GerenciadorRep.Ferramentas;
     using System.ServiceProcess;
