@@ -9,7 +9,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         Normal = 0,
         Sucesso = Normal,
         SUCESSO = Normal,
-        Informativa = Normal,
         MensagemUsuario = Normal,
         NotificarOrigemSucesso = Normal,
 
@@ -42,6 +41,10 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         NaoPossuiListaEmpregados = 10,
         LimpaSetaImagemTipoPlaca = 11,
         EmpregadoJaCadastradoFIM = 12,
-        AvisoPerdaTemplateFIM = 13
+        AvisoPerdaTemplateFIM = 13,
+        /// <summary>
+        /// Informação final ao usuário (na tela do REP, o fim da identificação do terminal).
+        /// </summary>
+        Informativa = 14
     }
 }
