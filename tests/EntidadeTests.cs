@@ -5,6 +5,9 @@ using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
 using BrimeNo.GerenciadorRep.Ferramentas;
+using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
+using ColetaAutomatica = BrimeNo.GerenciadorRep.Bi.Entidade.ColetaAutomatica;
+using Empregador = BrimeNo.GerenciadorRep.Bi.Entidade.Empregador;
 using Xunit;
 
 namespace DriverRep.Tests

@@ -20,6 +20,8 @@ using System.Windows.Forms;
 using BrimeNo.MeldaLix.Dataset.ConfigCallaRatasetTableAdapters;
 using BrimeNo.IxvaTix;
 using BrimeNo.MeldaLix;
+using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
+using TipoTerminal = BrimeNo.GerenciadorRep.Bi.Dominio.TipoTerminal;
 
 
 #endregion

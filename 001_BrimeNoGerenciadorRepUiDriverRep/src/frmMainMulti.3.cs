@@ -9,6 +9,9 @@ using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using System.Threading;
 using BrimeNo.Framework.Comunicacao;
 using System.Management;
+using Empregado = BrimeNo.GerenciadorRep.Bi.Entidade.Empregado;
+using Empregador = BrimeNo.GerenciadorRep.Bi.Entidade.Empregador;
+using TipoTerminal = BrimeNo.GerenciadorRep.Bi.Dominio.TipoTerminal;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {

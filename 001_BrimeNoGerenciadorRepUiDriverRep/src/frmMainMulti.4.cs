@@ -14,6 +14,7 @@ using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Bi.Controller;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
+using Empregador = BrimeNo.GerenciadorRep.Bi.Entidade.Empregador;
 
 	public partial class frmMainMulti : System.Windows.Forms.Form
 	{

@@ -24,6 +24,9 @@ using BrimeNo.MeldaLix;
 using BrimeNo.IxvaTix;
 using BrimeNo.GerenciadorRep.Bi.Controller;
 using System.Timers;
+using ColetaAutomatica = BrimeNo.GerenciadorRep.Bi.Entidade.ColetaAutomatica;
+using Empregado = BrimeNo.GerenciadorRep.Bi.Entidade.Empregado;
+using TipoTerminal = BrimeNo.GerenciadorRep.Bi.Dominio.TipoTerminal;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {

@@ -24,6 +24,8 @@ using RegistroAFD = BrimeNo.GerenciadorRep.Bi.Entidade.RegistroAFD;
 using RepAFD = BrimeNo.GerenciadorRep.Bi.Entidade.RepAFD;
 using Empregado = BrimeNo.GerenciadorRep.Bi.Entidade.Empregado;
 using Empregador = BrimeNo.GerenciadorRep.Bi.Entidade.Empregador;
+using RepBio = BrimeNo.GerenciadorRep.Bi.Dominio.RepBio;
+using TipoTerminal = BrimeNo.GerenciadorRep.Bi.Dominio.TipoTerminal;
 
 namespace BrimeNo.MeldaLix
 {

@@ -6,6 +6,8 @@ using BrimeNo.GerenciadorRep.Bi.Dominio;
 using Tallania.Entidades;
 using Tallania.Evento;
 using BrimeNo.IxvaTix.Properties;
+using Empregado = BrimeNo.GerenciadorRep.Bi.Entidade.Empregado;
+using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
 
 namespace BrimeNo.MeldaLix
 {

@@ -10,6 +10,7 @@ using BrimeNo.GerenciadorRep.Bi.Entidade;
 using System.Text.RegularExpressions;
 using System.Data.SqlClient;
 using ExceptionHandling = Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
+using Empregador = BrimeNo.GerenciadorRep.Bi.Dominio.Empregador;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.Forms
 {

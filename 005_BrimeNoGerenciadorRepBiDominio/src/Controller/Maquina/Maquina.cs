@@ -30,7 +30,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         private Validacoes valida = new Validacoes();
         private static int countLog = 0;
         private EnvioREP envio = new EnvioREP();
-        private ColetaAutomatica coletaAutomatica = new ColetaAutomatica();
+        private Entidade.ColetaAutomatica coletaAutomatica = new Entidade.ColetaAutomatica();
         private Tarefas tarefas = new Tarefas();
         private ManutencaoTemplate manutencao = new ManutencaoTemplate();
         /// <summary>

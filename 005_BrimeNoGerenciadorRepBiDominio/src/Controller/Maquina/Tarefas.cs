@@ -6,6 +6,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
     using BrimeNo.MeldaLix;
     using Constantes = BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
     using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
+    using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
     using BrimeNo.GerenciadorRep.Ferramentas;
     using System.ServiceProcess;
     using System.Diagnostics;
@@ -22,7 +23,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             {
                 // The employer is loaded and attached first, because the preparers below read it
                 // from repDominio.
-                Empregador empregadorDominio = new Empregador();
+                Dominio.Empregador empregadorDominio = new Dominio.Empregador();
 
                 empregadorDominio.PesquisarEmpregadorDeUmREPSenior(repDominio.RepId);
 
@@ -318,7 +319,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             }
         }
 
-        private void PrepararColetarAFDRep(RepBase repDominio, bool manual)
+        private void PrepararColetarAFDRep(Dominio.RepBase repDominio, bool manual)
         {
             GerenciadorColetaAFD gerenciadorColetaAFD = GerenciadorColetaAFD.getInstance(repDominio);
             gerenciadorColetaAFD.OnNotificarInicioColeta += new EventHandler<NotificarInicioColetaEventArgs>(ColetaAutomatica_OnNotificarInicioColeta);

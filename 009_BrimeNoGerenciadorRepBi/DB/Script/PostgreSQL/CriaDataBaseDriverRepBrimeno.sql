@@ -80,7 +80,6 @@ CREATE TABLE IF NOT EXISTS RepBase (
     RepAtualizado boolean NOT NULL DEFAULT false,
     ProcessandoLista boolean NOT NULL DEFAULT false,
     EstadoEnvioTemplate integer NOT NULL DEFAULT 0,
-    Modelo varchar(50),
     Serial varchar(50),
     VersaoFWCompleto varchar(50),
     ModeloFim integer NOT NULL DEFAULT 0,
@@ -198,7 +197,7 @@ CREATE TABLE IF NOT EXISTS LeitorDispositivo (
     PRIMARY KEY (LeitorId, RepId)
 );
 
--- Facial readers and the cards (with photos) each one holds.
+-- Facial readers and the employees' cards (with photos) each one holds.
 CREATE TABLE IF NOT EXISTS LeitorFacial (
     idLeitorFacial serial PRIMARY KEY,
     RepId integer NOT NULL,
@@ -207,6 +206,7 @@ CREATE TABLE IF NOT EXISTS LeitorFacial (
 CREATE TABLE IF NOT EXISTS CartaoEmpregado (
     idLeitorFacial integer NOT NULL,
     EmpregadoId integer NOT NULL,
+    EmpregadorId integer NOT NULL,
     Cartao varchar(20) NOT NULL,
     Foto bytea,
     PRIMARY KEY (idLeitorFacial, EmpregadoId, Cartao)
