@@ -329,16 +329,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
 
         #endregion
 
-        private static SortableBindingList<UsuarioBio> Lista(List<UsuarioBio> itens)
-        {
-            SortableBindingList<UsuarioBio> lista = new SortableBindingList<UsuarioBio>();
-            foreach (UsuarioBio item in itens)
-            {
-                lista.Add(item);
-            }
-            return lista;
-        }
-
         private static EnvioRep LerEnvio(DbDataReader dr)
         {
             EnvioRep envio = new EnvioRep();

@@ -94,9 +94,11 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
     }
 
     /// <summary>
-    /// Horário de geração do arquivo AFD.
+    /// Horário de geração do arquivo AFD, quando habilitada.
     /// </summary>
     public class HorarioGerarArquivoAFD
     {
+        public bool Habilitado { get; set; }
+        public TimeSpan Horario { get; set; }
     }
 }

@@ -27,10 +27,15 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
     }
 
     /// <summary>
-    /// Um arquivo AFD gerado.
+    /// Um arquivo AFD gerado para um empregador a partir das marcações de um REP.
     /// </summary>
     public class ArquivoBilhete
     {
+        public int ArquivoId { get; set; }
+        public int EmpregadorId { get; set; }
+        public int RepId { get; set; }
+        public string NomeArquivo { get; set; }
+        public DateTime DataGeracao { get; set; }
     }
 
     /// <summary>

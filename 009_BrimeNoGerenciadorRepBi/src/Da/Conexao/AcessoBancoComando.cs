@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using BrimeNo.GerenciadorRep.Ferramentas;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 
 namespace BrimeNo.GerenciadorRep.Da.Conexao
@@ -102,6 +103,16 @@ namespace BrimeNo.GerenciadorRep.Da.Conexao
         protected DbParameter ValidaHora(string nome, TimeSpan valor)
         {
             return ConexaoDao.getInstance().Provedor.Parametro(nome, DbType.Time, valor);
+        }
+
+        protected static SortableBindingList<T> Lista<T>(List<T> itens)
+        {
+            SortableBindingList<T> lista = new SortableBindingList<T>();
+            foreach (T item in itens)
+            {
+                lista.Add(item);
+            }
+            return lista;
         }
 
         protected static string LerString(DbDataReader dr, string coluna)
