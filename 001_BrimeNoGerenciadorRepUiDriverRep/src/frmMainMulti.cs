@@ -27,6 +27,9 @@ using System.Timers;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {
+    using ArquivoBilhete = BrimeNo.GerenciadorRep.Bi.Entidade.ArquivoBilhete;
+    using HorarioGerarArquivoAFD = BrimeNo.GerenciadorRep.Bi.Entidade.HorarioGerarArquivoAFD;
+
     public partial class frmMainMulti : Form
     {
         /// <summary>

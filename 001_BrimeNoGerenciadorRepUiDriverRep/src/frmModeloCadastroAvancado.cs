@@ -8,6 +8,8 @@ using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Properties;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {
+    using HelpClass = BrimeNo.GerenciadorRep.Bi.Dominio.HelpClass;
+
     public partial class frmModeloCadastroAvancado : Form
     {
         private RepBase _repEnt = null;

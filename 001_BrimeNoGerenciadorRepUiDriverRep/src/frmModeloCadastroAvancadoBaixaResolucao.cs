@@ -3,6 +3,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
     using System;
     using System.Windows.Forms;
     using BrimeNo.GerenciadorRep.Bi.Entidade;
+    using HelpClass = BrimeNo.GerenciadorRep.Bi.Dominio.HelpClass;
 
     public class frmModeloCadastroAvancadoBaixaResolucao : Form
     {

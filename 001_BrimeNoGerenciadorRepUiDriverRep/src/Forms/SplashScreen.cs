@@ -13,6 +13,8 @@ using ExceptionHandling = Microsoft.Practices.EnterpriseLibrary.ExceptionHandlin
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.Forms
 {
+    using ManutencaoDB = BrimeNo.GerenciadorRep.Bi.Dominio.ManutencaoDB;
+
     public partial class SplashScreen : Form
     {
         bool _atualizouBase;

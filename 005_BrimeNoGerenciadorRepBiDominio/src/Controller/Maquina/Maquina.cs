@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
-using BrimeNo.GerenciadorRep.Da;
 using BrimeNo.MeldaLix;
 using System.Threading;
 using BrimeNo.IxvaTix;

@@ -4,7 +4,6 @@ using Utilities.Log;
 using System.Data.SqlClient;
 using System.Management;
 using BrimeNo.GerenciadorRep.Ferramentas;
-using BrimeNo.GerenciadorRep.Da;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Worker;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Bi.Entidade.Filtro;

@@ -6,7 +6,6 @@ using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using BrimeNo.IxvaTix;
 using System.Collections.Generic;
-using BrimeNo.GerenciadorRep.Da;
 using BrimeNo.MeldaLix;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
