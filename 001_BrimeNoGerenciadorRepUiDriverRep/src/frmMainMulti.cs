@@ -30,6 +30,9 @@ using TipoTerminal = BrimeNo.GerenciadorRep.Bi.Dominio.TipoTerminal;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {
+    using ArquivoBilhete = BrimeNo.GerenciadorRep.Bi.Entidade.ArquivoBilhete;
+    using HorarioGerarArquivoAFD = BrimeNo.GerenciadorRep.Bi.Entidade.HorarioGerarArquivoAFD;
+
     public partial class frmMainMulti : Form
     {
         /// <summary>

@@ -14,6 +14,8 @@ using Empregador = BrimeNo.GerenciadorRep.Bi.Dominio.Empregador;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.Forms
 {
+    using ManutencaoDB = BrimeNo.GerenciadorRep.Bi.Dominio.ManutencaoDB;
+
     public partial class SplashScreen : Form
     {
         bool _atualizouBase;
