@@ -17,7 +17,7 @@ namespace DriverRep.Tests
     [Collection("BancoDeDados")]
     public class DbTests
     {
-        private static object Executar(string sql)
+        internal static object Executar(string sql)
         {
             using (DbCommand cmd = ConexaoDao.getInstance().Provedor.Comando(sql))
             {

@@ -29,25 +29,9 @@ namespace DriverRep.Tests
             Limpar();
         }
 
-        private static void Executar(string sql)
-        {
-            using (DbCommand cmd = ConexaoDao.getInstance().Provedor.Comando(sql))
-            {
-                cmd.Connection.Open();
-                try
-                {
-                    cmd.ExecuteNonQuery();
-                }
-                finally
-                {
-                    cmd.Connection.Close();
-                }
-            }
-        }
-
         private static void Limpar()
         {
-            Executar("DELETE FROM ConfiguracaoGeral WHERE RepId IN (SELECT RepId FROM RepBase WHERE RepIdSenior >= 990000);"
+            DbTests.Executar("DELETE FROM ConfiguracaoGeral WHERE RepId IN (SELECT RepId FROM RepBase WHERE RepIdSenior >= 990000);"
                 + " DELETE FROM RepBase WHERE RepIdSenior >= 990000;"
                 + " DELETE FROM GrupoRepXempregados WHERE grupoID IN (SELECT grupoID FROM GrupoRep WHERE descGrupo LIKE 'Grupo Rep - 99%');"
                 + " DELETE FROM GrupoRep WHERE descGrupo LIKE 'Grupo Rep - 99%';"

@@ -18,22 +18,6 @@ namespace DriverRep.Tests
     [Collection("BancoDeDados")]
     public class DominioParte2Tests
     {
-        private static object Executar(string sql)
-        {
-            using (DbCommand cmd = ConexaoDao.getInstance().Provedor.Comando(sql))
-            {
-                cmd.Connection.Open();
-                try
-                {
-                    return cmd.ExecuteScalar();
-                }
-                finally
-                {
-                    cmd.Connection.Close();
-                }
-            }
-        }
-
         [Fact]
         public void FilaDeEnvio_InserirIniciarTerminarComErroEExcluir()
         {
@@ -113,7 +97,7 @@ namespace DriverRep.Tests
                 RepAFD.ExcluirTabelaREPAFD(new BrimeNo.GerenciadorRep.Bi.Entidade.RepAFD() { nomeTabela = "AFD_9002" });
             }
             Assert.Null(RepAFD.RecuperaRepAFD(9002));
-            Assert.Equal(DBNull.Value, Executar("SELECT to_regclass('afd_9002')"));
+            Assert.Equal(DBNull.Value, DbTests.Executar("SELECT to_regclass('afd_9002')"));
         }
 
         [Fact]
@@ -167,7 +151,7 @@ namespace DriverRep.Tests
             Assert.Equal(2000, int.Parse(AtualizadorBI.RecuperarVersaoBD().Replace(".", "")));
 
             // An older database gets the program's script at service start.
-            Executar("UPDATE VersaoBD SET Versao = '1.5.0.0'");
+            DbTests.Executar("UPDATE VersaoBD SET Versao = '1.5.0.0'");
             AtualizadorBI.VerificaAtualizacaoDriverSenior();
             Assert.Equal("2.0.0.0", AtualizadorBI.RecuperarVersaoBD());
         }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using BrimeNo.GerenciadorRep.Da.Conexao;
-using BrimeNo.GerenciadorRep.Ferramentas;
-using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 
 namespace BrimeNo.GerenciadorRep.Da
 {
@@ -13,30 +11,14 @@ namespace BrimeNo.GerenciadorRep.Da
     /// parameters in the data layer's catch pattern (the message goes in ex.Data["mensagem"] and
     /// "Politica Da" decides), and reads columns by name with NULL as the type's default.
     /// </summary>
-    public abstract class AcessoDados : AcessoBanco
+    public abstract class AcessoDados : AcessoBancoComando
     {
         /// <summary>
         /// Runs an INSERT, UPDATE or DELETE; returns the rows affected.
         /// </summary>
         protected int Executar(string sql, params DbParameter[] parametros)
         {
-            int ret = 0;
-            try
-            {
-                using (DbCommand cmd = ConexaoDao.getInstance().Provedor.Comando(sql))
-                {
-                    cmd.Parameters.AddRange(parametros);
-                    ret = ExecuteNonQuery(cmd);
-                }
-            }
-            catch (Exception ex)
-            {
-                if (Tratar(ex))
-                {
-                    throw;
-                }
-            }
-            return ret;
+            return Executar(sql, null, parametros);
         }
 
         /// <summary>
@@ -44,35 +26,7 @@ namespace BrimeNo.GerenciadorRep.Da
         /// </summary>
         protected List<T> Consultar<T>(string sql, Func<DbDataReader, T> ler, params DbParameter[] parametros)
         {
-            List<T> lista = new List<T>();
-            DbDataReader dr = null;
-            try
-            {
-                using (DbCommand cmd = ConexaoDao.getInstance().Provedor.Comando(sql))
-                {
-                    cmd.Parameters.AddRange(parametros);
-                    dr = ExecuteDataReader(cmd);
-                    while (dr.Read())
-                    {
-                        lista.Add(ler(dr));
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                if (Tratar(ex))
-                {
-                    throw;
-                }
-            }
-            finally
-            {
-                if (dr != null)
-                {
-                    dr.Close();
-                }
-            }
-            return lista;
+            return Pesquisar(sql, null, ler, parametros);
         }
 
         /// <summary>
@@ -82,41 +36,6 @@ namespace BrimeNo.GerenciadorRep.Da
         {
             List<int> valores = Consultar(sql, dr => Inteiro(dr, 0), parametros);
             return valores.Count > 0 ? valores[0] : 0;
-        }
-
-        /// <summary>
-        /// True when the caller must rethrow.
-        /// </summary>
-        /// <summary>
-        /// The rows as the list the grids bind to.
-        /// </summary>
-        protected static SortableBindingList<T> Lista<T>(List<T> itens)
-        {
-            SortableBindingList<T> lista = new SortableBindingList<T>();
-            foreach (T item in itens)
-            {
-                lista.Add(item);
-            }
-            return lista;
-        }
-
-        private static bool Tratar(Exception ex)
-        {
-            ex.Data["mensagem"] = ex.Message;
-            return ExceptionPolicy.HandleException(ex, "Politica Da");
-        }
-
-        /// <summary>
-        /// DateTime.MinValue (a date never set) is stored as NULL.
-        /// </summary>
-        protected DbParameter ValidaData(string nome, DateTime valor)
-        {
-            return ConexaoDao.getInstance().Provedor.Parametro(nome, DbType.DateTime2, valor == DateTime.MinValue ? (object)null : valor);
-        }
-
-        protected DbParameter ValidaCartao(string nome, ulong valor)
-        {
-            return ConexaoDao.getInstance().Provedor.Parametro(nome, DbType.Decimal, (decimal)valor);
         }
 
         /// <summary>

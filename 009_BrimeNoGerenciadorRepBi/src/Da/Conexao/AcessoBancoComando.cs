@@ -30,7 +30,7 @@ namespace BrimeNo.GerenciadorRep.Da.Conexao
             }
             catch (Exception ex)
             {
-                ex.Data["mensagem"] = mensagem;
+                ex.Data["mensagem"] = mensagem ?? ex.Message;
 
                 bool rethrow = ExceptionPolicy.HandleException(ex, "Politica Da");
 
@@ -63,7 +63,7 @@ namespace BrimeNo.GerenciadorRep.Da.Conexao
             }
             catch (Exception ex)
             {
-                ex.Data["mensagem"] = mensagem;
+                ex.Data["mensagem"] = mensagem ?? ex.Message;
 
                 bool rethrow = ExceptionPolicy.HandleException(ex, "Politica Da");
 
@@ -82,9 +82,12 @@ namespace BrimeNo.GerenciadorRep.Da.Conexao
             return lista;
         }
 
+        /// <summary>
+        /// DateTime.MinValue (a date never set) is stored as NULL.
+        /// </summary>
         protected DbParameter ValidaData(string nome, DateTime valor)
         {
-            return ConexaoDao.getInstance().Provedor.Parametro(nome, DbType.DateTime2, valor);
+            return ConexaoDao.getInstance().Provedor.Parametro(nome, DbType.DateTime2, valor == DateTime.MinValue ? (object)null : valor);
         }
 
         protected DbParameter ValidaLong(string nome, long valor)
