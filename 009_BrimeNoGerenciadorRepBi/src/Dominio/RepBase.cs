@@ -39,6 +39,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         public RepBase()
         {
             TipoTerminal = new TipoTerminal();
+            TarefaAbstrata = new List<Controller.Maquina.TarefaAbstrata>();
+            EnvioRep = new EnvioREP();
         }
 
         public RepBase(string ip, int porta, ushort numero, bool manual)
@@ -164,6 +166,16 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         public string VersaoFWCompleto { get; set; }
         public int ModeloFim { get; set; }
         public int TecnologiaBio { get; set; }
+
+        /// <summary>
+        /// The REP's queue of jobs; the head runs first.
+        /// </summary>
+        public List<Controller.Maquina.TarefaAbstrata> TarefaAbstrata { get; set; }
+
+        /// <summary>
+        /// The send queue, where the service reads this REP's pending requests.
+        /// </summary>
+        public EnvioREP EnvioRep { get; set; }
         #endregion
 
         #region Pesquisas
