@@ -29,6 +29,15 @@ namespace BrimeNo.GerenciadorRep.Da
         }
 
         /// <summary>
+        /// Sets or clears one REP's flag.
+        /// </summary>
+        public void MarcarProcessandoListaSenior(int repId, bool processando)
+        {
+            Executar("UPDATE RepBase SET ProcessandoLista = @ProcessandoLista WHERE RepId = @RepId",
+                ValidaBIT("@ProcessandoLista", processando), ValidaInteiro("@RepId", repId));
+        }
+
+        /// <summary>
         /// Clears every REP's flag (lists interrupted by a restart); returns how many were set.
         /// </summary>
         public int ZerarProcessandoListaSenior()

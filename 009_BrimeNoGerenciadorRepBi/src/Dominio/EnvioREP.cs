@@ -190,6 +190,57 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
                 "Não foi possível excluir os templates inválidos.");
         }
 
+        public void InserirTemplatesEnvioREPSenior(EnvioTemplatesRep envioTemplate)
+        {
+            new Da.EnvioRep().InserirTemplatesEnvioREPSenior(envioTemplate);
+        }
+
+        /// <summary>
+        /// Há na fila do REP um pedido em aberto com a mesma ação para o empregado e o tipo de template?
+        /// </summary>
+        public bool TemplateEnvioRepExiste(EnvioTemplatesRep envioTemplate)
+        {
+            return ExisteTemplate(envioTemplate, false);
+        }
+
+        /// <summary>
+        /// O REP já recebeu (pedido enviado) a mesma ação para esse id biométrico?
+        /// </summary>
+        public bool TemplateEnvioRepExisteNoRepSenior(EnvioTemplatesRep envioTemplate)
+        {
+            return ExisteTemplate(envioTemplate, true);
+        }
+
+        private bool ExisteTemplate(EnvioTemplatesRep envioTemplate, bool enviado)
+        {
+            return Pesquisar("SELECT IdEnvioTemplate FROM TemplatesEnvioRep WHERE Rep = @Rep AND Acao = @Acao AND Enviado = @Enviado AND "
+                           + (enviado ? "Cartao = @Cartao" : "empregadoID = @empregadoID AND TipoTemplate = @TipoTemplate"),
+                "Não foi possível pesquisar os templates do REP.", dr => LerInteiro(dr, "IdEnvioTemplate"),
+                ValidaInteiro("@Rep", envioTemplate.Rep), ValidaString("@Acao", envioTemplate.Acao), ValidaBIT("@Enviado", enviado),
+                ValidaCartao("@Cartao", envioTemplate.Cartao), ValidaInteiro("@empregadoID", envioTemplate.empregadoID),
+                ValidaInteiro("@TipoTemplate", envioTemplate.TipoTemplate)).Count > 0;
+        }
+
+        /// <summary>
+        /// Apaga os templates guardados do empregado na tabela do tipo de template (4 Cama, 5 Sagem, os demais Nitgen).
+        /// </summary>
+        public void ExcluirTemplatesRepUsuarioSenior(long empregadoId, int tipoTemplate)
+        {
+            Executar("DELETE FROM " + TemplateBio.TabelaDaTecnologia(tipoTemplate) + " WHERE EmpregadoID = @EmpregadoID",
+                "Não foi possível excluir os templates do empregado.", ValidaLong("@EmpregadoID", empregadoId));
+        }
+
+        /// <summary>
+        /// Os empregados (EmpregadoID) do empregador que já têm templates guardados, de qualquer tecnologia.
+        /// </summary>
+        public SortableBindingList<int> PesquisarTemplatesCadastrados(int empregadorId)
+        {
+            return Lista(Pesquisar("SELECT EmpregadoID FROM TemplatesNitgen WHERE EmpregadorID = @Empregador UNION "
+                                 + "SELECT EmpregadoID FROM TemplatesCama WHERE EmpregadorID = @Empregador UNION "
+                                 + "SELECT EmpregadoID FROM TemplatesSagem WHERE EmpregadorID = @Empregador",
+                "Não foi possível pesquisar os templates do empregador.", dr => LerInteiro(dr, "EmpregadoID"), ValidaInteiro("@Empregador", empregadorId)));
+        }
+
         /// <summary>
         /// Pedidos de template em aberto do REP com a ação dada, na ordem em que entraram.
         /// </summary>

@@ -4,15 +4,15 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
 {
     /// <summary>
     /// Um empregador como está no banco. isCnpj diz se o documento é Cnpj ou Cpf. ListaRep, os
-    /// REPs do empregador, começa vazia.
+    /// REPs do empregador, começa vazia; Cnpj e Cpf começam vazios (um empregador tem só um deles).
     /// </summary>
     public class Empregador
     {
         public int EmpregadorId { get; set; }
         public string EmpregadorDesc { get; set; }
         public string RazaoSocial { get; set; }
-        public string Cnpj { get; set; }
-        public string Cpf { get; set; }
+        public string Cnpj { get; set; } = "";
+        public string Cpf { get; set; } = "";
         public bool isCnpj { get; set; }
         public string Cei { get; set; }
         public string Local { get; set; }

@@ -119,6 +119,10 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
 
         public string Msg { get; private set; }
         public int RepID { get; set; }
+        /// <summary>
+        /// O REP em execução no serviço que um assinante devolve para o RepID pedido.
+        /// </summary>
+        public Dominio.RepBase repBase { get; set; }
     }
 
     /// <summary>
