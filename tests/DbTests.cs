@@ -36,7 +36,7 @@ namespace DriverRep.Tests
         /// <summary>
         /// Empties Senior and applies the schema script, which puts the seed row back.
         /// </summary>
-        private static void RestaurarSenior()
+        internal static void RestaurarSenior()
         {
             Executar("DELETE FROM Senior");
             Executar(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,

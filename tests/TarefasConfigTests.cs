@@ -90,7 +90,7 @@ namespace DriverRep.Tests
                 + " DELETE FROM Empregador WHERE Cnpj LIKE '98.%'");
         }
 
-        private static int PortaLivre()
+        internal static int PortaLivre()
         {
             TcpListener livre = new TcpListener(IPAddress.Loopback, 0);
             livre.Start();

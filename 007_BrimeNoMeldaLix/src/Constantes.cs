@@ -449,6 +449,7 @@ namespace BrimeNo.MeldaLix
         public delegate void DelSeniorDesconectado();
         public delegate void DelVerificaEquipamento([In][Out] ref bool disponivel, [In] BrimeNo.GerenciadorRep.Bi.Dominio.RepBase rep);
         public delegate void DelDesativarEquipamento([In] int repId);
+        public delegate void DelEnviarSincronizacaoEquipamento([In] int repId);
 
         public event DelAtualizarHora AtualizarHora;
         public event DelRecebendoComando RecebendoComando;
@@ -456,6 +457,7 @@ namespace BrimeNo.MeldaLix
         public event DelSeniorDesconectado SeniorOFF;
         public event DelVerificaEquipamento VerificaEquipamento;
         public event DelDesativarEquipamento DesativarEquipamento;
+        public event DelEnviarSincronizacaoEquipamento EnviarSincronizacaoEquipamento;
 
         public void RaiseSeniorOff()
         {
@@ -488,6 +490,11 @@ namespace BrimeNo.MeldaLix
         {
             if (DesativarEquipamento != null)
                 DesativarEquipamento(repId);
+        }
+        public void RaiseEnviarSincronizacaoEquipamento(int repId)
+        {
+            if (EnviarSincronizacaoEquipamento != null)
+                EnviarSincronizacaoEquipamento(repId);
         }
     }
 }

@@ -6,12 +6,12 @@ using System.Threading;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.IxvaTix;
 using BrimeNo.CallaRa;
-using BrimeNo.IxvaTix.Enum;
 using BrimeNo.Framework.Comunicacao;
 using System.IO;
 using Tallania.DriverCliente;
 using Tallania.DriverCliente.Envio;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
+using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina;
 using Tallania.Evento;
 using Tallania.Entidades;
 using BrimeNo.GerenciadorRep.Da;
@@ -2148,10 +2148,11 @@ namespace BrimeNo.MeldaLix
 
         /// <summary>
         /// Sends one M05_24 message per user with a non-empty PIS, each with a new message number
-        /// taken under PoolNotificacao.
+        /// taken under PoolNotificacao. Returns the users whose message went out.
         /// </summary>
-        public void EnviarTemplate(RepBase entRep, SortableBindingList<UsuarioBio> listaRecebida)
+        public SortableBindingList<UsuarioBio> EnviarTemplate(RepBase entRep, SortableBindingList<UsuarioBio> listaRecebida)
         {
+            SortableBindingList<UsuarioBio> enviados = new SortableBindingList<UsuarioBio>();
             try
             {
                 PoolNotificacao.WaitOne();
@@ -2199,7 +2200,8 @@ namespace BrimeNo.MeldaLix
 
                         M05_24InserirAtualizarBioPIS envio = new M05_24InserirAtualizarBioPIS(numeroMensagem, cadastro);
                         driver.MsgEnvioSenior = envio;
-                        driver.EnviarPacote();
+                        if (driver.EnviarPacote())
+                            enviados.Add(usuario);
 
                         SeniorLogs.getInstance().GravarLog(ResourceSenior.COMUNIC_NOTIFICAR_BIO, entRep.RepIdSenior);
                     }
@@ -2214,6 +2216,47 @@ namespace BrimeNo.MeldaLix
             finally
             {
                 PoolNotificacao.Release();
+            }
+            return enviados;
+        }
+
+        /// <summary>
+        /// Sends the HR server (M05_24) the templates a REP read for the employee with this PIS;
+        /// true when the message went out.
+        /// </summary>
+        public bool EnviarTemplateRecebido(RepBase entRep, string pis, string template1, string template2)
+        {
+            try
+            {
+                UsuarioBio usuario = new UsuarioBio();
+                usuario.Pis = pis;
+                // The biometric id is the PIS, as on a REP Plus, so no card number replaces it.
+                usuario.IdBiometria = Convert.ToUInt64(pis.Replace(".", "").Replace("-", ""));
+                usuario.Template1 = template1;
+                usuario.Template2 = template2;
+                return EnviarTemplate(entRep, new SortableBindingList<UsuarioBio>() { usuario }).Count > 0;
+            }
+            catch (Exception e)
+            {
+                SeniorLogs.getInstance().GravarLog("exception", ResourceSenior.EXCEPTION_COMUNIC_ENVIAR_BIO + e.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// An employee list of the REP is over (or was left behind): its ProcessandoLista is
+        /// cleared and the REP is synchronised again.
+        /// </summary>
+        public void ListaProcessada(int repId)
+        {
+            try
+            {
+                new BrimeNo.GerenciadorRep.Da.RepBase().MarcarProcessandoListaSenior(repId, false);
+                eventoSenior.RaiseEnviarSincronizacaoEquipamento(repId);
+            }
+            catch (Exception e)
+            {
+                SeniorLogs.getInstance().GravarLog("exception", "ListaProcessada: " + e.Message);
             }
         }
         /// <summary>
@@ -2265,6 +2308,7 @@ namespace BrimeNo.MeldaLix
 
 
                 Recebeu(delEmp.NumeroMensagem);
+                FormatarDocumentos(delEmp.Empresa);
 
                 BrimeNo.GerenciadorRep.Bi.Dominio.Empregador empregador = new BrimeNo.GerenciadorRep.Bi.Dominio.Empregador();
                 SortableBindingList<Empregador> listEmpregador = empregador.PesquisarEmpregadores();
@@ -2292,6 +2336,18 @@ namespace BrimeNo.MeldaLix
             {
                 Pool.Release();
             }
+        }
+
+        /// <summary>
+        /// The company's CNPJ or CPF (digits) in the form the device list stores an employer's:
+        /// 00.000.000/0000-00 and 000.000.000-00, so a company is found by either message.
+        /// </summary>
+        private static void FormatarDocumentos(Empresa empresa)
+        {
+            if (!empresa.Cnpj.Equals(""))
+                empresa.Cnpj = Convert.ToUInt64(empresa.Cnpj).ToString(@"00\.000\.000\/0000\-00");
+            if (!empresa.Cpf.Equals(""))
+                empresa.Cpf = Convert.ToUInt64(empresa.Cpf).ToString(@"000\.000\.000\-00");
         }
 
         private void driver_OnComandoDesconhecidoR00_06(object sender, ComandoDesconhecido e)
@@ -2337,6 +2393,7 @@ namespace BrimeNo.MeldaLix
 
 
                 Recebeu(insEmp.NumeroMensagem);
+                FormatarDocumentos(insEmp.Empresa);
                 // The permit is taken inside the worker, after Recebeu, unlike the other jobs.
                 Pool.WaitOne();
 

@@ -8,11 +8,9 @@ using DA = BrimeNo.GerenciadorRep.Bi.Dominio;
 using Tallania.Entidades;
 using System.Threading;
 using BrimeNo.IxvaTix.Properties;
-using Tallania.Comunicacao;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using System.Text.RegularExpressions;
-using BrimeNo.GerenciadorRep.Dispositivos;
 using Empregado = BrimeNo.GerenciadorRep.Bi.Entidade.Empregado;
 using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
 
@@ -26,6 +24,10 @@ namespace BrimeNo.MeldaLix
         /// finally block.
         /// </summary>
         private static Semaphore Pool = new Semaphore(1, 1);
+        /// <summary>
+        /// The REPs (RepId) whose employee list a worker of this process is storing now.
+        /// </summary>
+        private static List<int> listasEmProcessamento = new List<int>();
         private SeniorRep seniorRep = new SeniorRep();
         private SeniorManutencaoTemplate manutencaoTemplate = new SeniorManutencaoTemplate();
 
@@ -114,6 +116,45 @@ namespace BrimeNo.MeldaLix
         }
         #endregion
 
+        /// <summary>
+        /// Whether a worker of this process is storing an employee list for the REP now.
+        /// </summary>
+        public static bool ListaEmProcessamento(int repId)
+        {
+            lock (listasEmProcessamento)
+            {
+                return listasEmProcessamento.Contains(repId);
+            }
+        }
+
+        /// <summary>
+        /// A list of the REP was cut off (for example by a restart): the notice goes to the REP's
+        /// log and the communication log and, with ressincronizar, the REP is marked not
+        /// synchronised and not updated, so it gets its full configuration and employees again.
+        /// </summary>
+        public static void AvisarListaInterrompida(int repId, int repIdSenior, string motivo, bool ressincronizar)
+        {
+            try
+            {
+                string aviso = "Lista de empregados interrompida no RepId " + repId + ": " + motivo;
+                if (repIdSenior > 0)
+                    SeniorLogs.getInstance().GravarLog(aviso, repIdSenior);
+                SeniorLogs.getInstance().GravarLog("comunic", aviso);
+                if (ressincronizar)
+                {
+                    BrimeNo.GerenciadorRep.Bi.Entidade.TipoTerminal situacao = new BrimeNo.GerenciadorRep.Bi.Entidade.TipoTerminal();
+                    situacao.RepId = repId;
+                    DA.TipoTerminal tipoTerminal = new DA.TipoTerminal();
+                    tipoTerminal.AtualizarRepSincronizacao(situacao);
+                    tipoTerminal.AtualizarRep(situacao);
+                }
+            }
+            catch (Exception ex)
+            {
+                SeniorLogs.getInstance().GravarLog("exception", "AvisarListaInterrompida: " + ex.Message);
+            }
+        }
+
         #region Eventos Assíncronos
         /// <summary>
         /// Thread body for a list of employees. Receipt is acknowledged before the semaphore is
@@ -121,6 +162,7 @@ namespace BrimeNo.MeldaLix
         /// </summary>
         private void InserirListaEmpregados(Object objeto)
         {
+            int repIdLista = 0;
             try
             {
                 AtualizaListaCartoesEmpregado e = (AtualizaListaCartoesEmpregado)objeto;
@@ -132,6 +174,12 @@ namespace BrimeNo.MeldaLix
                 DA.Empregado domEmpregado = new DA.Empregado();
                 DA.RepBase rep = new DA.RepBase();
                 RepBase entRep = rep.PesquisarRepPorIDSenior(e.Dispositivo);
+                repIdLista = entRep.RepId;
+                lock (listasEmProcessamento)
+                {
+                    listasEmProcessamento.Add(repIdLista);
+                }
+                new BrimeNo.GerenciadorRep.Da.RepBase().MarcarProcessandoListaSenior(repIdLista, true);
                 // The template links of the clock's group are cleared before the loop, so the list
                 // replaces what the group had instead of adding to it.
                 domEmpregado.ExcluirEmpregadoTemplateGrupo(entRep.grupoId);
@@ -219,6 +267,7 @@ namespace BrimeNo.MeldaLix
                 GerenciadorMeldaLix.getInstance().Processou(e.NumeroMensagem);
                 GerenciadorMeldaLix.getInstance().AtualizarEmpregado(entRep.RepId);
                 seniorRep.SolicitarAtualizacaoRep(entRep);
+                GerenciadorMeldaLix.getInstance().ListaProcessada(entRep.RepId);
                 SeniorLogs.getInstance().GravarLog("Terminou lista de empregados.", e.Dispositivo);
             }
             catch (Exception ex)
@@ -227,6 +276,10 @@ namespace BrimeNo.MeldaLix
             }
             finally
             {
+                lock (listasEmProcessamento)
+                {
+                    listasEmProcessamento.Remove(repIdLista);
+                }
                 // Released even when the list throws, so later commands are not blocked. The
                 // release can also run when WaitOne was never reached, for example when the cast
                 // or Recebeu throws.

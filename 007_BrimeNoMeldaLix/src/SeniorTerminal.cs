@@ -1,10 +1,7 @@
 using Tallania.Entidades;
-using Tallania.Servico;
 using System.Xml.XPath;
-using Tallania.Comum;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
-using GerenciadorRep.Ferramentas;
 
 namespace BrimeNo.MeldaLix
 {    

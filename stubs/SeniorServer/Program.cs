@@ -13,7 +13,9 @@
 // Employee file for "list", one employee a line:
 //   pessoa;nome;pis;cpf;numero:tecnologia,...[;statusBio;verificacaoBio]
 // Commands: wait <s> | time <dev> | list <dev> [arquivo] | status <dev> | collect <dev> nsr <a> <b> |
-//   collect <dev> data <aaaa-mm-ddThh:mm> <aaaa-mm-ddThh:mm> | reauth | raw <tipo> <codigo> <hex> | close
+//   collect <dev> data <aaaa-mm-ddThh:mm> <aaaa-mm-ddThh:mm> | employee <op> <dev> <arquivo> (M05_31, the
+//   file's first employee) | company <op> <dev> cnpj;cpf;cei;razao social;local (M05_35) | reauth |
+//   raw <tipo> <codigo> <hex> | close
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,7 +44,8 @@ namespace SeniorServer
             { "<-6/9", "R06_09 COLETA" },
             { "->0/0", "R00_00 ACK" }, { "->0/1", "R00_01 NACK" }, { "->0/4", "R00_04 DISPOSITIVOS" },
             { "->1/1", "R01_01 AUTENTICADO" }, { "->4/1", "M04_01 DATA/HORA" }, { "->4/4", "R04_04 DATA/HORA" },
-            { "->4/6", "M04_06 ALIVE" }, { "->5/32", "M05_32 LISTA" }, { "->6/1", "M06_01 STATUS" },
+            { "->4/6", "M04_06 ALIVE" }, { "->5/31", "M05_31 PESSOA" }, { "->5/32", "M05_32 LISTA" },
+            { "->5/35", "M05_35 EMPRESA" }, { "->6/1", "M06_01 STATUS" },
             { "->6/9", "M06_09 COLETA" }
         };
 
@@ -272,6 +275,22 @@ namespace SeniorServer
                     case "list":
                         Enviar(5, 32, ListaEmpregados(int.Parse(p[1]), p.Length > 2 ? p[2] : null), -1, true);
                         break;
+                    case "employee":
+                        List<byte> pessoa = new List<byte>() { byte.Parse(p[1]) };
+                        pessoa.AddRange(Numero(int.Parse(p[2]), 4));
+                        Empregado(pessoa, LerLinhas(p[3])[0], new List<byte>());
+                        Enviar(5, 31, pessoa.ToArray(), -1, true);
+                        break;
+                    case "company":
+                        List<byte> empresa = new List<byte>() { byte.Parse(p[1]) };
+                        foreach (string campo in string.Join(" ", p, 3, p.Length - 3).Split(';'))
+                        {
+                            AcrescentarTexto(empresa, campo);
+                        }
+                        empresa.AddRange(Numero(1, 4));
+                        empresa.AddRange(Numero(int.Parse(p[2]), 4));
+                        Enviar(5, 35, empresa.ToArray(), -1, true);
+                        break;
                     case "status":
                         Enviar(6, 1, Numero(int.Parse(p[1]), 4), -1, true);
                         break;
@@ -425,30 +444,7 @@ namespace SeniorServer
             List<byte> cpfs = new List<byte>();
             foreach (string[] e in linhas)
             {
-                string pessoa = e[0].PadLeft(23, '0');
-                AcrescentarTexto(c, pessoa);
-                AcrescentarTexto(c, e[1]);
-                AcrescentarTexto(c, e[2]);
-                c.Add(e.Length > 5 ? byte.Parse(e[5]) : (byte)0);
-                c.Add(e.Length > 6 ? byte.Parse(e[6]) : (byte)0);
-                string[] cartoes = e[4].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                c.Add((byte)cartoes.Length);
-                foreach (string cartao in cartoes)
-                {
-                    string[] nt = cartao.Split(':');
-                    AcrescentarTexto(c, nt[0]);
-                    c.Add(byte.Parse(nt[1]));
-                    c.Add(0);
-                    AcrescentarTexto(c, pessoa);
-                    c.Add(0);
-                }
-                c.Add(0);
-                if (e[3].Length > 0)
-                {
-                    cpfs.AddRange(Numero(35, 4));
-                    cpfs.AddRange(Encoding.Default.GetBytes(pessoa));
-                    cpfs.AddRange(Encoding.Default.GetBytes(e[3].PadLeft(12, '0')));
-                }
+                Empregado(c, e, cpfs);
             }
             if (cpfs.Count > 0)
             {
@@ -456,6 +452,37 @@ namespace SeniorServer
                 c.AddRange(cpfs);
             }
             return c.ToArray();
+        }
+
+        /// <summary>
+        /// One Empregado record of an employee-file line; its CPF block (M05_32) goes to cpfs.
+        /// </summary>
+        private static void Empregado(List<byte> c, string[] e, List<byte> cpfs)
+        {
+            string pessoa = e[0].PadLeft(23, '0');
+            AcrescentarTexto(c, pessoa);
+            AcrescentarTexto(c, e[1]);
+            AcrescentarTexto(c, e[2]);
+            c.Add(e.Length > 5 ? byte.Parse(e[5]) : (byte)0);
+            c.Add(e.Length > 6 ? byte.Parse(e[6]) : (byte)0);
+            string[] cartoes = e[4].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            c.Add((byte)cartoes.Length);
+            foreach (string cartao in cartoes)
+            {
+                string[] nt = cartao.Split(':');
+                AcrescentarTexto(c, nt[0]);
+                c.Add(byte.Parse(nt[1]));
+                c.Add(0);
+                AcrescentarTexto(c, pessoa);
+                c.Add(0);
+            }
+            c.Add(0);
+            if (e[3].Length > 0)
+            {
+                cpfs.AddRange(Numero(35, 4));
+                cpfs.AddRange(Encoding.Default.GetBytes(pessoa));
+                cpfs.AddRange(Encoding.Default.GetBytes(e[3].PadLeft(12, '0')));
+            }
         }
 
         private static List<string[]> LerLinhas(string arquivo)

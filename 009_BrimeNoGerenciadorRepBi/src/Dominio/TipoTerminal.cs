@@ -112,12 +112,14 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
 
         #region Configuração
         /// <summary>
-        /// Inserts a configuration row for rep.RepId.
+        /// Inserts a configuration row for rep.RepId and sets its id on rep (the REP Plus
+        /// biometric settings that follow are stored under it).
         /// </summary>
         public int InserirConfiguracoesRepSenior(Entidade.RepBase rep)
         {
-            return ConsultarInteiro("INSERT INTO ConfiguracaoGeral (RepId, " + ColunasConfiguracao + ") VALUES (@RepId, "
-                + ValoresConfiguracao + ") RETURNING ConfiguracaoId", ParametrosConfiguracao(rep)) > 0 ? 1 : 0;
+            rep.ConfiguracaoId = ConsultarInteiro("INSERT INTO ConfiguracaoGeral (RepId, " + ColunasConfiguracao + ") VALUES (@RepId, "
+                + ValoresConfiguracao + ") RETURNING ConfiguracaoId", ParametrosConfiguracao(rep));
+            return rep.ConfiguracaoId > 0 ? 1 : 0;
         }
 
         public int InserirConfiguracoesRep(Entidade.RepBase repEnt)
