@@ -33,20 +33,8 @@ namespace DriverRep.Tests
         public TarefasConfigTests()
         {
             Limpar();
-            string arquivo = Path.GetTempFileName();
             int portaInner = PortaLivre(), portaPlus = PortaLivre();
-            File.WriteAllText(arquivo, portaInner + " 8 4.1 255 0\n" + portaPlus + " 19 5.2 1 3\n");
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rep.exe");
-            bool mono = Type.GetType("Mono.Runtime") != null;
-            simulador = Process.Start(new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "\"" + arquivo + "\"")
-            {
-                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
-            });
-            simulador.ErrorDataReceived += (s, e) => { };
-            simulador.BeginErrorReadLine();
-            while (simulador.StandardOutput.ReadLine() != "PRONTO")
-            {
-            }
+            simulador = IniciarSimulador(portaInner + " 8 4.1 255 0", portaPlus + " 19 5.2 1 3");
 
             Empregador empregadorDa = new Empregador();
             Ent.Empregador empregador = new Ent.Empregador { Cnpj = "98.765.432/0001-10", Cpf = "", isCnpj = true, Cei = "123456789012",
@@ -90,7 +78,29 @@ namespace DriverRep.Tests
                 + " DELETE FROM Empregador WHERE Cnpj LIKE '98.%'");
         }
 
-        private static int PortaLivre()
+        /// <summary>
+        /// The REP stand-in serving the REPs of these lines of its file, once all listen; its
+        /// standard input takes operator commands, each answered on one line of its output.
+        /// </summary>
+        internal static Process IniciarSimulador(params string[] reps)
+        {
+            string arquivo = Path.GetTempFileName();
+            File.WriteAllLines(arquivo, reps);
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rep.exe");
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            Process simulador = Process.Start(new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "\"" + arquivo + "\"")
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+            });
+            simulador.ErrorDataReceived += (s, e) => { };
+            simulador.BeginErrorReadLine();
+            while (simulador.StandardOutput.ReadLine() != "PRONTO")
+            {
+            }
+            return simulador;
+        }
+
+        internal static int PortaLivre()
         {
             TcpListener livre = new TcpListener(IPAddress.Loopback, 0);
             livre.Start();
@@ -103,7 +113,7 @@ namespace DriverRep.Tests
         /// The REP row and its configuration (passwords, card format, REP-client server, DST next
         /// year), loaded the way the service loads a REP.
         /// </summary>
-        private static RepServico Cadastrar(int dispositivo, int terminal, int porta, int empregadorId, int grupoId)
+        internal static RepServico Cadastrar(int dispositivo, int terminal, int porta, int empregadorId, int grupoId)
         {
             Ent.RepBase rep = new Ent.RepBase { RepIdSenior = dispositivo, EmpregadorId = empregadorId, grupoId = grupoId, Desc = "REP " + dispositivo,
                 Ip = "127.0.0.1", Porta = porta, TerminalId = terminal, Ativo = true, Gmt = -180, FormatoCartaoId = 3,
@@ -119,7 +129,7 @@ namespace DriverRep.Tests
             return servico;
         }
 
-        private static ClienteRep Cliente(RepServico rep)
+        internal static ClienteRep Cliente(RepServico rep)
         {
             return new ClienteRep(rep.IpAddress, rep.Port);
         }

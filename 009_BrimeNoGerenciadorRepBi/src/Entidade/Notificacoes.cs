@@ -39,12 +39,14 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
     }
 
     /// <summary>
-    /// Resultado da leitura de um NSR pedido a um REP; NsrSolicitado é o NSR do registro lido.
+    /// Resultado da leitura de um NSR pedido a um REP; NsrSolicitado é o NSR do registro lido ou,
+    /// sem registro (REP iniciado ou reiniciado), o último NSR do REP.
     /// </summary>
     public class NotificarRegistroDoNsrSolicitadoSeniorEventArgs : EventArgs
     {
         public int RepId { get; set; }
         public string NsrSolicitado { get; set; }
+        public BrimeNo.Framework.Comunicacao.REPAFD.ResultadoBuscaRegistroNsr ResultadoBuscaRegistroNsr { get; set; }
     }
 
     /// <summary>
