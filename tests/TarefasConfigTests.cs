@@ -25,9 +25,9 @@ namespace DriverRep.Tests
     public class TarefasConfigTests : IDisposable
     {
         private readonly Process simulador;
-        private readonly RepServico inner;
-        private readonly RepServico plus;
-        private readonly List<string> pisGrupo = new List<string>();
+        internal readonly RepServico inner;
+        internal readonly RepServico plus;
+        internal readonly List<string> pisGrupo = new List<string>();
         private readonly List<string> cpfGrupo = new List<string>();
 
         public TarefasConfigTests()
@@ -90,7 +90,7 @@ namespace DriverRep.Tests
                 + " DELETE FROM Empregador WHERE Cnpj LIKE '98.%'");
         }
 
-        private static int PortaLivre()
+        internal static int PortaLivre()
         {
             TcpListener livre = new TcpListener(IPAddress.Loopback, 0);
             livre.Start();
@@ -119,7 +119,7 @@ namespace DriverRep.Tests
             return servico;
         }
 
-        private static ClienteRep Cliente(RepServico rep)
+        internal static ClienteRep Cliente(RepServico rep)
         {
             return new ClienteRep(rep.IpAddress, rep.Port);
         }
@@ -127,7 +127,7 @@ namespace DriverRep.Tests
         /// <summary>
         /// Starts the job and returns its final notification, checking that it came once.
         /// </summary>
-        private static Ent.NotificarParaUsuarioEventArgs Rodar(TarefaAbstrata tarefa)
+        internal static Ent.NotificarParaUsuarioEventArgs Rodar(TarefaAbstrata tarefa)
         {
             List<Ent.NotificarParaUsuarioEventArgs> finais = new List<Ent.NotificarParaUsuarioEventArgs>();
             EventHandler<Ent.NotificarParaUsuarioEventArgs> fim = (s, e) =>

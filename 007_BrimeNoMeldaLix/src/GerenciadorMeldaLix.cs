@@ -12,6 +12,7 @@ using System.IO;
 using Tallania.DriverCliente;
 using Tallania.DriverCliente.Envio;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
+using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina;
 using Tallania.Evento;
 using Tallania.Entidades;
 using BrimeNo.GerenciadorRep.Da;

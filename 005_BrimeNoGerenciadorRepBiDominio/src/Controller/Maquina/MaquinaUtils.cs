@@ -9,7 +9,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 	/// <summary>
 	/// Static helpers and enums shared by the per-REP state machine.
 	/// </summary>
-	public class MaquinaUtils
+	public partial class MaquinaUtils
 	{
 		#region Enumeradores
 

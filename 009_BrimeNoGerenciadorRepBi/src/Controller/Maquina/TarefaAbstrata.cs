@@ -76,6 +76,25 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         }
 
         /// <summary>
+        /// Runs the job on the calling thread, as IniciarProcesso does on its own: it returns after
+        /// the final event.
+        /// </summary>
+        protected void ExecutarNaThreadAtual()
+        {
+            lock (trava)
+            {
+                if (executando)
+                {
+                    return;
+                }
+                executando = true;
+                encerrada = false;
+            }
+            StatusProcesso = STATUS_PROCESSO_TAREFA.EXECUTANDO;
+            Executar();
+        }
+
+        /// <summary>
         /// Closes the connection to the REP. Called while the job runs, it cancels it: the job ends
         /// without its final event.
         /// </summary>
