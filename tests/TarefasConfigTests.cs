@@ -25,9 +25,9 @@ namespace DriverRep.Tests
     public class TarefasConfigTests : IDisposable
     {
         private readonly Process simulador;
-        private readonly RepServico inner;
-        private readonly RepServico plus;
-        private readonly List<string> pisGrupo = new List<string>();
+        internal readonly RepServico inner;
+        internal readonly RepServico plus;
+        internal readonly List<string> pisGrupo = new List<string>();
         private readonly List<string> cpfGrupo = new List<string>();
 
         public TarefasConfigTests()
@@ -137,7 +137,7 @@ namespace DriverRep.Tests
         /// <summary>
         /// Starts the job and returns its final notification, checking that it came once.
         /// </summary>
-        private static Ent.NotificarParaUsuarioEventArgs Rodar(TarefaAbstrata tarefa)
+        internal static Ent.NotificarParaUsuarioEventArgs Rodar(TarefaAbstrata tarefa)
         {
             List<Ent.NotificarParaUsuarioEventArgs> finais = new List<Ent.NotificarParaUsuarioEventArgs>();
             EventHandler<Ent.NotificarParaUsuarioEventArgs> fim = (s, e) =>
