@@ -1,6 +1,5 @@
 #region USINGS
 
-using BrimeNo.Framework.Controles;
 using BrimeNo.Framework.Core;
 using BrimeNo.GerenciadorRep.Bi.Controller;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
@@ -17,7 +16,6 @@ using System.Management;
 using System.ServiceProcess;
 using System.Timers;
 using System.Windows.Forms;
-using BrimeNo.MeldaLix.Dataset.ConfigCallaRatasetTableAdapters;
 using BrimeNo.IxvaTix;
 using BrimeNo.MeldaLix;
 using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
@@ -31,10 +29,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
     public partial class frmMainMulti : Form
     {
         #region "VARIÁVEIS"
-        /// <summary>
-        /// Tells NaoExisteEmpregadorCadastrado which kind of association the check is for.
-        /// </summary>
-        private enum AssociadoEmpregador { rep, ponto };
         #endregion
 
         #region "MÉTODOS"
@@ -473,9 +467,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             _dtWatchDogColeta = DateTime.Now;
         }
 
-        private delegate void AtualizaComboEmpregadorCallback();
-        private delegate void AtualizaGridCallback();
-        private delegate void AtualizaGridRepCallback();
 
         private void frmMainMulti_FinalizouAtualizacao(object sender, EventArgs e)
         {

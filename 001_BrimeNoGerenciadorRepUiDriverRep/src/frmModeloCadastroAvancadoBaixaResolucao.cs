@@ -660,7 +660,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
         #region Load dos Layouts
         private void frmColetaCadastro_Load(object sender, EventArgs e)
         {
-            Bi.Entidade.Interface.RecuperarLayout(this);
+            Interface.RecuperarLayout(this);
             //formata os campos com os valores salvos na entidade
             if (this._repEnt.Porta != 51000)
             {

@@ -1122,7 +1122,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       // 5 is the placeholder and shows no image.
       if (tipoTerminalId != 5)
       {
-        Ui.DriverRepWin.Classes.Interface.RecuperarImagemTerminal(tipoTerminalId, picTerminal);
+        Interface.RecuperarImagemTerminal(tipoTerminalId, picTerminal);
       }
       else
       {
@@ -1996,7 +1996,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 
     private void frmModeloCadastroBaixaResolucao_Load(object sender, EventArgs e)
     {
-      Ui.DriverRepWin.Classes.Interface.RecuperarLayout(this, null, null, 0);
+      Interface.RecuperarLayout(this, null, null, 0);
 
       AjustaFlowPanel();
 

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using BrimeNo.Framework.Comunicacao;
 using BrimeNo.Framework.Core;
-using BrimeNo.Framework.Ferramentas;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 

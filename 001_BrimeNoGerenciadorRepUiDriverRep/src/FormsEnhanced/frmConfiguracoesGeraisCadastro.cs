@@ -234,7 +234,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
             // Must run before anything calls SetarMensagem, because _mensagem is created here.
             InicializarClasses();
             _alterouRedeRemotaeGrupos = false;
-            Framework.Core.Interface.RecuperarLayout(this);
+            Interface.RecuperarLayout(this);
             // Replaces the field instance. It must be loaded before PreencherConfigGerais, which
             // reads it.
             _objColetaAuto = Bi.Dominio.ColetaAutomaticaSenior.PesquisarColetaAutomatica();

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using GerenciadorRep.Ide.Entidade;
-using GerenciadorRep.Ide.Bi;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;

@@ -66,6 +66,20 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
             }
         }
 
+        /// <summary>
+        /// Grava as configurações no arquivo e as relê na instância que getInstance devolve.
+        /// </summary>
+        public static void GravarArquivoIni(ConfigBD_Entidade config)
+        {
+            lock (trava)
+            {
+                File.WriteAllText(CaminhoArquivoIni, "[BancoDados]\r\nServidor=" + config.serverDB + "\r\nNomeBD=" + config.NomeBD
+                    + "\r\nUsuario=" + config.Usuario + "\r\nSenha=" + config.Senha + "\r\nTipoConexao=" + config.tipoConexao
+                    + "\r\nTipoConexaoIpHost=" + config.TipoConexaoIpHost + "\r\nUsaGmt=" + (config.UsaGmt ? 1 : 0) + "\r\n");
+                LerArquivoIni();
+            }
+        }
+
         private void Ler()
         {
             Dictionary<string, string> valores = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);

@@ -56,6 +56,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
     }
 
     /// <summary>
+    /// Um REP em uso por uma máquina (tabela RepComunicacao).
+    /// </summary>
+    public class RepComunicacao
+    {
+    }
+
+    /// <summary>
     /// Situação do papel das impressoras de um REP: o Inner Rep tem duas, o REP Plus uma.
     /// </summary>
     public class ResultadoStatusImpressora
