@@ -544,7 +544,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 
         private void SetarImagensGrid()
         {
-            _icoAlterar = Icon.FromHandle(((Bitmap)imgGeral.Images[0]).GetHicon());
+            _icoAlterar = imgGeral.Images[0];
             _icoExcluir = Icon.FromHandle(((Bitmap)imgGeral.Images[1]).GetHicon());
 
             _imgImpressoraNivel1 = imgStatusPapel.Images[0];

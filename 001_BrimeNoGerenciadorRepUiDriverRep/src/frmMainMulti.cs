@@ -40,7 +40,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
         private bool _verificarStatusPapelAutomatico = false;
         private int _empregadorId = 0;
         private Icon _icoExcluir;
-        private Icon _icoAlterar;
+        private Image _icoAlterar;
         private Image _imgImpressoraNivel1;
         private Image _imgImpressoraNivel2;
         private Image _imgImpressoraNivel3;

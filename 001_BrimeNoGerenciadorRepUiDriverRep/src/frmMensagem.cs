@@ -62,6 +62,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             {
                 StartPosition = FormStartPosition.CenterScreen;
             }
+            ActiveControl = (Button)AcceptButton;
             Interface.RecuperarLayout(this);
             return owner == null ? ShowDialog() : ShowDialog(owner);
         }

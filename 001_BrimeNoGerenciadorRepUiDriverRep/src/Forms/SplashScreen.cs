@@ -119,6 +119,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.Forms
                                 Application.Exit();
                                 return false;
                             }
+                            // No script to run: the checks start again with the settings just saved.
+                            return prgMain();
                         }
                         
                         // The pattern matches a line holding only GO, in any case; Multiline lets

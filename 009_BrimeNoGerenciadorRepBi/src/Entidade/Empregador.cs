@@ -23,5 +23,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
         }
 
         List<RepBase> listaRep = new List<RepBase>();
+
+        /// <summary>
+        /// O nome com que as listas de escolha mostram o empregador.
+        /// </summary>
+        public override string ToString()
+        {
+            return EmpregadorDesc;
+        }
     }
 }

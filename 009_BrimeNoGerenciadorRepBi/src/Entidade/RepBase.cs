@@ -91,5 +91,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
         public int Gmt { get; set; }
         public DateTime InicioHorarioVerao { get; set; }
         public DateTime FimHorarioVerao { get; set; }
+
+        /// <summary>
+        /// A descrição com que as listas de escolha mostram o REP.
+        /// </summary>
+        public override string ToString()
+        {
+            return Desc;
+        }
     }
 }
