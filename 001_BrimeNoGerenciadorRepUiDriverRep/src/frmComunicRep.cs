@@ -11,7 +11,6 @@ using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Properties;
-using BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {

@@ -17,7 +17,6 @@ using System.ServiceProcess;
 using System.Timers;
 using System.Windows.Forms;
 using BrimeNo.IxvaTix;
-using BrimeNo.MeldaLix;
 using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
 using TipoTerminal = BrimeNo.GerenciadorRep.Bi.Dominio.TipoTerminal;
 

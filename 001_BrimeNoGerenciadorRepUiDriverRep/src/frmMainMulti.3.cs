@@ -4,7 +4,6 @@ using BrimeNo.Framework.Core;
 using BrimeNo.Framework.Seguranca.Bi;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
-using BrimeNo.GerenciadorRep.Bi.Entidade;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using System.Threading;
 using BrimeNo.Framework.Comunicacao;

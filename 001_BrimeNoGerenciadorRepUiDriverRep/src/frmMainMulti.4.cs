@@ -7,12 +7,10 @@ using System.Drawing.Text;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Threading;
-using BrimeNo.Framework.Controles.FlatTabControl;
 using BrimeNo.Framework.Core;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Bi.Controller;
-using BrimeNo.GerenciadorRep.Ferramentas;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Empregador = BrimeNo.GerenciadorRep.Bi.Entidade.Empregador;
 

@@ -9,7 +9,6 @@ using BrimeNo.Framework.Core;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Classes;
-using BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Properties;
 using BrimeNo.GerenciadorRep.Ferramentas;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
-using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
 {
     public partial class frmConfigurarEnvioTemplate: Form

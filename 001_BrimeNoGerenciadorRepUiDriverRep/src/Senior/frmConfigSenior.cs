@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Properties;
-using BrimeNo.MeldaLix;
 using BrimeNo.IxvaTix;
 using System.Management;
 
