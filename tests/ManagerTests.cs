@@ -106,7 +106,7 @@ namespace DriverRep.Tests
                 + " DELETE FROM Empregador WHERE Cnpj LIKE '98.%'");
         }
 
-        private static T Controle<T>(Form form, string nome) where T : Control
+        internal static T Controle<T>(Form form, string nome) where T : Control
         {
             return (T)form.Controls.Find(nome, true).Single();
         }

@@ -76,6 +76,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       this.label3 = new System.Windows.Forms.Label();
       this.label4 = new System.Windows.Forms.Label();
       this.grpLeitorFacial = new System.Windows.Forms.GroupBox();
+      this.pnlBotoes = new System.Windows.Forms.Panel();
       this.lblNumeroSerieFacial = new System.Windows.Forms.Label();
       this.label7 = new System.Windows.Forms.Label();
       this.btnZerarNSR = new System.Windows.Forms.Button();
@@ -553,6 +554,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       this.flowLayoutPanel1.Controls.Add(this.grbLeitorConfiguradoPor);
       this.flowLayoutPanel1.Controls.Add(this.groupErroLeitor);
       this.flowLayoutPanel1.Controls.Add(this.grpLeitorFacial);
+      this.flowLayoutPanel1.Controls.Add(this.pnlBotoes);
       this.flowLayoutPanel1.Location = new System.Drawing.Point(12, 33);
       this.flowLayoutPanel1.Name = "flowLayoutPanel1";
       this.flowLayoutPanel1.Size = new System.Drawing.Size(859, 618);
@@ -775,13 +777,13 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       // 
       this.grpLeitorFacial.Controls.Add(this.lblNumeroSerieFacial);
       this.grpLeitorFacial.Controls.Add(this.label7);
-      this.grpLeitorFacial.Controls.Add(this.btnZerarNSR);
-      this.grpLeitorFacial.Controls.Add(this.btnConfigNivelBio);
-      this.grpLeitorFacial.Controls.Add(this.btnConfirmarLeitores);
-      this.grpLeitorFacial.Controls.Add(this.btnAvancado);
-      this.grpLeitorFacial.Controls.Add(this.btnTestarConexao);
-      this.grpLeitorFacial.Controls.Add(this.btnEvento);
-      this.grpLeitorFacial.Controls.Add(this.btnCancelar);
+      this.pnlBotoes.Controls.Add(this.btnZerarNSR);
+      this.pnlBotoes.Controls.Add(this.btnConfigNivelBio);
+      this.pnlBotoes.Controls.Add(this.btnConfirmarLeitores);
+      this.pnlBotoes.Controls.Add(this.btnAvancado);
+      this.pnlBotoes.Controls.Add(this.btnTestarConexao);
+      this.pnlBotoes.Controls.Add(this.btnEvento);
+      this.pnlBotoes.Controls.Add(this.btnCancelar);
       this.grpLeitorFacial.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F);
       this.grpLeitorFacial.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(187)))), ((int)(((byte)(183)))), ((int)(((byte)(183)))));
       this.grpLeitorFacial.Location = new System.Drawing.Point(3, 553);
@@ -791,6 +793,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       this.grpLeitorFacial.TabStop = false;
       this.grpLeitorFacial.Text = "Leitor Facial vinculado a este equipamento";
       this.grpLeitorFacial.Visible = false;
+      this.pnlBotoes.Name = "pnlBotoes";
+      this.pnlBotoes.Size = new System.Drawing.Size(847, 30);
       // 
       // lblNumeroSerieFacial
       // 
@@ -970,6 +974,10 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       this.Name = "frmModeloCadastroBaixaResolucao";
       this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
       this.Text = "Rep";
+      this.Load += new System.EventHandler(this.frmModeloCadastroBaixaResolucao_Load);
+      this.Shown += new System.EventHandler(this.frmModeloCadastroBaixaResolucao_Shown);
+      this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmModeloCadastroBaixaResolucao_FormClosing);
+      this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmModeloCadastroBaixaResolucao_KeyUp);
       ((System.ComponentModel.ISupportInitialize)(this.picTerminal)).EndInit();
       this.grbMonitor.ResumeLayout(false);
       this.grbMonitor.PerformLayout();
@@ -1070,6 +1078,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
     private System.Windows.Forms.Label label3;
     private System.Windows.Forms.Label label4;
     private System.Windows.Forms.GroupBox grpLeitorFacial;
+    private System.Windows.Forms.Panel pnlBotoes;
     private System.Windows.Forms.Label lblNumeroSerieFacial;
     private System.Windows.Forms.Label label7;
   }

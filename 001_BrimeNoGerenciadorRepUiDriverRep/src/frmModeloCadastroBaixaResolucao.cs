@@ -2678,7 +2678,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       }
       else
       {
-        frmModeloCadastroAvancadoBaixaResolucao frmAvancado = new frmModeloCadastroAvancadoBaixaResolucao();
+        frmModeloCadastroAvancado frmAvancado = new frmModeloCadastroAvancado();
         RepBase teste = frmAvancado.ShowDialog(_repEnt);
         if (teste != null)
         {

@@ -56,7 +56,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
     public class ArquivoCFGBI : AcessoBancoComando
     {
         /// <summary>
-        /// O arquivo do REP, ou null quando ele não tem.
+        /// O arquivo do REP; quando ele não tem, um arquivo vazio (ID 0, CFG vazio), que as duas
+        /// telas que o pesquisam leem assim.
         /// </summary>
         public Entidade.ArquivoCFGEntity PesquisarArquivoCFGPorRepID(int repId)
         {
@@ -64,7 +65,17 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
                 "Não foi possível pesquisar o arquivo CFG do REP.",
                 dr => new Entidade.ArquivoCFGEntity() { ID = LerInteiro(dr, "ID"), NomeEmpresa = LerString(dr, "NomeEmpresa"), CFG = LerString(dr, "CFG") ?? "" },
                 ValidaInteiro("@RepId", repId));
-            return lista.Count > 0 ? lista[0] : null;
+            return lista.Count > 0 ? lista[0] : new Entidade.ArquivoCFGEntity() { CFG = "" };
+        }
+
+        /// <summary>
+        /// O arquivo CFG passa a ser o do REP, no lugar do que ele tinha.
+        /// </summary>
+        public void GravarArquivoCFG(int repId, string nomeEmpresa, string cfg)
+        {
+            ExcluirArquivoCFGPorRepID(repId);
+            Executar("INSERT INTO ArquivoCFG (RepId, NomeEmpresa, CFG) VALUES (@RepId, @NomeEmpresa, @CFG)", "Não foi possível gravar o arquivo CFG do REP.",
+                ValidaInteiro("@RepId", repId), ValidaString("@NomeEmpresa", nomeEmpresa), ValidaString("@CFG", cfg));
         }
 
         public void ExcluirArquivoCFGPorRepID(int repId)

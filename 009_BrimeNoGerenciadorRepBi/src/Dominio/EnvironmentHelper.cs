@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BrimeNo.GerenciadorRep.Da.Conexao;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio
@@ -10,6 +11,11 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
     /// </summary>
     public class EnvironmentHelper : AcessoBancoComando
     {
+        /// <summary>
+        /// Os REPs que este processo marcou e ainda não liberou.
+        /// </summary>
+        private static readonly HashSet<int> marcadosAqui = new HashSet<int>();
+
         internal static string NomeMaquina
         {
             get { return Environment.MachineName.ToUpper().Trim(); }
@@ -29,6 +35,10 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
             dao.Executar("INSERT INTO RepComunicacao (RepId, NomeMaquina, DataUso) VALUES (@RepId, @NomeMaquina, @DataUso) "
                        + "ON CONFLICT (RepId) DO UPDATE SET NomeMaquina = @NomeMaquina, DataUso = @DataUso",
                 "Não foi possível marcar o REP em uso.", dao.ValidaInteiro("@RepId", repId), dao.ValidaString("@NomeMaquina", NomeMaquina), dao.ValidaData("@DataUso", DateTime.Now));
+            lock (marcadosAqui)
+            {
+                marcadosAqui.Add(repId);
+            }
         }
 
         /// <summary>
@@ -41,10 +51,30 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
                 dr => dr.GetInt32(0), dao.ValidaInteiro("@RepId", repId)).Count > 0;
         }
 
+        /// <summary>
+        /// O REP está marcado em uso por outro processo (o serviço ou outro gerenciador)? As marcas
+        /// que este processo fez não contam.
+        /// </summary>
+        public static bool RepEmUsoPorOutro(int repId)
+        {
+            lock (marcadosAqui)
+            {
+                if (marcadosAqui.Contains(repId))
+                {
+                    return false;
+                }
+            }
+            return RepEmUso(repId);
+        }
+
         public static void LiberarRep(int repId)
         {
             EnvironmentHelper dao = new EnvironmentHelper();
             dao.Executar("DELETE FROM RepComunicacao WHERE RepId = @RepId", "Não foi possível liberar o REP.", dao.ValidaInteiro("@RepId", repId));
+            lock (marcadosAqui)
+            {
+                marcadosAqui.Remove(repId);
+            }
         }
 
         /// <summary>
@@ -53,6 +83,10 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         public static void LiberarRep()
         {
             RepComunicacaoBI.ExcluirMaquinaComunicacao(NomeMaquina);
+            lock (marcadosAqui)
+            {
+                marcadosAqui.Clear();
+            }
         }
     }
 

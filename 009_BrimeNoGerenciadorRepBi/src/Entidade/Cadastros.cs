@@ -10,6 +10,14 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
         public int formatoCartaoID { get; set; }
         public string formatoCartao { get; set; }
         public int numDigitosFixos { get; set; }
+
+        /// <summary>
+        /// O texto com que as listas de escolha o mostram.
+        /// </summary>
+        public override string ToString()
+        {
+            return formatoCartao;
+        }
     }
 
     /// <summary>

@@ -9,6 +9,14 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
         public string nomeGrupo { get; set; }
         public string descGrupo { get; set; }
         public int empregadorId { get; set; }
+
+        /// <summary>
+        /// O texto com que as listas de escolha o mostram.
+        /// </summary>
+        public override string ToString()
+        {
+            return descGrupo;
+        }
     }
 
     /// <summary>

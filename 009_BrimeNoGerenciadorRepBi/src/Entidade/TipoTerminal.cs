@@ -11,5 +11,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
         public int RepId { get; set; }
         public bool RepAtualizado { get; set; }
         public bool Sincronizado { get; set; }
+
+        /// <summary>
+        /// O texto com que as listas de escolha o mostram.
+        /// </summary>
+        public override string ToString()
+        {
+            return Descricao;
+        }
     }
 }

@@ -1,0 +1,60 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
+{
+    /// <summary>
+    /// Pede o CPF do responsável pelas operações nos REPs Plus. Cpf fica vazio quando não foi
+    /// informado (Cancelar).
+    /// </summary>
+    public class frmCPFResponsavel : Form
+    {
+        private readonly TextBox txtCpf = new TextBox();
+
+        public string Cpf { get; set; }
+
+        public frmCPFResponsavel()
+        {
+            Cpf = "";
+            Text = "CPF do responsável";
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterScreen;
+            Font = new Font("Verdana", 8.25F);
+            ClientSize = new Size(340, 110);
+            Label lblCpf = new Label();
+            lblCpf.Text = "Informe o CPF do responsável pelas operações no REP:";
+            lblCpf.SetBounds(12, 10, 316, 32);
+            txtCpf.SetBounds(12, 44, 150, 22);
+            txtCpf.MaxLength = 14;
+            Button btnOk = new Button();
+            btnOk.Text = "OK";
+            btnOk.SetBounds(144, 74, 90, 28);
+            btnOk.Click += btnOk_Click;
+            Button btnCancelar = new Button();
+            btnCancelar.Text = "Cancelar";
+            btnCancelar.DialogResult = DialogResult.Cancel;
+            btnCancelar.SetBounds(238, 74, 90, 28);
+            Controls.AddRange(new Control[] { lblCpf, txtCpf, btnOk, btnCancelar });
+            AcceptButton = btnOk;
+            CancelButton = btnCancelar;
+            Load += delegate { Interface.RecuperarLayout(this); };
+        }
+
+        private void btnOk_Click(object sender, EventArgs e)
+        {
+            string cpf = new string(txtCpf.Text.Where(char.IsDigit).ToArray());
+            if (cpf.Length != 11)
+            {
+                txtCpf.Focus();
+                return;
+            }
+            Cpf = cpf;
+            DialogResult = DialogResult.OK;
+        }
+    }
+}

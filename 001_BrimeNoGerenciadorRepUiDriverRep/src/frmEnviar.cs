@@ -1,0 +1,23 @@
+using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina;
+using RepBase = BrimeNo.GerenciadorRep.Bi.Dominio.RepBase;
+
+namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
+{
+    /// <summary>
+    /// Envia a um Inner Rep o empregador, os empregados do empregador e as configurações gerais
+    /// (formato do cartão, senhas e horário de verão), como o serviço.
+    /// </summary>
+    public class frmEnviar : frmTarefasRep
+    {
+        public int ShowDialog(RepBase rep, bool fecharAutomaticamente)
+        {
+            if (EmUso(rep))
+            {
+                return REP_EM_USO;
+            }
+            LerVersaoFirmware(rep);
+            return Mostrar(rep, "Enviar configurações", true, fecharAutomaticamente, () => RodarTodas(GerenciadorConfigEmpregador.getInstance(rep),
+                GerenciadorConfigEmpregados.getInstance(rep), GerenciadorConfigGeraisREP.getInstance(rep)));
+        }
+    }
+}

@@ -1,0 +1,426 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows.Forms;
+using BrimeNo.Framework.Comunicacao;
+using BrimeNo.GerenciadorRep.Bi.Dominio;
+using BrimeNo.GerenciadorRep.Ui.DriverRepWin;
+using Xunit;
+using TipoComunicacao = BrimeNo.GerenciadorRep.Bi.Entidade.TipoComunicacao;
+using Ent = BrimeNo.GerenciadorRep.Bi.Entidade;
+using RepServico = BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades.RepBase;
+
+namespace DriverRep.Tests
+{
+    /// <summary>
+    /// Answers the manager's dialogs from a timer on the forms' thread: each step waits for a
+    /// visible form of its type, then acts on it (an action may open a dialog that a later step
+    /// answers). Every message box's text is kept.
+    /// </summary>
+    internal sealed class Roteiro
+    {
+        private readonly Queue<Tuple<Type, Func<Form, bool>, Action<Form>>> passos = new Queue<Tuple<Type, Func<Form, bool>, Action<Form>>>();
+        private readonly Timer timer = new Timer { Interval = 100 };
+        internal readonly List<string> Mensagens = new List<string>();
+        private Exception erro;
+
+        internal Roteiro()
+        {
+            timer.Tick += delegate
+            {
+                if (passos.Count == 0)
+                {
+                    return;
+                }
+                Tuple<Type, Func<Form, bool>, Action<Form>> passo = passos.Peek();
+                // Only the form on top (the last one opened) takes input.
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (form != null && form.GetType() == passo.Item1 && passo.Item2(form))
+                {
+                    passos.Dequeue();
+                    form.BeginInvoke(new Action(() =>
+                    {
+                        try
+                        {
+                            passo.Item3(form);
+                        }
+                        catch (Exception ex)
+                        {
+                            // The dialogs are closed so that the test ends with this error.
+                            erro = erro ?? ex;
+                            passos.Clear();
+                            foreach (Form aberto in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                            {
+                                aberto.Close();
+                            }
+                        }
+                    }));
+                }
+            };
+            timer.Start();
+        }
+
+        internal Roteiro Em<T>(Action<T> acao) where T : Form
+        {
+            return Em<T>(f => true, acao);
+        }
+
+        /// <summary>
+        /// Acts on the form once it is ready.
+        /// </summary>
+        internal Roteiro Em<T>(Func<T, bool> pronto, Action<T> acao) where T : Form
+        {
+            passos.Enqueue(Tuple.Create<Type, Func<Form, bool>, Action<Form>>(typeof(T), f => pronto((T)f), f => acao((T)f)));
+            return this;
+        }
+
+        /// <summary>
+        /// Clicks the message box's button with this text (OK, Sim, Não).
+        /// </summary>
+        internal Roteiro Responder(string botao)
+        {
+            return Em<frmMensagem>(f =>
+            {
+                Mensagens.Add(string.Join(" ", f.Controls.OfType<Label>().Select(l => l.Text)));
+                Clicar(f, botao);
+            });
+        }
+
+        internal void Terminar()
+        {
+            timer.Stop();
+            if (erro != null)
+            {
+                throw new Exception("in a step", erro);
+            }
+            Assert.True(passos.Count == 0, passos.Count + " steps not reached; messages: " + string.Join(" | ", Mensagens));
+        }
+
+        internal static void Clicar(Control form, string textoOuNome)
+        {
+            Todos(form).OfType<Button>().First(b => b.Name == textoOuNome || b.Text == textoOuNome).PerformClick();
+        }
+
+        internal static IEnumerable<Control> Todos(Control pai)
+        {
+            foreach (Control filho in pai.Controls)
+            {
+                yield return filho;
+                foreach (Control neto in Todos(filho))
+                {
+                    yield return neto;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The manager's REP screens against the database ConfigBD.ini names and the REP stand-in (an
+    /// Inner Rep without a reader and a REP Plus with a Cama reader, HR device ids 981001-981002,
+    /// CNPJ 98.*): editing a REP and its advanced screen, the connection test, and the dialogs of
+    /// frmComunicRep that send configuration, templates and REP-client settings.
+    /// </summary>
+    [Collection("BancoDeDados")]
+    public class ManagerRepTests : IClassFixture<Tela>, IDisposable
+    {
+        private readonly Process simulador;
+        private readonly int empregadorId;
+        private readonly RepServico inner;
+        private readonly RepServico plus;
+
+        public ManagerRepTests()
+        {
+            Limpar();
+            int portaInner = TarefasConfigTests.PortaLivre(), portaPlus = TarefasConfigTests.PortaLivre();
+            simulador = TarefasConfigTests.IniciarSimulador(portaInner + " 8 4.1 255 0", portaPlus + " 19 5.2 1 3");
+            Ent.Empregador empregador = new Ent.Empregador { Cnpj = "98.765.432/0001-10", Cpf = "", isCnpj = true, Cei = "123456789012",
+                RazaoSocial = "Padaria Rep", EmpregadorDesc = "Padaria Rep", Local = "Matriz" };
+            new Empregador().InserirEmpregadorSenior(empregador);
+            empregadorId = empregador.EmpregadorId;
+            GrupoRepBI.InserirGrupoRepSenior(new Ent.GrupoRep { descGrupo = "Grupo Rep - 981001", nomeGrupo = "Grupo", empregadorId = empregadorId });
+            int grupoId = GrupoRepBI.PesquisarUltimoGrupoIdPorEmpregador("Grupo Rep - 981001");
+            for (int i = 1; i <= 2; i++)
+            {
+                int id = new Empregado().InserirEmpregadoPorEmpregadorSenior(new Ent.Empregado { EmpregadorId = empregadorId, Nome = "Empregado " + i,
+                    Pis = "0123456789" + i, Cpf = "1112223330" + i, CartaoBarras = (ulong)(2000 + i), Senha = "" });
+                GrupoRepXempregadoBI.InserirGrupoRep(new Ent.GrupoRepXempregados { grupoID = grupoId, empregadoId = id });
+            }
+            inner = TarefasConfigTests.Cadastrar(981001, 8, portaInner, empregadorId, grupoId);
+            plus = TarefasConfigTests.Cadastrar(981002, 19, portaPlus, empregadorId, grupoId);
+            DbTests.Executar("UPDATE RepBase SET VersaoFWCompleto = '5.2', TecnologiaBiometrica = 4 WHERE RepId = " + plus.RepId);
+            ColetaAutomaticaSenior.ConfigurarSomenteServico(new Ent.ColetaAutomatica { NomeMaquina = Environment.MachineName.ToUpper().Trim(), Servidor = true });
+        }
+
+        public void Dispose()
+        {
+            simulador.Kill();
+            simulador.WaitForExit();
+            Limpar();
+        }
+
+        private static void Limpar()
+        {
+            DbTests.Executar("DELETE FROM RepComunicacao WHERE RepId IN (SELECT RepId FROM RepBase WHERE RepIdSenior BETWEEN 981000 AND 981999);"
+                + " DELETE FROM TemplatesREPAtualizado WHERE Rep IN (SELECT RepId FROM RepBase WHERE RepIdSenior BETWEEN 981000 AND 981999);"
+                + " DELETE FROM TemplatesCama WHERE EmpregadorID IN (SELECT EmpregadorId FROM Empregador WHERE Cnpj LIKE '98.%');"
+                + " DELETE FROM ConfiguracaoGeral WHERE RepId IN (SELECT RepId FROM RepBase WHERE RepIdSenior BETWEEN 981000 AND 981999);"
+                + " DELETE FROM RepBase WHERE RepIdSenior BETWEEN 981000 AND 981999;"
+                + " DELETE FROM GrupoRepXempregados WHERE grupoID IN (SELECT grupoID FROM GrupoRep WHERE descGrupo LIKE 'Grupo Rep - 981%');"
+                + " DELETE FROM GrupoRep WHERE descGrupo LIKE 'Grupo Rep - 981%';"
+                + " DELETE FROM Empregado WHERE EmpregadorId IN (SELECT EmpregadorId FROM Empregador WHERE Cnpj LIKE '98.%');"
+                + " DELETE FROM Empregador WHERE Cnpj LIKE '98.%'");
+        }
+
+        private static void Texto(Form form, string nome, string texto)
+        {
+            ManagerTests.Controle<TextBox>(form, nome).Text = texto;
+        }
+
+        /// <summary>
+        /// Types in the fields of the REP screen the HR server does not fill: place, communication
+        /// key, six-digit passwords.
+        /// </summary>
+        private static void Preencher(Form cadastro)
+        {
+            Texto(cadastro, "txtLocal", "Matriz");
+            Texto(cadastro, "txtChaveComunicacao", "0123456789ABCDEF");
+            Texto(cadastro, "txtSenhaComunic", "222222");
+            Texto(cadastro, "txtSenhaRelogio", "111111");
+            Texto(cadastro, "txtSenhaBio", "333333");
+        }
+
+        /// <summary>
+        /// The REP screen as the REP tab's "Alterar" opens it.
+        /// </summary>
+        private DialogResult AbrirCadastro(RepServico rep)
+        {
+            using (frmModeloCadastro cadastro = new frmModeloCadastro())
+            {
+                return cadastro.ShowDialog(TipoBotao.Alterar, new RepBase().PesquisarRepPorID(rep.RepId), null, empregadorId, "Padaria Rep", "11144477735");
+            }
+        }
+
+        [Fact]
+        public void EditarRep_DescricaoEPortaDoAvancadoGravadas()
+        {
+            Tela.Executar(() =>
+            {
+                Roteiro roteiro = new Roteiro()
+                    .Em<frmModeloCadastro>(f =>
+                    {
+                        Preencher(f);
+                        Texto(f, "txtDescricao", "Portaria Sul");
+                        Roteiro.Clicar(f, "btnAvancado");
+                    })
+                    // Its port is not the default 51000: the screen warns as it opens.
+                    .Responder("OK")
+                    .Em<frmModeloCadastroAvancado>(f =>
+                    {
+                        ManagerTests.Controle<Control>(f, "txtPorta").Text = "3999";
+                        Texto(f, "txtMascaraRede", "255.255.255.0");
+                        Texto(f, "txtGateway", "127.0.0.254");
+                        Roteiro.Clicar(f, "btnGravar");
+                    })
+                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
+                    .Responder("OK").Responder("Sim")
+                    .Responder("OK");
+                DialogResult resultado = AbrirCadastro(inner);
+                roteiro.Terminar();
+                Assert.Equal(DialogResult.OK, resultado);
+            });
+            Ent.RepBase gravado = new RepBase().PesquisarRepPorID(inner.RepId);
+            Assert.Equal(new object[] { "Portaria Sul", 3999, "Matriz" }, new object[] { gravado.Desc, gravado.Porta, gravado.Local });
+        }
+
+        /// <summary>
+        /// A REP dialog has done its work: its buttons are back and it listed something.
+        /// </summary>
+        private static bool Terminou(Form dialogo)
+        {
+            return Roteiro.Todos(dialogo).OfType<FlowLayoutPanel>().All(p => p.Enabled) && Lista(dialogo) != "";
+        }
+
+        /// <summary>
+        /// The messages a REP dialog listed.
+        /// </summary>
+        private static string Lista(Form dialogo)
+        {
+            return string.Join(" | ", Roteiro.Todos(dialogo).OfType<ListBox>().Single().Items.Cast<string>());
+        }
+
+        [Fact]
+        public void TestarConexao_ComORepNoArEDepoisParado()
+        {
+            List<string> testes = new List<string>();
+            Tela.Executar(() =>
+            {
+                Roteiro roteiro = new Roteiro()
+                    .Em<frmModeloCadastro>(f =>
+                    {
+                        Preencher(f);
+                        Roteiro.Clicar(f, "btnTestarConexao");
+                    })
+                    .Em<frmTestaComunicREP>(Terminou, f =>
+                    {
+                        testes.Add(Lista(f));
+                        f.Close();
+                    })
+                    .Em<frmModeloCadastro>(f =>
+                    {
+                        simulador.StandardInput.WriteLine("parar " + plus.Port);
+                        simulador.StandardOutput.ReadLine();
+                        Roteiro.Clicar(f, "btnTestarConexao");
+                    })
+                    .Em<frmTestaComunicREP>(Terminou, f =>
+                    {
+                        testes.Add(Lista(f));
+                        f.Close();
+                    })
+                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnCancelar"));
+                AbrirCadastro(plus);
+                roteiro.Terminar();
+            });
+            Assert.Contains("Comunicação com o REP estabelecida.", testes[0]);
+            Assert.Contains("Falha ao conectar ao REP 127.0.0.1:" + plus.Port, testes[1]);
+            Assert.Contains("Falha na comunicação com o REP.", testes[1]);
+        }
+
+        /// <summary>
+        /// frmComunicRep as the main window opens it for the employer, its rows ticked, Comunicar
+        /// clicked; returns each REP's status.
+        /// </summary>
+        private Dictionary<int, string> Comunicar(TipoComunicacao tipo, Action<frmComunicRep> antes, Action<Roteiro> dialogos)
+        {
+            Dictionary<int, string> status = new Dictionary<int, string>();
+            bool comunicou = false;
+            Roteiro roteiro = new Roteiro().Em<frmComunicRep>(f =>
+            {
+                antes(f);
+                Roteiro.Clicar(f, "btnComunicar");
+                comunicou = true;
+            });
+            dialogos(roteiro);
+            roteiro.Em<frmComunicRep>(f => comunicou, f =>
+            {
+                foreach (DataGridViewRow linha in ManagerTests.Controle<DataGridView>(f, "dgvComunicRep").Rows)
+                {
+                    status[(int)linha.Cells[1].Value] = (string)linha.Cells[4].Value;
+                }
+                f.Close();
+            });
+            using (frmComunicRep comunicacao = new frmComunicRep())
+            {
+                comunicacao.ShowDialog("11144477735", tipo, null, empregadorId, "Padaria Rep", new TipoTerminal().PesquisarRepPorEmpregadorSenior(empregadorId));
+            }
+            roteiro.Terminar();
+            return status;
+        }
+
+        [Fact]
+        public void EnviarConfiguracoes_EmpregadorEEmpregadosChegamAosReps()
+        {
+            Dictionary<int, string> status = null;
+            Tela.Executar(() =>
+            {
+                // The REP Plus not yet synchronised asks twice about its card formats; the second
+                // time for the CPF of who confirms them.
+                status = Comunicar(TipoComunicacao.Configuracoes, f => { }, r => r
+                    .Em<frmMensagemFormatoCartaoRepPlus>(f => Roteiro.Clicar(f, "Sim"))
+                    .Em<frmMensagemFormatoCartaoRepPlus>(f => Roteiro.Clicar(f, "Sim")));
+            });
+            Assert.Equal(new[] { "OK", "OK" }, new[] { status[inner.RepId], status[plus.RepId] });
+            foreach (RepServico rep in new[] { inner, plus })
+            {
+                ClienteRep cliente = TarefasConfigTests.Cliente(rep);
+                Assert.Equal(new[] { "98765432000110", "Padaria Rep" }, new[] { cliente.LerEstado()["documento"], cliente.LerEstado()["razaoSocial"] });
+                Assert.Equal(new[] { "Empregado 1", "Empregado 2" }, cliente.LerEmpregados().Select(e => e.Nome));
+            }
+            // From firmware 5 the REP Plus keeps its employees by CPF; the Inner Rep by PIS.
+            Assert.Equal(new[] { "11122233301", "11122233302" }, TarefasConfigTests.Cliente(plus).LerEmpregados().Select(e => e.Identificador));
+            Assert.True(new RepBase().PesquisarRepPorID(plus.RepId).Sincronizado);
+            Assert.Equal(0L, DbTests.Executar("SELECT COUNT(*) FROM RepComunicacao WHERE RepId IN (" + inner.RepId + ", " + plus.RepId + ")"));
+        }
+
+        [Fact]
+        public void Templates_EnviadosAoRepComLeitorELidosDele()
+        {
+            DbTests.Executar("INSERT INTO TemplatesCama (EmpregadoID, EmpregadorID, TipoTemplate, Pis, Template1, Template2)"
+                + " SELECT EmpregadoId, EmpregadorId, 4, Pis, 'CAFE' || EmpregadoId, 'BEBE' || EmpregadoId FROM Empregado WHERE EmpregadorId = " + empregadorId);
+            List<string> noRep = null;
+            string lidos = null;
+            Dictionary<int, string> status = null;
+            Tela.Executar(() =>
+            {
+                // The Inner Rep of this employer has no reader: it is left unticked.
+                status = Comunicar(TipoComunicacao.Biometrica, f =>
+                    ManagerTests.Controle<DataGridView>(f, "dgvComunicRep").Rows.Cast<DataGridViewRow>().Single(l => (int)l.Cells[1].Value == inner.RepId).Cells[0].Value = false,
+                    r => r.Em<frmManutencaoTemplates>(f =>
+                    {
+                        Assert.Contains("leitor Cama", f.Text);
+                        Roteiro.Clicar(f, "Enviar templates ao REP");
+                        noRep = TarefasConfigTests.Cliente(plus).ListarTemplates();
+                        Roteiro.Clicar(f, "Receber templates do REP");
+                        lidos = Lista(f);
+                        f.Close();
+                    }));
+            });
+            Assert.Equal("OK", status[plus.RepId]);
+            Assert.Equal(new[] { "01234567891", "01234567892" }, noRep);
+            Assert.Contains("01234567891 - Empregado 1", lidos);
+            Assert.Equal(2L, DbTests.Executar("SELECT COUNT(*) FROM TemplatesREPAtualizado WHERE Rep = " + plus.RepId + " AND Template1 LIKE 'CAFE%' AND TipoTemplate = 4"));
+        }
+
+        [Fact]
+        public void RepCliente_ConfiguracaoDoCadastroEnviada()
+        {
+            DbTests.Executar("UPDATE ConfiguracaoGeral SET repClient = true, ipServidor = '127.0.0.1', portaServidor = 3999 WHERE RepId = " + plus.RepId);
+            Dictionary<int, string> status = null;
+            Tela.Executar(() => status = Comunicar(TipoComunicacao.ConfigRepClient, f => { }, r => { }));
+            Assert.Equal(new[] { "OK", "OK" }, new[] { status[inner.RepId], status[plus.RepId] });
+            Dictionary<string, string> estado = TarefasConfigTests.Cliente(plus).LerEstado();
+            Assert.Equal(new[] { "1", "127.0.0.1", "3999" }, new[] { estado["repClient"], estado["hostServidor"], estado["portaServidor"] });
+            Assert.Equal("0", TarefasConfigTests.Cliente(inner).LerEstado()["repClient"]);
+        }
+
+        [Fact]
+        public void Cadastro_IpOuDescricaoDeOutroRepRecusados()
+        {
+            Roteiro roteiro = null;
+            Tela.Executar(() =>
+            {
+                roteiro = new Roteiro()
+                    .Em<frmModeloCadastro>(f =>
+                    {
+                        Preencher(f);
+                        Texto(f, "txtDescricao", "REP 981002");
+                        Roteiro.Clicar(f, "btnEvento");
+                    })
+                    .Responder("OK").Responder("Sim").Responder("OK")
+                    .Em<frmModeloCadastro>(f =>
+                    {
+                        Texto(f, "txtDescricao", "Portaria Norte");
+                        Roteiro.Clicar(f, "btnEvento");
+                    })
+                    .Responder("OK").Responder("Não")
+                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnCancelar"));
+                Assert.Equal(DialogResult.None, AbrirCadastro(inner));
+                roteiro.Terminar();
+            });
+            Assert.Equal(new[] { "O IP informado já está sendo utilizado por outro REP.", "O IP informado já está sendo utilizado por outro REP. Deseja continuar?",
+                "A descrição informada já está sendo utilizada por outro REP deste empregador.", "O IP informado já está sendo utilizado por outro REP.",
+                "O IP informado já está sendo utilizado por outro REP. Deseja continuar?" }, roteiro.Mensagens);
+            Assert.Equal("REP 981001", new RepBase().PesquisarRepPorID(inner.RepId).Desc);
+        }
+
+        [Fact]
+        public void RepEmUsoPorOutroProcesso_Codigo4EAMarcaFica()
+        {
+            DbTests.Executar("INSERT INTO RepComunicacao (RepId, NomeMaquina, DataUso) VALUES (" + inner.RepId + ", 'SERVIDOR', localtimestamp)");
+            RepBase rep = new RepBase();
+            rep.PesquisarRepPorID(inner.RepId);
+            Assert.Equal(4, new frmEnviar().ShowDialog(rep, true));
+            Assert.True(EnvironmentHelper.RepEmUso(inner.RepId));
+        }
+    }
+}
