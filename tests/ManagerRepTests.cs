@@ -148,7 +148,11 @@ namespace DriverRep.Tests
             }
             inner = TarefasConfigTests.Cadastrar(981001, 8, portaInner, empregadorId, grupoId);
             plus = TarefasConfigTests.Cadastrar(981002, 19, portaPlus, empregadorId, grupoId);
-            DbTests.Executar("UPDATE RepBase SET VersaoFWCompleto = '5.2', TecnologiaBiometrica = 4 WHERE RepId = " + plus.RepId);
+            // As the HR link registers REPs: key, place and six-digit passwords.
+            DbTests.Executar("UPDATE RepBase SET ChaveComunicacao = '**AUTENTICACAO**' WHERE RepIdSenior IN (981001, 981002);"
+                + " UPDATE ConfiguracaoGeral SET Local = 'MATRIZ', SenhaComunic = '123456', SenhaRelogio = '123456', SenhaBio = '123456'"
+                + " WHERE RepId IN (" + inner.RepId + ", " + plus.RepId + ");"
+                + " UPDATE RepBase SET VersaoFWCompleto = '5.2', TecnologiaBiometrica = 4 WHERE RepId = " + plus.RepId);
             ColetaAutomaticaSenior.ConfigurarSomenteServico(new Ent.ColetaAutomatica { NomeMaquina = Environment.MachineName.ToUpper().Trim(), Servidor = true });
         }
 
@@ -178,19 +182,6 @@ namespace DriverRep.Tests
         }
 
         /// <summary>
-        /// Types in the fields of the REP screen the HR server does not fill: place, communication
-        /// key, six-digit passwords.
-        /// </summary>
-        private static void Preencher(Form cadastro)
-        {
-            Texto(cadastro, "txtLocal", "Matriz");
-            Texto(cadastro, "txtChaveComunicacao", "0123456789ABCDEF");
-            Texto(cadastro, "txtSenhaComunic", "222222");
-            Texto(cadastro, "txtSenhaRelogio", "111111");
-            Texto(cadastro, "txtSenhaBio", "333333");
-        }
-
-        /// <summary>
         /// The REP screen as the REP tab's "Alterar" opens it.
         /// </summary>
         private DialogResult AbrirCadastro(RepServico rep)
@@ -201,18 +192,17 @@ namespace DriverRep.Tests
             }
         }
 
+        /// <summary>
+        /// The REP screen shows the REP as the HR server registered it (those fields are read-only);
+        /// its advanced screen edits the port and the network, and Gravar stores them.
+        /// </summary>
         [Fact]
-        public void EditarRep_DescricaoEPortaDoAvancadoGravadas()
+        public void EditarRep_PortaEARedeDoAvancadoGravadas()
         {
             Tela.Executar(() =>
             {
                 Roteiro roteiro = new Roteiro()
-                    .Em<frmModeloCadastro>(f =>
-                    {
-                        Preencher(f);
-                        Texto(f, "txtDescricao", "Portaria Sul");
-                        Roteiro.Clicar(f, "btnAvancado");
-                    })
+                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnAvancado"))
                     // Its port is not the default 51000: the screen warns as it opens.
                     .Responder("OK")
                     .Em<frmModeloCadastroAvancado>(f =>
@@ -223,14 +213,15 @@ namespace DriverRep.Tests
                         Roteiro.Clicar(f, "btnGravar");
                     })
                     .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
+                    // The other REP has the same IP (another port): go on.
                     .Responder("OK").Responder("Sim")
                     .Responder("OK");
-                DialogResult resultado = AbrirCadastro(inner);
+                Assert.Equal(DialogResult.OK, AbrirCadastro(inner));
                 roteiro.Terminar();
-                Assert.Equal(DialogResult.OK, resultado);
+                Assert.Equal("Alteração realizada com sucesso", roteiro.Mensagens.Last());
             });
             Ent.RepBase gravado = new RepBase().PesquisarRepPorID(inner.RepId);
-            Assert.Equal(new object[] { "Portaria Sul", 3999, "Matriz" }, new object[] { gravado.Desc, gravado.Porta, gravado.Local });
+            Assert.Equal(new object[] { "REP 981001", 3999, "255.255.255.0", "127.0.0.254" }, new object[] { gravado.Desc, gravado.Porta, gravado.mascaraRede, gravado.Gateway });
         }
 
         /// <summary>
@@ -256,11 +247,7 @@ namespace DriverRep.Tests
             Tela.Executar(() =>
             {
                 Roteiro roteiro = new Roteiro()
-                    .Em<frmModeloCadastro>(f =>
-                    {
-                        Preencher(f);
-                        Roteiro.Clicar(f, "btnTestarConexao");
-                    })
+                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnTestarConexao"))
                     .Em<frmTestaComunicREP>(Terminou, f =>
                     {
                         testes.Add(Lista(f));
@@ -386,22 +373,14 @@ namespace DriverRep.Tests
         [Fact]
         public void Cadastro_IpOuDescricaoDeOutroRepRecusados()
         {
+            DbTests.Executar("UPDATE RepBase SET Descricao = 'REP 981001' WHERE RepId = " + plus.RepId);
             Roteiro roteiro = null;
             Tela.Executar(() =>
             {
                 roteiro = new Roteiro()
-                    .Em<frmModeloCadastro>(f =>
-                    {
-                        Preencher(f);
-                        Texto(f, "txtDescricao", "REP 981002");
-                        Roteiro.Clicar(f, "btnEvento");
-                    })
+                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
                     .Responder("OK").Responder("Sim").Responder("OK")
-                    .Em<frmModeloCadastro>(f =>
-                    {
-                        Texto(f, "txtDescricao", "Portaria Norte");
-                        Roteiro.Clicar(f, "btnEvento");
-                    })
+                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
                     .Responder("OK").Responder("Não")
                     .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnCancelar"));
                 Assert.Equal(DialogResult.None, AbrirCadastro(inner));
@@ -410,7 +389,6 @@ namespace DriverRep.Tests
             Assert.Equal(new[] { "O IP informado já está sendo utilizado por outro REP.", "O IP informado já está sendo utilizado por outro REP. Deseja continuar?",
                 "A descrição informada já está sendo utilizada por outro REP deste empregador.", "O IP informado já está sendo utilizado por outro REP.",
                 "O IP informado já está sendo utilizado por outro REP. Deseja continuar?" }, roteiro.Mensagens);
-            Assert.Equal("REP 981001", new RepBase().PesquisarRepPorID(inner.RepId).Desc);
         }
 
         [Fact]
