@@ -194,11 +194,13 @@ namespace DriverRep.Tests
 
         /// <summary>
         /// The REP screen shows the REP as the HR server registered it (those fields are read-only);
-        /// its advanced screen edits the port and the network, and Gravar stores them.
+        /// its advanced screen edits the port and the network, and Gravar stores them. Opened again,
+        /// it shows the card formats saved with them.
         /// </summary>
         [Fact]
         public void EditarRep_PortaEARedeDoAvancadoGravadas()
         {
+            string formato = null;
             Tela.Executar(() =>
             {
                 Roteiro roteiro = new Roteiro()
@@ -213,15 +215,26 @@ namespace DriverRep.Tests
                         Roteiro.Clicar(f, "btnGravar");
                     })
                     .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
-                    // The other REP has the same IP (another port): go on.
+                    // The other REP has the same IP (another port): go on; then confirm the REP
+                    // Plus's card formats.
                     .Responder("OK").Responder("Sim")
+                    .Em<frmMensagemFormatoCartaoRepPlus>(f => Roteiro.Clicar(f, "Sim"))
                     .Responder("OK");
-                Assert.Equal(DialogResult.OK, AbrirCadastro(inner));
+                Assert.Equal(DialogResult.OK, AbrirCadastro(plus));
                 roteiro.Terminar();
                 Assert.Equal("Alteração realizada com sucesso", roteiro.Mensagens.Last());
+
+                roteiro = new Roteiro().Em<frmModeloCadastro>(f =>
+                {
+                    formato = ManagerTests.Controle<ComboBox>(f, "cboFormatoCartao").Text;
+                    Roteiro.Clicar(f, "btnCancelar");
+                });
+                AbrirCadastro(plus);
+                roteiro.Terminar();
             });
-            Ent.RepBase gravado = new RepBase().PesquisarRepPorID(inner.RepId);
-            Assert.Equal(new object[] { "REP 981001", 3999, "255.255.255.0", "127.0.0.254" }, new object[] { gravado.Desc, gravado.Porta, gravado.mascaraRede, gravado.Gateway });
+            Ent.RepBase gravado = new RepBase().PesquisarRepPorID(plus.RepId);
+            Assert.Equal(new object[] { "REP 981002", 3999, "255.255.255.0", "127.0.0.254" }, new object[] { gravado.Desc, gravado.Porta, gravado.mascaraRede, gravado.Gateway });
+            Assert.Equal("Barras 2 de 5 intercalado", formato);
         }
 
         /// <summary>

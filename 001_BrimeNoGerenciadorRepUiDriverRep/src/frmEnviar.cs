@@ -5,7 +5,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {
     /// <summary>
     /// Envia a um Inner Rep o empregador, os empregados do empregador e as configurações gerais
-    /// (formato do cartão, senhas e horário de verão), como o serviço.
+    /// (formato do cartão, senhas e horário de verão), como o serviço. A tela fecha sozinha quando
+    /// dá certo e, com fecharAutomaticamente, também quando dá erro.
     /// </summary>
     public class frmEnviar : frmTarefasRep
     {

@@ -10,7 +10,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
     /// Envia a um REP Plus as configurações na ordem do serviço: fuso horário (firmware 5 ou mais),
     /// formato do cartão, empregador, empregados, senhas e horário de verão; o REP passa a estar
     /// sincronizado. Só as alterações (soAlteracoes): os empregados, sem excluir do REP os que o
-    /// banco não tem.
+    /// banco não tem. A tela fecha sozinha quando dá certo e, com fecharAutomaticamente, também
+    /// quando dá erro.
     /// </summary>
     public class frmEnviarRepPlus : frmTarefasRep
     {

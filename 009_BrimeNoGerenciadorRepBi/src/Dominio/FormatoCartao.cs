@@ -65,11 +65,12 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         }
 
         /// <summary>
-        /// The list, with the mask and fixed digits the configuration keeps for its format.
+        /// The list, with the mask and fixed digits the configuration keeps for its format (a format
+        /// kept with no mask keeps its name, which the screen's list shows).
         /// </summary>
         private List<Entidade.FormatoCartao> Listar(int tipo, int configId)
         {
-            return Consultar("SELECT f.formatoCartaoID, COALESCE(k.formatoCartao, f.formatoCartao) AS formatoCartao,"
+            return Consultar("SELECT f.formatoCartaoID, COALESCE(NULLIF(k.formatoCartao, ''), f.formatoCartao) AS formatoCartao,"
                 + " COALESCE(k.numDigitosFixos, f.numDigitosFixos) AS numDigitosFixos FROM FormatoCartao f"
                 + " LEFT JOIN FormatoCartaoConfiguracao k ON k.ConfiguracaoId = @ConfiguracaoId AND k.Tipo = f.Tipo AND k.formatoCartaoID = f.formatoCartaoID"
                 + " WHERE f.Tipo = @Tipo ORDER BY f.Ordem", LerFormato, ValidaInteiro("@Tipo", tipo), ValidaInteiro("@ConfiguracaoId", configId));
