@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.ServiceProcess;
 using System.Threading;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Bio;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Entidade;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using BrimeNo.MeldaLix;
 

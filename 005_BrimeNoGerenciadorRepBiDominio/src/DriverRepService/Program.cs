@@ -1,7 +1,6 @@
 using System.Threading;
 using System.ServiceProcess;
 using System.Configuration.Install;
-using BrimeNo.GerenciadorRep.Bi.Ferramentas.Log;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.DriverRepService
 {

@@ -14,7 +14,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
     /// (TemplatesEnvioRep), mais a cópia dos templates lida de cada REP (TemplatesREPAtualizado).
     /// Um pedido é tomado por uma tarefa (Iniciado) e termina com Enviado e o texto do Erro.
     /// </summary>
-    public class EnvioREP : AcessoBancoComando
+    public partial class EnvioREP : AcessoBancoComando
     {
         private const string colunasEnvio = "ID, Rep, TipoRegistro, AcaoTemplate, empregadorID, Enviado, Erro, Cpf_responsavel, ModeloFim, RepClient";
 

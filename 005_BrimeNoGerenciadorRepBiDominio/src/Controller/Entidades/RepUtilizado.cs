@@ -12,7 +12,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades
     /// </summary>
     public class RepUtilizado : RepBase
     {
-        public RepBase RepEnt { get; set; }
+        public BrimeNo.GerenciadorRep.Bi.Entidade.RepBase RepEnt { get; set; }
         public MaquinaUtils.Estados EstadoAtual { get; set; }                
         
         //Aguarda do PostoAgendado
@@ -25,7 +25,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades
         //Aguarda Geral
         public DateTime Aguarda { get; set; }
 
-        public DateTime aguardaVerificarTemplate { get; set; }
+        public DateTime AguardaVerificarTemplate { get; set; }
 
         //Flags para auxilio nos envios por tempo
         public DateTime AguardaColeta { get; set; } 
@@ -57,7 +57,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades
             this.Comunica = new Maquina.TesteComunicacao();
             // Set eight minutes in the past so a template check whose wait is eight minutes or
             // less is due on the first pass.
-            this.aguardaVerificarTemplate = DateTime.Now.AddMinutes(-8);
+            this.AguardaVerificarTemplate = DateTime.Now.AddMinutes(-8);
         }
 
         /// <summary>

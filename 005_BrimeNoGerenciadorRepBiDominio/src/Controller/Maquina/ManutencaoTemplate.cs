@@ -10,6 +10,7 @@ using BrimeNo.IxvaTix;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 {
+    using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
     public class ManutencaoTemplate
     {
         private const string BUILD_TAG = "MT-BUILD49(1)";

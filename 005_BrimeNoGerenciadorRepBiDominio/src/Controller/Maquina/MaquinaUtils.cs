@@ -1,7 +1,5 @@
 using System;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Bio;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller;
-using BrimeNo.GerenciadorRep.Bi.Entidade.Sincronia.Enums;
 using BrimeNo.MeldaLix;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina

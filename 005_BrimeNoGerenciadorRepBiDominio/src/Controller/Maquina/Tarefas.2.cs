@@ -527,7 +527,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina {
             (BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades.RepUtilizado
                  repDominio)
         {
-            Maquina.TarefasBioAbstract gerenciadorTemplate;
+            TarefasBioAbstract gerenciadorTemplate;
             if (repDominio.TecnologiaBio == 1)
             {
                 BrimeNo.MeldaLix.SeniorLogs.getInstance().GravarLog(
@@ -686,7 +686,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina {
                         "[PrepararImportarTemplatesDoRepPlus] " + listaUsuariosBio.Count + " template(s) para importar.",
                         repDominio.RepIdSenior);
 
-                    Maquina.TarefasBioAbstract gerenciadorTemplate;
+                    TarefasBioAbstract gerenciadorTemplate;
                     // A new manager is built on each call, whereas the read path uses getInstance.
                     // The handlers below are therefore attached to a fresh object and need no
                     // removal first.

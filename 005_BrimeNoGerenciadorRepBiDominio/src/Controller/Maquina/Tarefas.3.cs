@@ -1,4 +1,3 @@
-using Framework.Comunicacao;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using System;

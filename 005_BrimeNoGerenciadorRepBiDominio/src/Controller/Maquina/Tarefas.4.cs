@@ -1,17 +1,11 @@
 using System;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
-using N3X3.Framework.Core.Comunicacao;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina.Info;
 using ENT = BrimeNo.GerenciadorRep.Bi.Entidade;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.InnerRep.AFRep;
 using BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
 using BrimeNo.MeldaLix;
 using Constantes = BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina.RegistroUtils;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
 using BrimeNo.GerenciadorRep.Ferramentas;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.CrossCutting;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.InnerRep.Telematica;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 {
@@ -128,7 +122,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 
                                 FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                                 var conexao = new ENT.EnvioRep();
-                                var services = new BrimeNo.MeldaLix.EnvioREP();
+                                var services = new EnvioREP();
                                 // modeloBIO is stored as the end model of the send record before
                                 // the task list is reloaded.
                                 conexao.ModeloFim = modeloBIO;
@@ -172,7 +166,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         /// <summary>
         /// Counts a failed attempt and decides whether the REP keeps running tasks or reconnects.
         /// </summary>
-        private static void TratarFalha(int repId)
+        private void TratarFalha(int repId)
         {
             try
             {
@@ -230,7 +224,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                                     {
                                         FinalizarTarefa(e.RepId, "TemplateFinalizadoComSucesso TEMPLATES_RECUPERAR ");
                                         var conexao = new ENT.EnvioRep();
-                                        var services = new BrimeNo.MeldaLix.EnvioREP();
+                                        var services = new EnvioREP();
                                         conexao.ModeloFim = modeloBIO;
                                         conexao.Rep = e.RepId;
                                         services.AtualizarEnvioREPModeloFim(conexao);
@@ -241,7 +235,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                                     {
                                         FinalizarTarefa(e.RepId, e.EstadoResultadoProcesso.ToString());
                                         var conexao = new ENT.EnvioRep();
-                                        var services = new BrimeNo.MeldaLix.EnvioREP();
+                                        var services = new EnvioREP();
                                         conexao.ModeloFim = modeloBIO;
                                         conexao.Rep = e.RepId;
                                         services.AtualizarEnvioREPModeloFim(conexao);
@@ -398,7 +392,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                         {
                             FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                             var conexao = new ENT.EnvioRep();
-                            var services = new BrimeNo.MeldaLix.EnvioREP();
+                            var services = new EnvioREP();
                             conexao.ModeloFim = modeloBIO;
                             conexao.Rep = e.RepId;
                             services.AtualizarEnvioREPModeloFim(conexao);
@@ -498,7 +492,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     {
                         FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                         var conexao = new ENT.EnvioRep();
-                        var services = new BrimeNo.MeldaLix.EnvioREP();
+                        var services = new EnvioREP();
                         conexao.ModeloFim = modeloBIO;
                         conexao.Rep = e.RepId;
                         services.AtualizarEnvioREPModeloFim(conexao);
@@ -533,7 +527,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         private void ExcluirTemplatesEnviados(int RepId, String Acao)
         {
             var conexao = new ENT.EnvioRep();
-            var services = new BrimeNo.MeldaLix.EnvioREP();
+            var services = new EnvioREP();
             conexao.AcaoTemplate = Acao;
             conexao.Rep = RepId;
             services.ExcluirTemplatesEnviadosSenior(conexao);
@@ -568,7 +562,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     return;
                 }
 
-                var service = new BrimeNo.MeldaLix.EnvioREP();
+                var service = new EnvioREP();
                 int idsRemovidos = 0;
                 foreach (var usuarioBio in listaUsuarioBio)
                 {
@@ -612,7 +606,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 return;
             }
 
-            var service = new BrimeNo.MeldaLix.EnvioREP();
+            var service = new EnvioREP();
             foreach (var usuarioBio in usuariosBio)
             {
                 if (usuarioBio.EnviadoEquipamento && usuarioBio.IdEnvioTemplate > 0)

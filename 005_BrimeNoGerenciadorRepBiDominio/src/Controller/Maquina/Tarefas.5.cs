@@ -1,19 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Utilities.Log;
 using System.Data.SqlClient;
 using System.Management;
 using BrimeNo.GerenciadorRep.Ferramentas;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Worker;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
-using BrimeNo.GerenciadorRep.Bi.Entidade.Filtro;
 using BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Interface;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades;
-using BrimeNo.GerenciadorRep.Bi.Entidade.Seeds;
 using System.Xml.Serialization;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina;
-using BrimeNo.GerenciadorRep.Ferramentas.EnumHelper;
 using BrimeNo.MeldaLix;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina

@@ -2,10 +2,10 @@ using System;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.Framework.Comunicacao;
 using BrimeNo.Framework.Comunicacao.REPAFD;
-using BrimeNo.Framework.Dominio.Utils;
 
 namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 {
+    using Comunicacao = BrimeNo.GerenciadorRep.Bi.Dominio;
     public partial class Tarefas
     {
         /// <summary>

@@ -27,7 +27,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             {
                 // An unknown RepId throws here. Every exception in this handler is swallowed by
                 // the outer catch, so the notifier never sees it.
-                RepBase repSenior = Maquina.dicRepsDominio[e.RepId].RepEnt;
+                Entidade.RepBase repSenior = Maquina.dicRepsDominio[e.RepId].RepEnt;
                 switch (e.EstadoResultadoProcesso)
                 {
                     case EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso:
@@ -77,7 +77,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         {
             try
             {
-                RepBase repSenior = Maquina.dicRepsDominio[e.RepId].RepEnt;
+                Entidade.RepBase repSenior = Maquina.dicRepsDominio[e.RepId].RepEnt;
                 try
                 {
                     // Every notification is logged before it is handled.
@@ -167,7 +167,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 // for the same clock.
                 lock(typeof(GerenciadorRep.Bi.Entidade.ResultadoColetaAuto))
                 {
-                    RepBase repInfoNsr = repDominio.RepEnt;
+                    Entidade.RepBase repInfoNsr = repDominio.RepEnt;
 
                     // This is the complement of the check in VerificarColetaNSRInicial. With
                     // NsrInicial=100 and UltimoNSR=100 records are collected. With NsrInicial=120
