@@ -120,9 +120,9 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.DriverRepService
 				// send table has been cleared.
 				ConfiguracaoInicialServico();
 
-				// BaseDirectory ends with a path separator, so plain concatenation gives the LOG
-				// folder beside the executable.
-				ManutencaoLogs.Iniciar(new String[] { AppDomain.CurrentDomain.BaseDirectory + "LOG" });
+				// The LOG folder beside the executable (BaseDirectory has no final separator under
+				// mono-service).
+				ManutencaoLogs.Iniciar(new String[] { System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LOG") });
 			}
 			catch (Exception erro)
 			{

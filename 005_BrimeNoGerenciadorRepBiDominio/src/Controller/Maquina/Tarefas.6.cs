@@ -821,17 +821,18 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 
         /// <summary>
         /// Marks the device as updated in two places: the in-memory entity in dicRepsDominio, and
-        /// the stored record through TipoTerminal.AtualizarRep.
+        /// the stored record through TipoTerminal.AtualizarRep; the stored record is also marked synchronised.
         /// </summary>
         private static void SincronizarRep(NotificarParaUsuarioEventArgs e)
         {
-            var tipoTerminal = new BrimeNo.GerenciadorRep.Bi.Entidade.TipoTerminal {RepId = e.RepId, RepAtualizado = true};
+            var tipoTerminal = new BrimeNo.GerenciadorRep.Bi.Entidade.TipoTerminal {RepId = e.RepId, RepAtualizado = true, Sincronizado = true};
             Maquina.dicRepsDominio[e.RepId].RepEnt.RepAtualizado = true;
 
             var templateEnt = new TemplateBio();
             var tipoTerminalDom = new TipoTerminal();
 
             tipoTerminalDom.AtualizarRep(tipoTerminal);
+            tipoTerminalDom.AtualizarRepSincronizacao(tipoTerminal);
         }
         
         private void TipoPlacaFim_OnNotificarModeloTemplate(object sender, NotificarTipoPlacaFIMEventArgs e)
