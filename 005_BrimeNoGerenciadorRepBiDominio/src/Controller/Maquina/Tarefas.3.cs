@@ -513,6 +513,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 this.AtualizarEnvioREP(e.RepId, "Falha de comunicação");
             }
             this.TratarFalha(e.RepId);
+            this.FinalizarTarefa(e.RepId,"Falha de comunicação");
         }
 
         /// <summary>
