@@ -53,6 +53,7 @@ namespace DriverRep.Tests
             DbTests.Executar("UPDATE Senior SET InterfaceHabilitada = true, IP = '127.0.0.1', Porta = " + Servidor.Porta
                 + ", DriverID = 9, CaminhoCer = '" + certificado + "'");
 
+            NovoProcesso();
             ExecutorEventos eventos = Gerenciador.EventoSenior;
             eventos.RecebendoComando += (ref bool online, int repId, ref bool livre) => { online = RepNoServico; livre = RepNoServico; };
             eventos.AtualizandoEmpregado += (ref bool online, int repId) => { online = RepNoServico; };
@@ -60,6 +61,18 @@ namespace DriverRep.Tests
             eventos.SeniorOFF += () => Interlocked.Increment(ref SeniorOff);
             Assert.True(Gerenciador.IniciarComunicacao());
             Servidor.Linha(@"<- n=" + Servidor.Linha(@"-> n=(\d+) 0/4 R00_04").Groups[1].Value + " 0/0 M00_00");
+        }
+
+        /// <summary>
+        /// The HR link manager as in a new process (it asks for the devices only on the first
+        /// authentication of a process), for a fixture that connects it again.
+        /// </summary>
+        internal static void NovoProcesso()
+        {
+            GerenciadorMeldaLix gerenciador = GerenciadorMeldaLix.getInstance();
+            typeof(GerenciadorMeldaLix).GetField("comunicouComSenior", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(gerenciador, false);
+            gerenciador.RecebeuEquipamentos = false;
         }
 
         /// <summary>
@@ -116,10 +129,14 @@ namespace DriverRep.Tests
             return Convert.ToString(DbTests.Executar(sql));
         }
 
-        private static void Limpar()
+        /// <summary>
+        /// Deletes the REPs of HR ids faixa0000-faixa9999 and the employers of CNPJ faixa.* or CPF
+        /// faixa0.*, with their rows.
+        /// </summary>
+        internal static void Limpar(int faixa = 97)
         {
-            const string reps = "(SELECT RepId FROM RepBase WHERE RepIdSenior BETWEEN 970000 AND 979999)";
-            const string empregadores = "(SELECT EmpregadorId FROM Empregador WHERE Cnpj LIKE '97.%' OR Cpf LIKE '970.%')";
+            string reps = "(SELECT RepId FROM RepBase WHERE RepIdSenior BETWEEN " + faixa + "0000 AND " + faixa + "9999)";
+            string empregadores = "(SELECT EmpregadorId FROM Empregador WHERE Cnpj LIKE '" + faixa + ".%' OR Cpf LIKE '" + faixa + "0.%')";
             DbTests.Executar("DELETE FROM ConfiguracoesBio WHERE ConfiguracaoId IN (SELECT ConfiguracaoId FROM ConfiguracaoGeral WHERE RepId IN " + reps + ");"
                 + " DELETE FROM ConfiguracaoGeral WHERE RepId IN " + reps + "; DELETE FROM StatusPapel WHERE RepId IN " + reps + ";"
                 + " DELETE FROM LeitorDispositivo WHERE RepId IN " + reps + "; DELETE FROM RepBase WHERE RepId IN " + reps + ";"
@@ -165,7 +182,7 @@ namespace DriverRep.Tests
         public void Conexao_AutenticaComATabelaSeniorEPedeOsDispositivos()
         {
             c.Servidor.Linha(@"<- n=1 1/1 M01_01 .*driver 9, certificado de 17 bytes");
-            c.Servidor.Linha(@"<- n=2 1/2 M01_02");
+            c.Servidor.Linha(@"<- n=\d+ 1/2 M01_02");
             Assert.True(c.Gerenciador.Conectado && c.Gerenciador.RecebeuEquipamentos);
         }
 

@@ -54,14 +54,9 @@ namespace DriverRep.Tests
                 + " DELETE FROM RepBase WHERE RepIdSenior BETWEEN 981000 AND 981999");
         }
 
-        /// <summary>
-        /// An operator command to the stand-in; returns its answer.
-        /// </summary>
         private string Operar(string comando)
         {
-            simulador.StandardInput.WriteLine(comando);
-            simulador.StandardInput.Flush();
-            return simulador.StandardOutput.ReadLine();
+            return TarefasConfigTests.Operar(simulador, comando);
         }
 
         /// <summary>

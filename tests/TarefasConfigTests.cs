@@ -100,6 +100,16 @@ namespace DriverRep.Tests
             return simulador;
         }
 
+        /// <summary>
+        /// An operator command to the stand-in; returns its answer.
+        /// </summary>
+        internal static string Operar(Process simulador, string comando)
+        {
+            simulador.StandardInput.WriteLine(comando);
+            simulador.StandardInput.Flush();
+            return simulador.StandardOutput.ReadLine();
+        }
+
         internal static int PortaLivre()
         {
             TcpListener livre = new TcpListener(IPAddress.Loopback, 0);
