@@ -1,6 +1,5 @@
 #region USINGS
 
-using BrimeNo.Framework.Controles;
 using BrimeNo.Framework.Core;
 using BrimeNo.GerenciadorRep.Bi.Controller;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
@@ -17,9 +16,7 @@ using System.Management;
 using System.ServiceProcess;
 using System.Timers;
 using System.Windows.Forms;
-using BrimeNo.MeldaLix.Dataset.ConfigCallaRatasetTableAdapters;
 using BrimeNo.IxvaTix;
-using BrimeNo.MeldaLix;
 using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
 using TipoTerminal = BrimeNo.GerenciadorRep.Bi.Dominio.TipoTerminal;
 
@@ -31,10 +28,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
     public partial class frmMainMulti : Form
     {
         #region "VARIÁVEIS"
-        /// <summary>
-        /// Tells NaoExisteEmpregadorCadastrado which kind of association the check is for.
-        /// </summary>
-        private enum AssociadoEmpregador { rep, ponto };
         #endregion
 
         #region "MÉTODOS"
@@ -473,9 +466,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             _dtWatchDogColeta = DateTime.Now;
         }
 
-        private delegate void AtualizaComboEmpregadorCallback();
-        private delegate void AtualizaGridCallback();
-        private delegate void AtualizaGridRepCallback();
 
         private void frmMainMulti_FinalizouAtualizacao(object sender, EventArgs e)
         {
@@ -553,7 +543,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 
         private void SetarImagensGrid()
         {
-            _icoAlterar = Icon.FromHandle(((Bitmap)imgGeral.Images[0]).GetHicon());
+            _icoAlterar = imgGeral.Images[0];
             _icoExcluir = Icon.FromHandle(((Bitmap)imgGeral.Images[1]).GetHicon());
 
             _imgImpressoraNivel1 = imgStatusPapel.Images[0];

@@ -9,7 +9,6 @@ using BrimeNo.Framework.Core;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Classes;
-using BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Properties;
 using BrimeNo.GerenciadorRep.Ferramentas;
@@ -1122,7 +1121,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
       // 5 is the placeholder and shows no image.
       if (tipoTerminalId != 5)
       {
-        Ui.DriverRepWin.Classes.Interface.RecuperarImagemTerminal(tipoTerminalId, picTerminal);
+        Interface.RecuperarImagemTerminal(tipoTerminalId, picTerminal);
       }
       else
       {
@@ -1996,7 +1995,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 
     private void frmModeloCadastroBaixaResolucao_Load(object sender, EventArgs e)
     {
-      Ui.DriverRepWin.Classes.Interface.RecuperarLayout(this, null, null, 0);
+      Interface.RecuperarLayout(this, null, null, 0);
 
       AjustaFlowPanel();
 

@@ -1,9 +1,7 @@
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using BrimeNo.Framework.Comunicacao;
 using BrimeNo.Framework.Core;
-using BrimeNo.Framework.Ferramentas;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
 
@@ -120,6 +118,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.Forms
                                 Application.Exit();
                                 return false;
                             }
+                            // No script to run: the checks start again with the settings just saved.
+                            return prgMain();
                         }
                         
                         // The pattern matches a line holding only GO, in any case; Multiline lets
