@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using BrimeNo.Framework.Comunicacao;
@@ -225,15 +224,6 @@ namespace DriverRep.Tests
             f = servico;
         }
 
-        /// <summary>
-        /// The payload of a frame of the HR stand-in's log as text.
-        /// </summary>
-        private static string Carga(string linha)
-        {
-            string hex = linha.Split('|')[1].Trim();
-            return Encoding.ASCII.GetString(hex.Split('-').Select(b => Convert.ToByte(b, 16)).ToArray());
-        }
-
         private string[] EmpregadosNoRep()
         {
             return f.Cliente().LerEmpregados().Select(e => e.Identificador).OrderBy(i => i).ToArray();
@@ -307,7 +297,7 @@ namespace DriverRep.Tests
                 nsrs[i] = int.Parse(f.Operar("marcar", EmpregadosNoRep()[0]).Replace("OK NSR ", ""));
             }
             int antes = f.Servidor.Linhas;
-            Func<int, string[]> enviadas = nsr => f.Servidor.Log.Skip(antes).Where(l => l.Contains(" 2/1 M02_01 ") && Carga(l).Contains(nsr.ToString("D9"))).ToArray();
+            Func<int, string[]> enviadas = nsr => f.Servidor.Log.Skip(antes).Where(l => l.Contains(" 2/1 M02_01 ") && l.Contains(" nsr " + nsr.ToString("D9") + " ")).ToArray();
             f.R.AguardaColeta = DateTime.MinValue;
             Assert.True(f.Passar(() => nsrs.All(n => enviadas(n).Length > 0) && f.R.EstadoAtual == Estados.EstadoProcessoAutomatico));
             f.Passar(() => false, 1);
