@@ -13,12 +13,12 @@ using Xunit;
 namespace DriverRep.Tests
 {
     /// <summary>
-    /// A screen for the manager's forms: the one DISPLAY names, or an Xvfb started for the class.
+    /// A screen for the manager's forms: the one DISPLAY names, or an Xvfb started by the first class
+    /// that needs one and stopped once the process has ended (the forms keep their X connection for
+    /// the process's life, and a lost X server would end the process).
     /// </summary>
-    public sealed class Tela : IDisposable
+    public sealed class Tela
     {
-        private readonly Process xvfb;
-
         public Tela()
         {
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
@@ -30,7 +30,8 @@ namespace DriverRep.Tests
             {
                 numero++;
             }
-            xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":" + numero + " -screen 0 1024x768x24 -nolisten tcp") { UseShellExecute = false });
+            Process.Start(new ProcessStartInfo("sh", "-c \"Xvfb :" + numero + " -screen 0 1024x768x24 -nolisten tcp & x=$!; while kill -0 "
+                + Process.GetCurrentProcess().Id + " 2>/dev/null; do sleep 1; done; kill $x\"") { UseShellExecute = false });
             for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + numero); i++)
             {
                 Thread.Sleep(50);
@@ -66,15 +67,6 @@ namespace DriverRep.Tests
             {
                 Application.DoEvents();
                 Thread.Sleep(20);
-            }
-        }
-
-        public void Dispose()
-        {
-            if (xvfb != null)
-            {
-                Process.Start("kill", xvfb.Id.ToString()).WaitForExit();
-                xvfb.WaitForExit();
             }
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
-using BrimeNo.IxvaTix;
 using RepBase = BrimeNo.GerenciadorRep.Bi.Dominio.RepBase;
 
 // The screens the manager opens with the calls their callers make, in their plainest form: each
@@ -11,50 +10,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {
     public class frmModeloCadastro : frmModeloCadastroBaixaResolucao
     {
-    }
-
-    public class frmEmpregadorEnhanced : Form
-    {
-        public DialogResult ShowDialog(bool inserir, IWin32Window owner)
-        {
-            base.ShowDialog(owner);
-            return DialogResult.Cancel;
-        }
-    }
-
-    public class frmConsultaOperador : Form
-    {
-        public void MostrarDialogo()
-        {
-            ShowDialog();
-        }
-    }
-
-    public class frmAlterarSenha : Form
-    {
-    }
-
-    public class frmHorarioVeraoCadastro : Form
-    {
-    }
-
-    public class frmSobre : Form
-    {
-    }
-
-    public class frmGerarAFDRepA : Form
-    {
-    }
-
-    public class frmProgressBarServico : Form
-    {
-    }
-
-    public class frmPesquisaEmpregado : Form
-    {
-        public frmPesquisaEmpregado(Empregador empregador, bool temOperador)
-        {
-        }
     }
 
     public class frmColetar : Form
@@ -212,14 +167,5 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.Senior
         Ok,
         Erro,
         Cancelar
-    }
-
-    public class frmCadastroConfig : Form
-    {
-        public DialogResultBrimeno ShowDialog(ConfigSenior configSenior)
-        {
-            base.ShowDialog();
-            return DialogResultBrimeno.Cancelar;
-        }
     }
 }

@@ -860,9 +860,12 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 
                 cboRep.Items.Clear();
 
-                foreach (BrimeNo.GerenciadorRep.Bi.Entidade.RepBase rep in _listaRep)
+                if (_listaRep != null)
                 {
-                    cboRep.Items.Add(rep);
+                    foreach (BrimeNo.GerenciadorRep.Bi.Entidade.RepBase rep in _listaRep)
+                    {
+                        cboRep.Items.Add(rep);
+                    }
                 }
 
                 if (cboRep.Items.Count > 0)

@@ -62,6 +62,18 @@ namespace BrimeNo.GerenciadorRep.Da
         }
 
         /// <summary>
+        /// Todas as linhas guardadas do REP (de qualquer tipo) com a data no período, por NSR; início
+        /// e fim como dtRegistro (yyMMddHHmm), os dois incluídos.
+        /// </summary>
+        public List<Bi.Entidade.RegistroAFD> PesquisarRegistrosEntrePeriodo(RepAFD afdRep, string inicio, string fim)
+        {
+            return Pesquisar("SELECT " + colunas + " FROM " + Bi.Dominio.RepAFD.TabelaValida(afdRep.nomeTabela)
+                           + " WHERE RepId = @RepId AND dtRegistro BETWEEN @Inicio AND @Fim ORDER BY NSR",
+                "Não foi possível pesquisar os registros do REP.", LerRegistro, ValidaInteiro("@RepId", afdRep.repID),
+                ValidaString("@Inicio", inicio), ValidaString("@Fim", fim));
+        }
+
+        /// <summary>
         /// O sistema de RH confirmou a marcação.
         /// </summary>
         public void AtualizarRegistroAFDPorNSR(Bi.Entidade.RegistroAFD registro)

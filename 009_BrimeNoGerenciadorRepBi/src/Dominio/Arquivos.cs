@@ -26,6 +26,17 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         }
 
         /// <summary>
+        /// Registra um arquivo AFD gerado e põe nele o id novo.
+        /// </summary>
+        public void InserirArquivoAFD(Entidade.ArquivoBilhete arquivoEnt)
+        {
+            arquivoEnt.ArquivoId = Pesquisar("INSERT INTO ArquivoBilhete (EmpregadorId, RepId, NomeArquivo, DataGeracao)"
+                + " VALUES (@EmpregadorId, @RepId, @NomeArquivo, @DataGeracao) RETURNING ArquivoId", "Não foi possível registrar o arquivo AFD.",
+                dr => LerInteiro(dr, "ArquivoId"), ValidaInteiro("@EmpregadorId", arquivoEnt.EmpregadorId), ValidaInteiro("@RepId", arquivoEnt.RepId),
+                ValidaString("@NomeArquivo", arquivoEnt.NomeArquivo), ValidaData("@DataGeracao", arquivoEnt.DataGeracao))[0];
+        }
+
+        /// <summary>
         /// Devolve as linhas excluídas; sem arquivo escolhido, 0.
         /// </summary>
         public int ExcluirArquivoAFDPorEmpregador(Entidade.ArquivoBilhete arquivoEnt)

@@ -131,6 +131,16 @@ CREATE TABLE IF NOT EXISTS VersaoBD (Versao varchar(20) NOT NULL);
 INSERT INTO VersaoBD (Versao) SELECT '2.0.0.0' WHERE NOT EXISTS (SELECT 1 FROM VersaoBD);
 UPDATE VersaoBD SET Versao = '2.0.0.0';
 
+-- The manager's operators: CPF (11 digits), SHA-256 of the password (hex) and the bit mask of the
+-- screens each may use (bit n: privilege n of Bi.Controller.enmPrivilegios/Privilegio).
+CREATE TABLE IF NOT EXISTS Operador (
+    OperadorId serial PRIMARY KEY,
+    Nome varchar(100) NOT NULL,
+    Cpf varchar(11) NOT NULL UNIQUE,
+    Senha varchar(64) NOT NULL,
+    PrivilegiosCadastro bigint NOT NULL DEFAULT 0
+);
+
 -- Settings of the link to the HR server (one row; CpfResponsavel is stored encrypted).
 CREATE TABLE IF NOT EXISTS Senior (
     InterfaceHabilitada boolean,
