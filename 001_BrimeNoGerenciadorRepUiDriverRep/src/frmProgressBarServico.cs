@@ -48,9 +48,9 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                     lblStatus.Text = resultado;
                     prbServico.Style = ProgressBarStyle.Blocks;
                     prbServico.Value = prbServico.Maximum;
-                    Refresh();
-                    Thread.Sleep(1000);
-                    Close();
+                    System.Windows.Forms.Timer fechar = new System.Windows.Forms.Timer() { Interval = 1500 };
+                    fechar.Tick += delegate { fechar.Dispose(); Close(); };
+                    fechar.Start();
                 }));
             });
             inicio.IsBackground = true;
@@ -83,8 +83,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
         }
 
         /// <summary>
-        /// mono-service com o nome do serviço e o lock em /tmp; ele volta logo, com o serviço no
-        /// ar (ou com o aviso de que já estava).
+        /// mono-service com o lock em /tmp (DriverRepBrimeno.lock); ele volta logo, com o serviço
+        /// no ar, ou com erro quando o serviço já está rodando.
         /// </summary>
         private static string IniciarMonoService()
         {
@@ -96,7 +96,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             }
             try
             {
-                ProcessStartInfo inicio = new ProcessStartInfo("mono-service", "-n:" + NomeServico + " -d:\"" + pasta + "\" -l:\""
+                ProcessStartInfo inicio = new ProcessStartInfo("mono-service", "-d:\"" + pasta + "\" -l:\""
                     + Path.Combine(Path.GetTempPath(), NomeServico + ".lock") + "\" \"" + exe + "\"");
                 inicio.UseShellExecute = false;
                 using (Process processo = Process.Start(inicio))
