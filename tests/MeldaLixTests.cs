@@ -305,8 +305,8 @@ namespace DriverRep.Tests
             c.Responder("employee 0 970001 " + Arquivo("7012;Paulo Dois;;22233344405;7012:1\n"), "0/0 M00_00");
             Assert.Equal("Paulo Dois,Pedro Um", Grupo(rep));
 
-            c.Responder("list 970001 " + Arquivo("7013;Tiago Tres;;33344455560;7013:1\n"), "0/0 M00_00");
-            Assert.Equal("Tiago Tres", Grupo(rep));
+            c.Responder("list 970001 " + Arquivo("7011;Pedro Um;;11122233396;7011:1\n7013;Tiago Tres;;33344455560;7013:1\n"), "0/0 M00_00");
+            Assert.Equal("Pedro Um,Tiago Tres", Grupo(rep));
         }
 
         [Fact]

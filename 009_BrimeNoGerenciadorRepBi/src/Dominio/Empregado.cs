@@ -153,11 +153,19 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
             return entEmpregado.EmpregadoId;
         }
 
+        /// <summary>
+        /// Saves the employee under its id. A list from the HR side empties the REP's group first,
+        /// and the card check then deletes an employee left in no group, so an employee the list
+        /// sends again may be gone by now: its row is put back under the same id.
+        /// </summary>
         public int AtualizarEmpregadoSenior(Entidade.Empregado entEmpregado)
         {
-            return Executar("UPDATE Empregado SET EmpregadorId = @EmpregadorId, PersonId = @PersonId, Nome = @Nome, NomeExibicao = @NomeExibicao,"
-                + " Pis = @Pis, Cpf = @Cpf, Cartao = @Cartao, CartaoBarras = @CartaoBarras, CartaoProx = @CartaoProx, Teclado = @Teclado,"
-                + " Senha = @Senha, VerificaBiometria = @VerificaBiometria, AcaoImportacao = @AcaoImportacao WHERE EmpregadoId = @EmpregadoId",
+            return Executar("INSERT INTO Empregado (EmpregadoId, EmpregadorId, PersonId, Nome, NomeExibicao, Pis, Cpf, Cartao, CartaoBarras, CartaoProx,"
+                + " Teclado, Senha, VerificaBiometria, AcaoImportacao) VALUES (@EmpregadoId, @EmpregadorId, @PersonId, @Nome, @NomeExibicao, @Pis, @Cpf,"
+                + " @Cartao, @CartaoBarras, @CartaoProx, @Teclado, @Senha, @VerificaBiometria, @AcaoImportacao) ON CONFLICT (EmpregadoId) DO UPDATE SET"
+                + " EmpregadorId = EXCLUDED.EmpregadorId, PersonId = EXCLUDED.PersonId, Nome = EXCLUDED.Nome, NomeExibicao = EXCLUDED.NomeExibicao,"
+                + " Pis = EXCLUDED.Pis, Cpf = EXCLUDED.Cpf, Cartao = EXCLUDED.Cartao, CartaoBarras = EXCLUDED.CartaoBarras, CartaoProx = EXCLUDED.CartaoProx,"
+                + " Teclado = EXCLUDED.Teclado, Senha = EXCLUDED.Senha, VerificaBiometria = EXCLUDED.VerificaBiometria, AcaoImportacao = EXCLUDED.AcaoImportacao",
                 Parametros(entEmpregado));
         }
 
