@@ -401,9 +401,10 @@ namespace DriverRep.Tests
         }
 
         [Fact]
-        public void HorarioVerao_GravaOPeriodoNoRepEPedeOEnvioAoServico()
+        public void HorarioVerao_GravaOPeriodoNoRepEOMarcaDesatualizado()
         {
             Ent.RepBase rep = EmpregadorComRep();
+            DbTests.Executar("UPDATE RepBase SET RepAtualizado = true WHERE RepId = " + rep.RepId);
             Tela.Executar(() => ComATelaPrincipal(new frmMainMulti(), principal =>
             {
                 using (Roteiro roteiro = new Roteiro(form =>
@@ -428,7 +429,7 @@ namespace DriverRep.Tests
             }));
             Ent.RepBase gravado = new RepBase().PesquisarRepPorID(rep.RepId);
             Assert.Equal(new[] { new DateTime(2031, 10, 19), new DateTime(2032, 2, 15) }, new[] { gravado.InicioHorarioVerao, gravado.FimHorarioVerao });
-            Assert.Equal(1L, DbTests.Executar("SELECT COUNT(*) FROM EnvioRep WHERE TipoRegistro = 6 AND NOT Enviado AND Rep = " + rep.RepId));
+            Assert.Equal(false, DbTests.Executar("SELECT RepAtualizado FROM RepBase WHERE RepId = " + rep.RepId));
         }
 
         [Fact]
