@@ -14,108 +14,6 @@ using RepServico = BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Entidades.RepBas
 namespace DriverRep.Tests
 {
     /// <summary>
-    /// Answers the manager's dialogs from a timer on the forms' thread: each step waits for a
-    /// visible form of its type, then acts on it (an action may open a dialog that a later step
-    /// answers). Every message box's text is kept.
-    /// </summary>
-    internal sealed class Roteiro
-    {
-        private readonly Queue<Tuple<Type, Func<Form, bool>, Action<Form>>> passos = new Queue<Tuple<Type, Func<Form, bool>, Action<Form>>>();
-        private readonly Timer timer = new Timer { Interval = 100 };
-        internal readonly List<string> Mensagens = new List<string>();
-        private Exception erro;
-
-        internal Roteiro()
-        {
-            timer.Tick += delegate
-            {
-                if (passos.Count == 0)
-                {
-                    return;
-                }
-                Tuple<Type, Func<Form, bool>, Action<Form>> passo = passos.Peek();
-                // Only the form on top (the last one opened) takes input.
-                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-                if (form != null && form.GetType() == passo.Item1 && passo.Item2(form))
-                {
-                    passos.Dequeue();
-                    form.BeginInvoke(new Action(() =>
-                    {
-                        try
-                        {
-                            passo.Item3(form);
-                        }
-                        catch (Exception ex)
-                        {
-                            // The dialogs are closed so that the test ends with this error.
-                            erro = erro ?? ex;
-                            passos.Clear();
-                            foreach (Form aberto in Application.OpenForms.Cast<Form>().Reverse().ToList())
-                            {
-                                aberto.Close();
-                            }
-                        }
-                    }));
-                }
-            };
-            timer.Start();
-        }
-
-        internal Roteiro Em<T>(Action<T> acao) where T : Form
-        {
-            return Em<T>(f => true, acao);
-        }
-
-        /// <summary>
-        /// Acts on the form once it is ready.
-        /// </summary>
-        internal Roteiro Em<T>(Func<T, bool> pronto, Action<T> acao) where T : Form
-        {
-            passos.Enqueue(Tuple.Create<Type, Func<Form, bool>, Action<Form>>(typeof(T), f => pronto((T)f), f => acao((T)f)));
-            return this;
-        }
-
-        /// <summary>
-        /// Clicks the message box's button with this text (OK, Sim, Não).
-        /// </summary>
-        internal Roteiro Responder(string botao)
-        {
-            return Em<frmMensagem>(f =>
-            {
-                Mensagens.Add(string.Join(" ", f.Controls.OfType<Label>().Select(l => l.Text)));
-                Clicar(f, botao);
-            });
-        }
-
-        internal void Terminar()
-        {
-            timer.Stop();
-            if (erro != null)
-            {
-                throw new Exception("in a step", erro);
-            }
-            Assert.True(passos.Count == 0, passos.Count + " steps not reached; messages: " + string.Join(" | ", Mensagens));
-        }
-
-        internal static void Clicar(Control form, string textoOuNome)
-        {
-            Todos(form).OfType<Button>().First(b => b.Name == textoOuNome || b.Text == textoOuNome).PerformClick();
-        }
-
-        internal static IEnumerable<Control> Todos(Control pai)
-        {
-            foreach (Control filho in pai.Controls)
-            {
-                yield return filho;
-                foreach (Control neto in Todos(filho))
-                {
-                    yield return neto;
-                }
-            }
-        }
-    }
-
-    /// <summary>
     /// The manager's REP screens against the database ConfigBD.ini names and the REP stand-in (an
     /// Inner Rep without a reader and a REP Plus with a Cama reader, HR device ids 981001-981002,
     /// CNPJ 98.*): editing a REP and its advanced screen, the connection test, and the dialogs of
@@ -178,7 +76,12 @@ namespace DriverRep.Tests
 
         private static void Texto(Form form, string nome, string texto)
         {
-            ManagerTests.Controle<TextBox>(form, nome).Text = texto;
+            ManagerTests.Controle<Control>(form, nome).Text = texto;
+        }
+
+        private static void Clicar(Form form, string nome)
+        {
+            ManagerTests.Controle<Button>(form, nome).PerformClick();
         }
 
         /// <summary>
@@ -193,6 +96,23 @@ namespace DriverRep.Tests
         }
 
         /// <summary>
+        /// Runs the action on the forms' thread once the condition holds.
+        /// </summary>
+        private static void Depois(Func<bool> pronto, Action acao)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                if (pronto())
+                {
+                    timer.Dispose();
+                    acao();
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
         /// The REP screen shows the REP as the HR server registered it (those fields are read-only);
         /// its advanced screen edits the port and the network, and Gravar stores them. Opened again,
         /// it shows the card formats saved with them.
@@ -203,34 +123,35 @@ namespace DriverRep.Tests
             string formato = null;
             Tela.Executar(() =>
             {
-                Roteiro roteiro = new Roteiro()
-                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnAvancado"))
-                    // Its port is not the default 51000: the screen warns as it opens.
-                    .Responder("OK")
-                    .Em<frmModeloCadastroAvancado>(f =>
+                using (Roteiro roteiro = new Roteiro(f =>
                     {
-                        ManagerTests.Controle<Control>(f, "txtPorta").Text = "3999";
+                        Clicar(f, "btnAvancado");
+                        Clicar(f, "btnEvento");
+                    },
+                    // Its port is not the default 51000: the screen warns as it opens, and is
+                    // filled once it has opened.
+                    f => Depois(() => !Application.OpenForms.OfType<frmMensagem>().Any(), () =>
+                    {
+                        Texto(f, "txtPorta", "3999");
                         Texto(f, "txtMascaraRede", "255.255.255.0");
                         Texto(f, "txtGateway", "127.0.0.254");
-                        Roteiro.Clicar(f, "btnGravar");
-                    })
-                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
-                    // The other REP has the same IP (another port): go on; then confirm the REP
-                    // Plus's card formats.
-                    .Responder("OK").Responder("Sim")
-                    .Em<frmMensagemFormatoCartaoRepPlus>(f => Roteiro.Clicar(f, "Sim"))
-                    .Responder("OK");
-                Assert.Equal(DialogResult.OK, AbrirCadastro(plus));
-                roteiro.Terminar();
-                Assert.Equal("Alteração realizada com sucesso", roteiro.Mensagens.Last());
-
-                roteiro = new Roteiro().Em<frmModeloCadastro>(f =>
+                        Clicar(f, "btnGravar");
+                    }),
+                    // The REP Plus's card formats are confirmed.
+                    f => Roteiro.Clicar(f, "Sim"),
+                    f =>
+                    {
+                        formato = ManagerTests.Controle<ComboBox>(f, "cboFormatoCartao").Text;
+                        Clicar(f, "btnCancelar");
+                    }))
                 {
-                    formato = ManagerTests.Controle<ComboBox>(f, "cboFormatoCartao").Text;
-                    Roteiro.Clicar(f, "btnCancelar");
-                });
-                AbrirCadastro(plus);
-                roteiro.Terminar();
+                    Assert.Equal(DialogResult.OK, AbrirCadastro(plus));
+                    AbrirCadastro(plus);
+                    roteiro.Verificar();
+                    // The other REP has the same IP (another port): going on is confirmed.
+                    Assert.Equal(new[] { "O IP informado já está sendo utilizado por outro REP.", "O IP informado já está sendo utilizado por outro REP. Deseja continuar?",
+                        "Alteração realizada com sucesso" }, roteiro.Mensagens.Skip(1));
+                }
             });
             Ent.RepBase gravado = new RepBase().PesquisarRepPorID(plus.RepId);
             Assert.Equal(new object[] { "REP 981002", 3999, "255.255.255.0", "127.0.0.254" }, new object[] { gravado.Desc, gravado.Porta, gravado.mascaraRede, gravado.Gateway });
@@ -259,27 +180,28 @@ namespace DriverRep.Tests
             List<string> testes = new List<string>();
             Tela.Executar(() =>
             {
-                Roteiro roteiro = new Roteiro()
-                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnTestarConexao"))
-                    .Em<frmTestaComunicREP>(Terminou, f =>
+                using (Roteiro roteiro = new Roteiro(f =>
                     {
-                        testes.Add(Lista(f));
-                        f.Close();
-                    })
-                    .Em<frmModeloCadastro>(f =>
-                    {
+                        Clicar(f, "btnTestarConexao");
                         simulador.StandardInput.WriteLine("parar " + plus.Port);
                         simulador.StandardOutput.ReadLine();
-                        Roteiro.Clicar(f, "btnTestarConexao");
-                    })
-                    .Em<frmTestaComunicREP>(Terminou, f =>
+                        Clicar(f, "btnTestarConexao");
+                        Clicar(f, "btnCancelar");
+                    },
+                    f => Depois(() => Terminou(f), () =>
                     {
                         testes.Add(Lista(f));
                         f.Close();
-                    })
-                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnCancelar"));
-                AbrirCadastro(plus);
-                roteiro.Terminar();
+                    }),
+                    f => Depois(() => Terminou(f), () =>
+                    {
+                        testes.Add(Lista(f));
+                        f.Close();
+                    })))
+                {
+                    AbrirCadastro(plus);
+                    roteiro.Verificar();
+                }
             });
             Assert.Contains("Comunicação com o REP estabelecida.", testes[0]);
             Assert.Contains("Falha ao conectar ao REP 127.0.0.1:" + plus.Port, testes[1]);
@@ -287,48 +209,46 @@ namespace DriverRep.Tests
         }
 
         /// <summary>
-        /// frmComunicRep as the main window opens it for the employer, its rows ticked, Comunicar
-        /// clicked; returns each REP's status.
+        /// frmComunicRep as the main window opens it for the employer, its rows ticked (antes may
+        /// untick some), Comunicar clicked, each dialog it opens handled by a step (the sending
+        /// dialogs close on their own); returns each REP's status.
         /// </summary>
-        private Dictionary<int, string> Comunicar(TipoComunicacao tipo, Action<frmComunicRep> antes, Action<Roteiro> dialogos)
+        private Dictionary<int, string> Comunicar(TipoComunicacao tipo, Action<Form> antes, params Action<Form>[] dialogos)
         {
             Dictionary<int, string> status = new Dictionary<int, string>();
-            bool comunicou = false;
-            Roteiro roteiro = new Roteiro().Em<frmComunicRep>(f =>
-            {
-                antes(f);
-                Roteiro.Clicar(f, "btnComunicar");
-                comunicou = true;
-            });
-            dialogos(roteiro);
-            roteiro.Em<frmComunicRep>(f => comunicou, f =>
-            {
-                foreach (DataGridViewRow linha in ManagerTests.Controle<DataGridView>(f, "dgvComunicRep").Rows)
+            using (Roteiro roteiro = new Roteiro(new Action<Form>[] { f =>
                 {
-                    status[(int)linha.Cells[1].Value] = (string)linha.Cells[4].Value;
-                }
-                f.Close();
-            });
-            using (frmComunicRep comunicacao = new frmComunicRep())
+                    antes(f);
+                    Clicar(f, "btnComunicar");
+                    foreach (DataGridViewRow linha in ManagerTests.Controle<DataGridView>(f, "dgvComunicRep").Rows)
+                    {
+                        status[(int)linha.Cells[1].Value] = (string)linha.Cells[4].Value;
+                    }
+                    f.Close();
+                } }.Concat(dialogos).ToArray()))
             {
-                comunicacao.ShowDialog("11144477735", tipo, null, empregadorId, "Padaria Rep", new TipoTerminal().PesquisarRepPorEmpregadorSenior(empregadorId));
+                roteiro.Ignorar = f => f is frmEnviar || f is frmEnviarRepPlus || f is frmConfigRepClient;
+                using (frmComunicRep comunicacao = new frmComunicRep())
+                {
+                    comunicacao.ShowDialog("11144477735", tipo, null, empregadorId, "Padaria Rep", new TipoTerminal().PesquisarRepPorEmpregadorSenior(empregadorId));
+                }
+                roteiro.Verificar();
             }
-            roteiro.Terminar();
             return status;
+        }
+
+        private static void Nada(Form dialogo)
+        {
         }
 
         [Fact]
         public void EnviarConfiguracoes_EmpregadorEEmpregadosChegamAosReps()
         {
             Dictionary<int, string> status = null;
-            Tela.Executar(() =>
-            {
-                // The REP Plus not yet synchronised asks twice about its card formats; the second
-                // time for the CPF of who confirms them.
-                status = Comunicar(TipoComunicacao.Configuracoes, f => { }, r => r
-                    .Em<frmMensagemFormatoCartaoRepPlus>(f => Roteiro.Clicar(f, "Sim"))
-                    .Em<frmMensagemFormatoCartaoRepPlus>(f => Roteiro.Clicar(f, "Sim")));
-            });
+            // The REP Plus not yet synchronised asks twice about its card formats, the second time
+            // for the CPF of who confirms them.
+            Tela.Executar(() => status = Comunicar(TipoComunicacao.Configuracoes, Nada,
+                f => Roteiro.Clicar(f, "Sim"), f => Roteiro.Clicar(f, "Sim")));
             Assert.Equal(new[] { "OK", "OK" }, new[] { status[inner.RepId], status[plus.RepId] });
             foreach (RepServico rep in new[] { inner, plus })
             {
@@ -350,21 +270,18 @@ namespace DriverRep.Tests
             List<string> noRep = null;
             string lidos = null;
             Dictionary<int, string> status = null;
-            Tela.Executar(() =>
-            {
-                // The Inner Rep of this employer has no reader: it is left unticked.
-                status = Comunicar(TipoComunicacao.Biometrica, f =>
-                    ManagerTests.Controle<DataGridView>(f, "dgvComunicRep").Rows.Cast<DataGridViewRow>().Single(l => (int)l.Cells[1].Value == inner.RepId).Cells[0].Value = false,
-                    r => r.Em<frmManutencaoTemplates>(f =>
-                    {
-                        Assert.Contains("leitor Cama", f.Text);
-                        Roteiro.Clicar(f, "Enviar templates ao REP");
-                        noRep = TarefasConfigTests.Cliente(plus).ListarTemplates();
-                        Roteiro.Clicar(f, "Receber templates do REP");
-                        lidos = Lista(f);
-                        f.Close();
-                    }));
-            });
+            // The Inner Rep of this employer has no reader: it is left unticked.
+            Tela.Executar(() => status = Comunicar(TipoComunicacao.Biometrica,
+                f => ManagerTests.Controle<DataGridView>(f, "dgvComunicRep").Rows.Cast<DataGridViewRow>().Single(l => (int)l.Cells[1].Value == inner.RepId).Cells[0].Value = false,
+                f =>
+                {
+                    Assert.Contains("leitor Cama", f.Text);
+                    Roteiro.Clicar(f, "Enviar templates ao REP");
+                    noRep = TarefasConfigTests.Cliente(plus).ListarTemplates();
+                    Roteiro.Clicar(f, "Receber templates do REP");
+                    lidos = Lista(f);
+                    f.Close();
+                }));
             Assert.Equal("OK", status[plus.RepId]);
             Assert.Equal(new[] { "01234567891", "01234567892" }, noRep);
             Assert.Contains("01234567891 - Empregado 1", lidos);
@@ -376,7 +293,7 @@ namespace DriverRep.Tests
         {
             DbTests.Executar("UPDATE ConfiguracaoGeral SET repClient = true, ipServidor = '127.0.0.1', portaServidor = 3999 WHERE RepId = " + plus.RepId);
             Dictionary<int, string> status = null;
-            Tela.Executar(() => status = Comunicar(TipoComunicacao.ConfigRepClient, f => { }, r => { }));
+            Tela.Executar(() => status = Comunicar(TipoComunicacao.ConfigRepClient, Nada));
             Assert.Equal(new[] { "OK", "OK" }, new[] { status[inner.RepId], status[plus.RepId] });
             Dictionary<string, string> estado = TarefasConfigTests.Cliente(plus).LerEstado();
             Assert.Equal(new[] { "1", "127.0.0.1", "3999" }, new[] { estado["repClient"], estado["hostServidor"], estado["portaServidor"] });
@@ -387,21 +304,27 @@ namespace DriverRep.Tests
         public void Cadastro_IpOuDescricaoDeOutroRepRecusados()
         {
             DbTests.Executar("UPDATE RepBase SET Descricao = 'REP 981001' WHERE RepId = " + plus.RepId);
-            Roteiro roteiro = null;
+            List<string> mensagens = null;
             Tela.Executar(() =>
             {
-                roteiro = new Roteiro()
-                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
-                    .Responder("OK").Responder("Sim").Responder("OK")
-                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnEvento"))
-                    .Responder("OK").Responder("Não")
-                    .Em<frmModeloCadastro>(f => Roteiro.Clicar(f, "btnCancelar"));
-                Assert.Equal(DialogResult.None, AbrirCadastro(inner));
-                roteiro.Terminar();
+                using (Roteiro roteiro = new Roteiro(f =>
+                    {
+                        Clicar(f, "btnEvento");
+                        Clicar(f, "btnEvento");
+                        Clicar(f, "btnCancelar");
+                    }))
+                {
+                    // The REP's IP is another's: going on the first time, not the second.
+                    int perguntas = 0;
+                    roteiro.Negar = texto => texto.EndsWith("Deseja continuar?") && ++perguntas == 2;
+                    Assert.Equal(DialogResult.None, AbrirCadastro(inner));
+                    roteiro.Verificar();
+                    mensagens = roteiro.Mensagens;
+                }
             });
             Assert.Equal(new[] { "O IP informado já está sendo utilizado por outro REP.", "O IP informado já está sendo utilizado por outro REP. Deseja continuar?",
                 "A descrição informada já está sendo utilizada por outro REP deste empregador.", "O IP informado já está sendo utilizado por outro REP.",
-                "O IP informado já está sendo utilizado por outro REP. Deseja continuar?" }, roteiro.Mensagens);
+                "O IP informado já está sendo utilizado por outro REP. Deseja continuar?" }, mensagens);
         }
 
         [Fact]

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.ServiceProcess;
 using System.Threading;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Bio;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller;
 using BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina;
-using BrimeNo.GerenciadorRep.Bi.Dominio.Entidade;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using BrimeNo.MeldaLix;
 
@@ -122,9 +120,9 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.DriverRepService
 				// send table has been cleared.
 				ConfiguracaoInicialServico();
 
-				// BaseDirectory ends with a path separator, so plain concatenation gives the LOG
-				// folder beside the executable.
-				ManutencaoLogs.Iniciar(new String[] { AppDomain.CurrentDomain.BaseDirectory + "LOG" });
+				// The LOG folder beside the executable (BaseDirectory has no final separator under
+				// mono-service).
+				ManutencaoLogs.Iniciar(new String[] { System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LOG") });
 			}
 			catch (Exception erro)
 			{
