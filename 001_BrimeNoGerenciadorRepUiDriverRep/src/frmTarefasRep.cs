@@ -25,7 +25,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
         protected readonly ListBox lstMensagens = new ListBox();
         protected readonly FlowLayoutPanel pnlBotoes = new FlowLayoutPanel();
         protected readonly Button btnFechar = new Button();
-        protected Mensagem _mensagem = new Mensagem();
         protected RepBase _rep;
         protected int _resultado = FALHA;
         /// <summary>
@@ -221,14 +220,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             botao.Click += clique;
             pnlBotoes.Controls.Add(botao);
             return botao;
-        }
-
-        protected void SetarMensagem(string titulo, string mensagemStatus, TipoMensagem tipoMensagem, string detalheErro)
-        {
-            _mensagem.Titulo = titulo;
-            _mensagem.MensagemStatus = mensagemStatus;
-            _mensagem.TipoMensagem = tipoMensagem;
-            _mensagem.DetalheErro = detalheErro;
         }
     }
 }
