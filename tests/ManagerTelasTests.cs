@@ -426,6 +426,7 @@ namespace DriverRep.Tests
                     {
                         reps.SetItemChecked(i, reps.Items[i].ToString().StartsWith(rep.Desc + " "));
                     }
+                    Roteiro.Campo<CheckBox>(form, "chkSemHorarioVerao").Checked = false;
                     Roteiro.Campo<DateTimePicker>(form, "dtpInicio").Value = new DateTime(2031, 10, 19);
                     Roteiro.Campo<DateTimePicker>(form, "dtpFim").Value = new DateTime(2031, 10, 1);
                     Roteiro.Clicar(form, "Gravar");

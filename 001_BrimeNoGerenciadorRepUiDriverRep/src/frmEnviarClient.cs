@@ -27,14 +27,23 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                 EnvioREP fila = new EnvioREP();
                 fila.InserirEnvioREP(new EnvioRep { Rep = rep.RepId, TipoRegistro = operacao, empregadorID = rep.Empregador.EmpregadorId,
                     Cpf_responsavel = rep.CpfResponsavel ?? "", Erro = "" });
-                int id = fila.PesquisarEnvioREPPorRep(rep.RepId).ID;
+                int id = fila.PesquisarEnvioREPGeral().FindLast(p => p.Rep == rep.RepId).ID;
                 Escrever("Pedido enviado ao servidor da coleta. Aguardando...");
                 DateTime fim = DateTime.Now.AddSeconds(ESPERA_SEGUNDOS);
-                EnvioRep pedido = null;
+                EnvioRep pedido = null, visto = null;
                 while (DateTime.Now < fim && (pedido = fila.PesquisarEnvioREPGeral().Find(p => p.ID == id)) != null && !pedido.Enviado)
                 {
+                    visto = pedido;
                     Application.DoEvents();
                     Thread.Sleep(500);
+                }
+                if (pedido == null && visto != null)
+                {
+                    // O serviço apaga os pedidos que enviou: um pedido que saiu da fila foi concluído, e o
+                    // modelo da placa que ele leu fica no cadastro do REP.
+                    pedido = visto;
+                    pedido.Enviado = true;
+                    pedido.ModeloFim = new RepBase().PesquisarRepPorIDRepSenior(rep.RepId).ModeloFim;
                 }
                 if (pedido == null || !pedido.Enviado)
                 {

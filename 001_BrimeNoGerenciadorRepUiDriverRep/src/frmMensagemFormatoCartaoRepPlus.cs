@@ -1,6 +1,6 @@
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
+using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Classes;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {
@@ -67,13 +67,12 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
         {
             if (txtCpf.Visible)
             {
-                string cpf = new string(txtCpf.Text.Where(char.IsDigit).ToArray());
-                if (cpf.Length != 11)
+                if (!UIValidacoes.ValidarCpf(txtCpf.Text))
                 {
                     txtCpf.Focus();
                     return;
                 }
-                ConfiguracaoLeitorCPF = cpf;
+                ConfiguracaoLeitorCPF = UIValidacoes.SoDigitos(txtCpf.Text);
             }
             DialogResult = DialogResult.Yes;
         }

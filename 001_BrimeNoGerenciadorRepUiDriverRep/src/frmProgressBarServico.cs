@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
-using System.IO;
 using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
@@ -10,9 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 {
     /// <summary>
-    /// Inicia o serviço DriverRepBrimeno e mostra o andamento até ele rodar (no máximo 60 s). Onde
-    /// o gerenciador de serviços não existe (Mono), o serviço é iniciado pelo mono-service com o
-    /// DriverRepService.exe instalado ao lado do gerenciador.
+    /// Inicia o serviço DriverRepBrimeno e mostra o andamento até ele rodar (no máximo 60 s).
     /// </summary>
     public class frmProgressBarServico : Form
     {
@@ -70,41 +66,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                     servico.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(60));
                 }
                 return "Serviço Driver Rep iniciado.";
-            }
-            catch (NotImplementedException)
-            {
-                return IniciarMonoService();
-            }
-            catch (Exception ex)
-            {
-                ExceptionPolicy.HandleException(ex, "Politica Erro Tratado");
-                return "Não foi possível iniciar o serviço Driver Rep: " + ex.Message;
-            }
-        }
-
-        /// <summary>
-        /// mono-service com o lock em /tmp (DriverRepBrimeno.lock); ele volta logo, com o serviço
-        /// no ar, ou com erro quando o serviço já está rodando.
-        /// </summary>
-        private static string IniciarMonoService()
-        {
-            string pasta = AppDomain.CurrentDomain.BaseDirectory;
-            string exe = Path.Combine(pasta, "DriverRepService.exe");
-            if (!File.Exists(exe))
-            {
-                return "O serviço Driver Rep não está instalado em " + pasta;
-            }
-            try
-            {
-                ProcessStartInfo inicio = new ProcessStartInfo("mono-service", "-d:\"" + pasta + "\" -l:\""
-                    + Path.Combine(Path.GetTempPath(), NomeServico + ".lock") + "\" \"" + exe + "\"");
-                inicio.UseShellExecute = false;
-                using (Process processo = Process.Start(inicio))
-                {
-                    processo.WaitForExit(60000);
-                    return processo.HasExited && processo.ExitCode == 0 ? "Serviço Driver Rep iniciado."
-                        : "O serviço Driver Rep não iniciou (mono-service).";
-                }
             }
             catch (Exception ex)
             {

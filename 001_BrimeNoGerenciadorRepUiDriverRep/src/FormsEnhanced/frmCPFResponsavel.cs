@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
+using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Classes;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
 {
@@ -47,13 +47,12 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            string cpf = new string(txtCpf.Text.Where(char.IsDigit).ToArray());
-            if (cpf.Length != 11)
+            if (!UIValidacoes.ValidarCpf(txtCpf.Text))
             {
                 txtCpf.Focus();
                 return;
             }
-            Cpf = cpf;
+            Cpf = UIValidacoes.SoDigitos(txtCpf.Text);
             DialogResult = DialogResult.OK;
         }
     }
