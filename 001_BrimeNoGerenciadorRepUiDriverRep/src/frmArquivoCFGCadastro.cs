@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
+using BrimeNo.GerenciadorRep.Ui.DriverRepWin.Classes;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 
 namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
@@ -16,7 +17,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
     {
         private readonly TextBox txtEmpresa = new TextBox();
         private readonly TextBox txtCFG = new TextBox();
-        private readonly Mensagem _mensagem = new Mensagem();
         private Bi.Entidade.RepBase _repEnt;
 
         public frmArquivoCFGCadastro()
@@ -29,30 +29,21 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             StartPosition = FormStartPosition.CenterParent;
             Font = new Font("Verdana", 8.25F);
             ClientSize = new Size(480, 330);
-            Label lblEmpresa = new Label();
-            lblEmpresa.Text = "Empresa:";
-            lblEmpresa.SetBounds(12, 15, 80, 20);
-            txtEmpresa.SetBounds(96, 12, 372, 22);
             txtEmpresa.MaxLength = 150;
+            Campos.AdicionarCampo(this, "Empresa:", txtEmpresa, 12, 12, 80, 372);
             Label lblCFG = new Label();
             lblCFG.Text = "Conteúdo do arquivo:";
             lblCFG.SetBounds(12, 44, 200, 20);
             txtCFG.SetBounds(12, 66, 456, 212);
             txtCFG.Multiline = true;
             txtCFG.ScrollBars = ScrollBars.Both;
-            Button btnAbrir = new Button();
-            btnAbrir.Text = "Abrir arquivo...";
-            btnAbrir.SetBounds(12, 290, 130, 28);
+            Controls.AddRange(new Control[] { lblCFG, txtCFG });
+            Button btnAbrir = Campos.AdicionarBotao(this, "Abrir arquivo...", 12, 290, 130);
             btnAbrir.Click += btnAbrir_Click;
-            Button btnGravar = new Button();
-            btnGravar.Text = "Gravar";
-            btnGravar.SetBounds(282, 290, 90, 28);
+            Button btnGravar = Campos.AdicionarBotao(this, "Gravar", 282, 290, 90);
             btnGravar.Click += btnGravar_Click;
-            Button btnCancelar = new Button();
-            btnCancelar.Text = "Cancelar";
+            Button btnCancelar = Campos.AdicionarBotao(this, "Cancelar", 378, 290, 90);
             btnCancelar.DialogResult = DialogResult.Cancel;
-            btnCancelar.SetBounds(378, 290, 90, 28);
-            Controls.AddRange(new Control[] { lblEmpresa, txtEmpresa, lblCFG, txtCFG, btnAbrir, btnGravar, btnCancelar });
             CancelButton = btnCancelar;
         }
 
@@ -84,8 +75,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             {
                 if (txtEmpresa.Text.Trim() == "" || txtCFG.Text.Trim() == "")
                 {
-                    SetarMensagem(Text, "Informe a empresa e o conteúdo do arquivo CFG.", TipoMensagem.Aviso, null);
-                    new frmMensagem().ShowDialog(_mensagem, this);
+                    ErroTela.Mostrar(this, Text, "Informe a empresa e o conteúdo do arquivo CFG.", TipoMensagem.Aviso);
                     return;
                 }
                 new ArquivoCFGBI().GravarArquivoCFG(_repEnt.RepId, txtEmpresa.Text.Trim(), txtCFG.Text);
@@ -96,17 +86,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                 bool rethrow = ExceptionPolicy.HandleException(ex, "Politica Ui");
                 if (rethrow) { throw; }
 
-                SetarMensagem(Text, Properties.Resources.errALTERAR, TipoMensagem.Erro, ex.Message);
-                new frmMensagem().ShowDialog(_mensagem, this);
+                ErroTela.Mostrar(this, Text, Properties.Resources.errALTERAR, TipoMensagem.Erro, ex.Message);
             }
-        }
-
-        private void SetarMensagem(string titulo, string mensagemStatus, TipoMensagem tipoMensagem, string detalheErro)
-        {
-            _mensagem.Titulo = titulo;
-            _mensagem.MensagemStatus = mensagemStatus;
-            _mensagem.TipoMensagem = tipoMensagem;
-            _mensagem.DetalheErro = detalheErro;
         }
     }
 }

@@ -29,24 +29,17 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             StartPosition = FormStartPosition.CenterParent;
             Font = new Font("Verdana", 8.25F);
             ClientSize = new Size(380, 130);
-            Label lblMascara = new Label();
-            lblMascara.Text = "Máscara:";
-            lblMascara.SetBounds(12, 15, 120, 20);
-            txtMascara.SetBounds(136, 12, 232, 22);
             txtMascara.MaxLength = 50;
+            Campos.AdicionarCampo(this, "Máscara:", txtMascara, 12, 12, 120, 232);
             lblDigitosFixos.Text = "Dígitos fixos:";
             lblDigitosFixos.SetBounds(12, 47, 120, 20);
             numDigitosFixos.SetBounds(136, 44, 70, 22);
             numDigitosFixos.Maximum = 20;
-            Button btnOk = new Button();
-            btnOk.Text = "OK";
+            Controls.AddRange(new Control[] { lblDigitosFixos, numDigitosFixos });
+            Button btnOk = Campos.AdicionarBotao(this, "OK", 182, 90, 90);
             btnOk.DialogResult = DialogResult.OK;
-            btnOk.SetBounds(182, 90, 90, 28);
-            Button btnCancelar = new Button();
-            btnCancelar.Text = "Cancelar";
+            Button btnCancelar = Campos.AdicionarBotao(this, "Cancelar", 278, 90, 90);
             btnCancelar.DialogResult = DialogResult.Cancel;
-            btnCancelar.SetBounds(278, 90, 90, 28);
-            Controls.AddRange(new Control[] { lblMascara, txtMascara, lblDigitosFixos, numDigitosFixos, btnOk, btnCancelar });
             AcceptButton = btnOk;
             CancelButton = btnCancelar;
         }

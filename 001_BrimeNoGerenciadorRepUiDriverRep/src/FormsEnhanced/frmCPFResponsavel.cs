@@ -31,15 +31,11 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
             lblCpf.SetBounds(12, 10, 316, 32);
             txtCpf.SetBounds(12, 44, 150, 22);
             txtCpf.MaxLength = 14;
-            Button btnOk = new Button();
-            btnOk.Text = "OK";
-            btnOk.SetBounds(144, 74, 90, 28);
+            Controls.AddRange(new Control[] { lblCpf, txtCpf });
+            Button btnOk = Campos.AdicionarBotao(this, "OK", 144, 74, 90);
             btnOk.Click += btnOk_Click;
-            Button btnCancelar = new Button();
-            btnCancelar.Text = "Cancelar";
+            Button btnCancelar = Campos.AdicionarBotao(this, "Cancelar", 238, 74, 90);
             btnCancelar.DialogResult = DialogResult.Cancel;
-            btnCancelar.SetBounds(238, 74, 90, 28);
-            Controls.AddRange(new Control[] { lblCpf, txtCpf, btnOk, btnCancelar });
             AcceptButton = btnOk;
             CancelButton = btnCancelar;
             Load += delegate { Interface.RecuperarLayout(this); };
