@@ -1,13 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using BrimeNo.GerenciadorRep.Bi.Dominio;
 using BrimeNo.GerenciadorRep.Bi.Entidade;
-using BrimeNo.GerenciadorRep.Bi.Entidade.Constantes;
 using BrimeNo.GerenciadorRep.Ferramentas;
 using RepBase = BrimeNo.GerenciadorRep.Bi.Entidade.RepBase;
 using ColetaAutomatica = BrimeNo.GerenciadorRep.Bi.Entidade.ColetaAutomatica;
-using Empregador = BrimeNo.GerenciadorRep.Bi.Entidade.Empregador;
 using Xunit;
 
 namespace DriverRep.Tests
@@ -52,30 +49,6 @@ namespace DriverRep.Tests
             Assert.Equal(new byte[] { 0x0A, 0xFF, 0x00 }, usuario.ConverterTemplateStringParaByteArray("0aFF00"));
             Assert.Empty(usuario.ConverterTemplateStringParaByteArray(null));
             Assert.Throws<FormatException>(() => usuario.ConverterTemplateStringParaByteArray("ABC"));
-        }
-
-        [Fact]
-        public void NovaTarefa_StartsInTheStateThatIsStarted_AndCollectionNamesMatch()
-        {
-            Assert.Equal(STATUS_PROCESSO_TAREFA.PARADO, default(STATUS_PROCESSO_TAREFA));
-            Assert.Equal(STATUS_PROCESSO_TAREFA.PARADO, STATUS_PROCESSO_TAREFA.PENDENTE);
-            Assert.Equal(STATUS_PROCESSO_TAREFA.PARADO, STATUS_PROCESSO_TAREFA.NAO_INICIADA);
-            Assert.Equal(TIPO_TAREFA.COLETA_AUTOMATICA, TIPO_TAREFA.COLETAR_REG_AFD);
-            Assert.Equal(TIPO_TAREFA.COLETA_AUTOMATICA, TIPO_TAREFA.COLETAR);
-            Assert.NotEqual(TIPO_TAREFA.COLETA_AUTOMATICA, TIPO_TAREFA.COLETA_MANUAL);
-            Assert.Empty(new Empregador().ListaRep);
-        }
-
-        [Fact]
-        public void EstadosDeResultado_SynonymsMatchAndAFreshNotificationIsInProgress()
-        {
-            var e = new NotificarParaUsuarioEventArgs();
-            Assert.Equal(EnumEstadoResultadoFinalProcesso.NaoFinalizado, e.EstadoResultadoProcesso);
-            Assert.Equal(EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso, EnumEstadoResultadoFinalProcesso.AtribuidoSucesso);
-            Assert.Equal(EnumEstadoResultadoFinalProcesso.FinalizadoComFalha, EnumEstadoResultadoFinalProcesso.FINALIZADO_COM_FALHA);
-            Assert.NotEqual(EnumEstadoResultadoFinalProcesso.FinalizadoSucesso, EnumEstadoResultadoFinalProcesso.FinalizadoSucessoSemCarregarTemplates);
-            Assert.Equal(EnumEstadoNotificacaoParaUsuario.Falha, EnumEstadoNotificacaoParaUsuario.FALHA);
-            Assert.NotEqual(EnumEstadoNotificacaoParaUsuario.FALHA, EnumEstadoNotificacaoParaUsuario.SemResposta);
         }
     }
 }

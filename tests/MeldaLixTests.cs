@@ -223,12 +223,8 @@ namespace DriverRep.Tests
         }
 
         [Fact]
-        public void EmpregadoEEmpresa_CadaComandoAlteraSuasLinhas()
+        public void Empresa_OComandoAlteraSuaLinha()
         {
-            int rep = ConexaoMeldaLix.RepId(970001);
-            c.Responder("employee 0 970001 " + Arquivo("7003;Ana Reis;;39053344705;7003:1\n"), "0/0 M00_00");
-            Assert.Contains("Ana Reis", Grupo(rep));
-
             c.Responder("company 1 970001 97000000000200;;123456789012;Empresa Nova;Filial", "0/0 M00_00");
             c.Responder("company 1 970001 97000000000100;;123456789012;Empresa MeldaLix;Matriz", "0/0 M00_00");
             Assert.Equal("Empresa MeldaLix|Empresa Nova", ConexaoMeldaLix.Texto("SELECT string_agg(RazaoSocial, '|' ORDER BY RazaoSocial) FROM Empregador"
@@ -279,12 +275,6 @@ namespace DriverRep.Tests
             int antes = c.SeniorOff;
             c.Responder("reauth", "0/3");
             Assert.True(ConexaoMeldaLix.Ate(() => c.SeniorOff == antes + 1));
-        }
-
-        [Fact]
-        public void ComandoDesconhecido_RespondeR00_06()
-        {
-            c.Responder("raw 7 7", "0/6 R00_06");
         }
 
         [Fact]

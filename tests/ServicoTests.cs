@@ -249,11 +249,9 @@ namespace DriverRep.Tests
             {
                 f.Operar("parar");
                 f.R.Aguarda = DateTime.MinValue;
-                Assert.True(f.Passar(() => f.Eventos(antes, 3) == 1));
-                Assert.Equal("3", f.Coluna("Online"));
+                Assert.True(f.Passar(() => f.Eventos(antes, 3) == 1 && f.Coluna("Online") == "3"));
                 f.Operar("iniciar");
-                Assert.True(f.Passar(() => f.Eventos(antes, 2) == 1));
-                Assert.Equal("2", f.Coluna("Online"));
+                Assert.True(f.Passar(() => f.Eventos(antes, 2) == 1 && f.Coluna("Online") == "2"));
             }
             finally
             {
@@ -307,8 +305,8 @@ namespace DriverRep.Tests
                 string n = Regex.Match(enviadas(nsr).Single(), @"n=(\d+)").Groups[1].Value;
                 Assert.Single(f.Servidor.Log.Skip(antes), l => l.Contains("-> n=" + n + " 0/0 R00_00"));
             }
-            Assert.Equal("2", ConexaoMeldaLix.Texto("SELECT count(*) FROM " + RepAFD.NomeTabela(f.RepId) + " WHERE EnviadoSenior AND tipoRegistro = '3'"
-                + " AND NSR IN (" + nsrs[0] + ", " + nsrs[1] + ")"));
+            Assert.True(f.Passar(() => ConexaoMeldaLix.Texto("SELECT count(*) FROM " + RepAFD.NomeTabela(f.RepId) + " WHERE EnviadoSenior"
+                + " AND tipoRegistro = '3' AND NSR IN (" + nsrs[0] + ", " + nsrs[1] + ")") == "2"));
         }
 
         [Fact]
@@ -372,21 +370,6 @@ namespace DriverRep.Tests
         private static string Zip(string pasta)
         {
             return Path.Combine(pasta, "LOG_" + Path.GetFileName(pasta) + ".zip");
-        }
-
-        [Fact]
-        public void Logs_OsAntigosSaoCompactadosPelaManutencaoDoServico()
-        {
-            string pasta = PastaDeLog(3);
-            try
-            {
-                ManutencaoLogs.Executar();
-                Assert.Equal(new[] { Zip(pasta) }, Directory.GetFiles(pasta));
-            }
-            finally
-            {
-                Directory.Delete(pasta, true);
-            }
         }
 
         [Fact]

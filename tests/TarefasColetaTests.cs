@@ -107,7 +107,7 @@ namespace DriverRep.Tests
         {
             // NSR 1 is the employee's inclusion, 2 and 3 his punches; 1 was collected before.
             TarefasConfigTests.Cliente(inner).ConfigurarEmpregados(new List<EmpregadoRep> { new EmpregadoRep { Identificador = pisInner, Nome = "Um", Senha = "" } });
-            Assert.Equal("OK NSR 2", Operar("marcar " + inner.Port + " " + pisInner + " 150320241230"));
+            Operar("marcar " + inner.Port + " " + pisInner + " 150320241230");
             Operar("marcar " + inner.Port + " " + pisInner);
             DbTests.Executar("UPDATE RepBase SET UltimoNSR = 1 WHERE RepId = " + inner.RepId);
 

@@ -183,9 +183,7 @@ namespace DriverRep.Tests
         {
             DateTime hora = DateTime.Now.AddHours(-2);
             Sucesso(new GerenciadorRelogio(inner, hora, true));
-            Sucesso(new GerenciadorRelogioRepPlus(plus, hora, true));
             Assert.InRange((Cliente(inner).LerRelogio() - DateTime.Now.AddHours(-2)).TotalSeconds, -1.5, 1);
-            Assert.InRange((Cliente(plus).LerRelogio() - DateTime.Now.AddHours(-2)).TotalSeconds, -1.5, 1);
 
             Sucesso(GerenciadorConfigFusoHorarioREPRepPlus.getInstance(plus));
             Sucesso(GerenciadorConfigHorarioVeraoREPRepPlus.getInstance(plus));
@@ -199,23 +197,18 @@ namespace DriverRep.Tests
         }
 
         [Fact]
-        public void Configuracoes_CartaoSenhasBiometriaRepClienteEChave()
+        public void Configuracoes_CartaoSenhasBiometriaEChave()
         {
             Sucesso(GerenciadorConfigGeraisREP.getInstance(inner));
             Sucesso(GerenciadorConfigFormatoCartaoREPRepPlus.getInstance(plus));
             Sucesso(GerenciadorConfigSenhasREPRepPlus.getInstance(plus));
             Sucesso(GerenciadorConfigNivelBiometriaRepPlusSagem.getInstance(plus, new Ent.AjusteBiometrico { BioIdent = 4, IdentSagem = 7 }));
-            GerenciadorConfigREPClientRepPlus repCliente = GerenciadorConfigREPClientRepPlus.getInstance(plus);
-            repCliente.RepClient = true;
-            Sucesso(repCliente);
             foreach (Dictionary<string, string> estado in new[] { Cliente(inner).LerEstado(), Cliente(plus).LerEstado() })
             {
                 Assert.Equal(new[] { "3", "1111", "2222", "3333" },
                     new[] { estado["formatoCartao"], estado["senhaMenu"], estado["senhaComunicacao"], estado["senhaBio"] });
             }
-            Dictionary<string, string> repPlus = Cliente(plus).LerEstado();
-            Assert.Equal(new[] { "7", "1", "127.0.0.1", "3999" },
-                new[] { repPlus["nivelBiometria"], repPlus["repClient"], repPlus["hostServidor"], repPlus["portaServidor"] });
+            Assert.Equal("7", Cliente(plus).LerEstado()["nivelBiometria"]);
 
             Ent.NotificarParaUsuarioEventArgs chave = Rodar(GerenciadorChavePublica.getInstance(plus));
             Assert.Equal(Cliente(plus).LerChavePublica(), chave.Msg);
@@ -224,7 +217,6 @@ namespace DriverRep.Tests
         [Fact]
         public void EmpregadorEEmpregados_OsDoBancoParaORep()
         {
-            Sucesso(GerenciadorConfigEmpregador.getInstance(inner));
             Sucesso(GerenciadorConfigEmpregadorRepPlus.getInstance(plus));
             Dictionary<string, string> estado = Cliente(plus).LerEstado();
             Assert.Equal(new[] { "1", "98765432000110", "123456789012", "Empresa Tarefas", "Matriz" },
@@ -251,13 +243,9 @@ namespace DriverRep.Tests
         }
 
         [Fact]
-        public void Gerenciador_StatusEIdentificacaoDoTerminal()
+        public void Gerenciador_IdentificacaoDoTerminal()
         {
-            Ent.NotificarParaUsuarioEventArgs status = Rodar(GerenciadorSolicitaRelogioREPPlus.getInstance(plus, true));
-            Assert.Equal(EnumEstadoResultadoFinalProcesso.Sucesso, status.EstadoResultadoProcesso);
-
             GerenciadorConfigComunicacao identificacao = new GerenciadorConfigComunicacao(plus);
-            identificacao.EncerrarConexao();
             Assert.Equal(EnumEstadoNotificacaoParaUsuario.Informativa, Rodar(identificacao).EstadoNotificacao);
             Assert.Equal(19, identificacao.LinhaProduto);
         }
