@@ -285,7 +285,10 @@ namespace DriverRep.Tests
                     }
                 });
             });
-            Assert.True(new Operador().VerificarSenha("96000000189", "senha2"));
+            // The password changed to senha2: the change the screen uses takes senha2 as the current
+            // password and no longer senha1 (each call sets the password it checks, so none changes it).
+            Assert.False(new Operador().AlterarSenha("96000000189", "senha1", "senha1"));
+            Assert.True(new Operador().AlterarSenha("96000000189", "senha2", "senha2"));
         }
 
         [Fact]

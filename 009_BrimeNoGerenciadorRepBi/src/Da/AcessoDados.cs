@@ -9,7 +9,8 @@ namespace BrimeNo.GerenciadorRep.Da
     /// <summary>
     /// Base of the data classes of REPs, people and settings: runs one statement with its
     /// parameters in the data layer's catch pattern (the message goes in ex.Data["mensagem"] and
-    /// "Politica Da" decides), and reads columns by name with NULL as the type's default.
+    /// "Politica Da" decides) with no message of its own; the readers (NULL as the type's default)
+    /// are AcessoBancoComando's.
     /// </summary>
     public abstract class AcessoDados : AcessoBancoComando
     {
@@ -34,8 +35,7 @@ namespace BrimeNo.GerenciadorRep.Da
         /// </summary>
         protected int ConsultarInteiro(string sql, params DbParameter[] parametros)
         {
-            List<int> valores = Consultar(sql, dr => Inteiro(dr, 0), parametros);
-            return valores.Count > 0 ? valores[0] : 0;
+            return ConsultarInteiro(sql, null, parametros);
         }
 
         /// <summary>
@@ -44,40 +44,6 @@ namespace BrimeNo.GerenciadorRep.Da
         protected DbParameter ValidaListaInteiros(string nome, int[] valores)
         {
             return ConexaoDao.getInstance().Provedor.Parametro(nome, DbType.Object, valores);
-        }
-
-        protected static int Inteiro(DbDataReader dr, int i)
-        {
-            return dr.IsDBNull(i) ? 0 : Convert.ToInt32(dr.GetValue(i));
-        }
-
-        protected static int Inteiro(DbDataReader dr, string coluna)
-        {
-            return Inteiro(dr, dr.GetOrdinal(coluna));
-        }
-
-        protected static string Texto(DbDataReader dr, string coluna)
-        {
-            int i = dr.GetOrdinal(coluna);
-            return dr.IsDBNull(i) ? "" : dr.GetString(i);
-        }
-
-        protected static bool Booleano(DbDataReader dr, string coluna)
-        {
-            int i = dr.GetOrdinal(coluna);
-            return !dr.IsDBNull(i) && Convert.ToBoolean(dr.GetValue(i));
-        }
-
-        protected static DateTime Data(DbDataReader dr, string coluna)
-        {
-            int i = dr.GetOrdinal(coluna);
-            return dr.IsDBNull(i) ? DateTime.MinValue : dr.GetDateTime(i);
-        }
-
-        protected static ulong Cartao(DbDataReader dr, string coluna)
-        {
-            int i = dr.GetOrdinal(coluna);
-            return dr.IsDBNull(i) ? 0 : Convert.ToUInt64(dr.GetValue(i));
         }
     }
 }

@@ -51,12 +51,11 @@ namespace BrimeNo.GerenciadorRep.Da
 
         private int PesquisarEmpregado(string coluna, int digitos, string idRegistro, int empregadorId)
         {
-            string numero = new string(Array.FindAll((idRegistro ?? "").ToCharArray(), char.IsDigit)).PadLeft(digitos, '0');
-            List<int> ids = Pesquisar("SELECT EmpregadoId FROM Empregado WHERE EmpregadorId = @EmpregadorId "
-                                    + "AND lpad(regexp_replace(COALESCE(" + coluna + ", ''), '[^0-9]', '', 'g'), @Digitos, '0') = @Numero ORDER BY EmpregadoId",
-                "Não foi possível pesquisar o empregado.", dr => LerInteiro(dr, "EmpregadoId"),
+            string numero = Bi.Dominio.Controller.Maquina.GerenciadorConfigEmpregador.Digitos(idRegistro).PadLeft(digitos, '0');
+            return ConsultarInteiro("SELECT EmpregadoId FROM Empregado WHERE EmpregadorId = @EmpregadorId "
+                                  + "AND lpad(regexp_replace(COALESCE(" + coluna + ", ''), '[^0-9]', '', 'g'), @Digitos, '0') = @Numero ORDER BY EmpregadoId",
+                "Não foi possível pesquisar o empregado.",
                 ValidaInteiro("@EmpregadorId", empregadorId), ValidaInteiro("@Digitos", digitos), ValidaString("@Numero", numero));
-            return ids.Count > 0 ? ids[0] : 0;
         }
 
         /// <summary>
@@ -90,7 +89,7 @@ namespace BrimeNo.GerenciadorRep.Da
             List<DateTime> datas = Pesquisar("SELECT MAX(DataCadastro) AS DataCadastro FROM " + Bi.Dominio.TemplateBio.TabelaDaTecnologia(tipoTemplate)
                                            + " WHERE EmpregadoID = @EmpregadoID",
                 "Não foi possível pesquisar os templates do empregado.",
-                dr => dr["DataCadastro"] is DBNull ? DateTime.MinValue : Convert.ToDateTime(dr["DataCadastro"]), ValidaInteiro("@EmpregadoID", empregadoID));
+                dr => Data(dr, "DataCadastro"), ValidaInteiro("@EmpregadoID", empregadoID));
             return datas.Count > 0 ? datas[0] : DateTime.MinValue;
         }
 

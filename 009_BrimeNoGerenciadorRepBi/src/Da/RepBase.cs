@@ -14,7 +14,7 @@ namespace BrimeNo.GerenciadorRep.Da
         /// </summary>
         public List<int> PesquisarRepsProcessandoListaSenior()
         {
-            return Consultar("SELECT RepId FROM RepBase WHERE ProcessandoLista ORDER BY RepId", dr => Inteiro(dr, 0));
+            return Consultar("SELECT RepId FROM RepBase WHERE ProcessandoLista ORDER BY RepId", dr => LerInteiro(dr, 0));
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace BrimeNo.GerenciadorRep.Da
         public void PesquisarSituacaoListaSenior(int repId, out bool processandoLista, out bool sincronizado)
         {
             List<bool[]> linhas = Consultar("SELECT ProcessandoLista, Sincronizado FROM RepBase WHERE RepId = @RepId",
-                dr => new bool[] { Booleano(dr, "ProcessandoLista"), Booleano(dr, "Sincronizado") }, ValidaInteiro("@RepId", repId));
+                dr => new bool[] { LerBIT(dr, "ProcessandoLista"), LerBIT(dr, "Sincronizado") }, ValidaInteiro("@RepId", repId));
             processandoLista = linhas.Count > 0 && linhas[0][0];
             sincronizado = linhas.Count > 0 && linhas[0][1];
         }

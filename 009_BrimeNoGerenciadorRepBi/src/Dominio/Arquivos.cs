@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using BrimeNo.GerenciadorRep.Da.Conexao;
@@ -30,10 +29,10 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         /// </summary>
         public void InserirArquivoAFD(Entidade.ArquivoBilhete arquivoEnt)
         {
-            arquivoEnt.ArquivoId = Pesquisar("INSERT INTO ArquivoBilhete (EmpregadorId, RepId, NomeArquivo, DataGeracao)"
+            arquivoEnt.ArquivoId = ConsultarInteiro("INSERT INTO ArquivoBilhete (EmpregadorId, RepId, NomeArquivo, DataGeracao)"
                 + " VALUES (@EmpregadorId, @RepId, @NomeArquivo, @DataGeracao) RETURNING ArquivoId", "Não foi possível registrar o arquivo AFD.",
-                dr => LerInteiro(dr, "ArquivoId"), ValidaInteiro("@EmpregadorId", arquivoEnt.EmpregadorId), ValidaInteiro("@RepId", arquivoEnt.RepId),
-                ValidaString("@NomeArquivo", arquivoEnt.NomeArquivo), ValidaData("@DataGeracao", arquivoEnt.DataGeracao))[0];
+                ValidaInteiro("@EmpregadorId", arquivoEnt.EmpregadorId), ValidaInteiro("@RepId", arquivoEnt.RepId),
+                ValidaString("@NomeArquivo", arquivoEnt.NomeArquivo), ValidaData("@DataGeracao", arquivoEnt.DataGeracao));
         }
 
         /// <summary>
@@ -56,7 +55,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
             arquivo.EmpregadorId = LerInteiro(dr, "EmpregadorId");
             arquivo.RepId = LerInteiro(dr, "RepId");
             arquivo.NomeArquivo = LerString(dr, "NomeArquivo");
-            arquivo.DataGeracao = dr["DataGeracao"] is DBNull ? DateTime.MinValue : Convert.ToDateTime(dr["DataGeracao"]);
+            arquivo.DataGeracao = Data(dr, "DataGeracao");
             return arquivo;
         }
     }
@@ -74,7 +73,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         {
             List<Entidade.ArquivoCFGEntity> lista = Pesquisar("SELECT ID, NomeEmpresa, CFG FROM ArquivoCFG WHERE RepId = @RepId ORDER BY ID DESC LIMIT 1",
                 "Não foi possível pesquisar o arquivo CFG do REP.",
-                dr => new Entidade.ArquivoCFGEntity() { ID = LerInteiro(dr, "ID"), NomeEmpresa = LerString(dr, "NomeEmpresa"), CFG = LerString(dr, "CFG") ?? "" },
+                dr => new Entidade.ArquivoCFGEntity() { ID = LerInteiro(dr, "ID"), NomeEmpresa = LerString(dr, "NomeEmpresa"), CFG = Texto(dr, "CFG") },
                 ValidaInteiro("@RepId", repId));
             return lista.Count > 0 ? lista[0] : new Entidade.ArquivoCFGEntity() { CFG = "" };
         }
@@ -96,16 +95,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
     }
 
     /// <summary>
-    /// O horário em que o gerenciador gera o arquivo AFD (uma linha).
+    /// O horário em que o gerenciador gera o arquivo AFD; o gerenciador não lê nada dele.
     /// </summary>
-    public class HorarioGerarArquivoAFD : AcessoBancoComando
+    public class HorarioGerarArquivoAFD
     {
         public static Entidade.HorarioGerarArquivoAFD PesquisarHorarioGerarArquivoAFD()
         {
-            List<Entidade.HorarioGerarArquivoAFD> lista = new HorarioGerarArquivoAFD().Pesquisar("SELECT Habilitado, Horario FROM HorarioGerarArquivoAFD LIMIT 1",
-                "Não foi possível pesquisar o horário de geração do arquivo AFD.",
-                dr => new Entidade.HorarioGerarArquivoAFD() { Habilitado = LerBIT(dr, "Habilitado"), Horario = (TimeSpan)dr["Horario"] });
-            return lista.Count > 0 ? lista[0] : new Entidade.HorarioGerarArquivoAFD();
+            return new Entidade.HorarioGerarArquivoAFD();
         }
     }
 }

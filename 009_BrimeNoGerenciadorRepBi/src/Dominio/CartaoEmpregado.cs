@@ -5,7 +5,7 @@ using BrimeNo.GerenciadorRep.Da;
 namespace BrimeNo.GerenciadorRep.Bi.Dominio
 {
     /// <summary>
-    /// The cards (with the employee's photo) that each facial reader holds.
+    /// The cards that each facial reader holds.
     /// </summary>
     public class CartaoEmpregado : AcessoDados
     {

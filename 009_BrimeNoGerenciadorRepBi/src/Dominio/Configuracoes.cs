@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using BrimeNo.GerenciadorRep.Da;
@@ -16,13 +15,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
                 + " UnificaColetaAFD, Modelo, TempoEnvioAutomatico FROM ConfiguracoesGerais LIMIT 1", dr =>
                 {
                     Entidade.ConfiguracoesGerais config = new Entidade.ConfiguracoesGerais();
-                    config.RedeRemota = Booleano(dr, "RedeRemota");
-                    config.GrupoEmpregados = Booleano(dr, "GrupoEmpregados");
-                    config.DuasDigitais = Booleano(dr, "DuasDigitais");
-                    config.PortaleitorFacial = Inteiro(dr, "PortaleitorFacial");
-                    config.UnificaColetaAFD = Booleano(dr, "UnificaColetaAFD");
-                    config.Modelo = (Entidade.ConfiguracoesGerais.ModeloEnvioTemplate)Inteiro(dr, "Modelo");
-                    config.TempoEnvioAutomatico = Inteiro(dr, "TempoEnvioAutomatico");
+                    config.RedeRemota = LerBIT(dr, "RedeRemota");
+                    config.GrupoEmpregados = LerBIT(dr, "GrupoEmpregados");
+                    config.DuasDigitais = LerBIT(dr, "DuasDigitais");
+                    config.PortaleitorFacial = LerInteiro(dr, "PortaleitorFacial");
+                    config.UnificaColetaAFD = LerBIT(dr, "UnificaColetaAFD");
+                    config.Modelo = (Entidade.ConfiguracoesGerais.ModeloEnvioTemplate)LerInteiro(dr, "Modelo");
+                    config.TempoEnvioAutomatico = LerInteiro(dr, "TempoEnvioAutomatico");
                     return config;
                 });
             return lista.Count > 0 ? lista[0] : new Entidade.ConfiguracoesGerais();
@@ -73,13 +72,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
                 + " ColetaAutoIntervaloIndex, NomeMaquina, Servidor, VerificarStatusPapel, TempoEnvioStatusPapel FROM ColetaAutomatica LIMIT 1", dr =>
                 {
                     Entidade.ColetaAutomatica coleta = new Entidade.ColetaAutomatica();
-                    coleta.ColetaAutoHabilitada = Booleano(dr, "ColetaAutoHabilitada");
-                    coleta.ColetaProgHabilitada = Booleano(dr, "ColetaProgHabilitada");
-                    coleta.ColetaAutoIntervaloIndex = Inteiro(dr, "ColetaAutoIntervaloIndex");
+                    coleta.ColetaAutoHabilitada = LerBIT(dr, "ColetaAutoHabilitada");
+                    coleta.ColetaProgHabilitada = LerBIT(dr, "ColetaProgHabilitada");
+                    coleta.ColetaAutoIntervaloIndex = LerInteiro(dr, "ColetaAutoIntervaloIndex");
                     coleta.NomeMaquina = Texto(dr, "NomeMaquina");
-                    coleta.Servidor = Booleano(dr, "Servidor");
-                    coleta.VerificarStatusPapel = Booleano(dr, "VerificarStatusPapel");
-                    coleta.TempoEnvioStatusPapel = Inteiro(dr, "TempoEnvioStatusPapel");
+                    coleta.Servidor = LerBIT(dr, "Servidor");
+                    coleta.VerificarStatusPapel = LerBIT(dr, "VerificarStatusPapel");
+                    coleta.TempoEnvioStatusPapel = LerInteiro(dr, "TempoEnvioStatusPapel");
                     return coleta;
                 });
             return lista.Count > 0 ? lista[0] : new Entidade.ColetaAutomatica();
@@ -150,8 +149,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         /// </summary>
         public static bool PermissaoColeta()
         {
-            string nomeMaquina = PesquisarColetaAutomatica().NomeMaquina;
-            return Environment.MachineName.ToUpper().Trim().Equals(nomeMaquina);
+            return EnvironmentHelper.VerifyMachineName(PesquisarColetaAutomatica().NomeMaquina);
         }
 
         /// <summary>

@@ -301,8 +301,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         private static Entidade.Empregado LerEmpregado(DbDataReader dr)
         {
             Entidade.Empregado empregado = new Entidade.Empregado();
-            empregado.EmpregadoId = Inteiro(dr, "EmpregadoId");
-            empregado.EmpregadorId = Inteiro(dr, "EmpregadorId");
+            empregado.EmpregadoId = LerInteiro(dr, "EmpregadoId");
+            empregado.EmpregadorId = LerInteiro(dr, "EmpregadorId");
             empregado.PersonId = Texto(dr, "PersonId");
             empregado.Nome = Texto(dr, "Nome");
             empregado.NomeExibicao = Texto(dr, "NomeExibicao");
@@ -313,8 +313,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
             empregado.CartaoProx = Cartao(dr, "CartaoProx");
             empregado.Teclado = Cartao(dr, "Teclado");
             empregado.Senha = Texto(dr, "Senha");
-            empregado.VerificaBiometria = Booleano(dr, "VerificaBiometria");
-            empregado.AcaoImportacao = Inteiro(dr, "AcaoImportacao");
+            empregado.VerificaBiometria = LerBIT(dr, "VerificaBiometria");
+            empregado.AcaoImportacao = LerInteiro(dr, "AcaoImportacao");
             return empregado;
         }
     }

@@ -98,12 +98,12 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         private static Entidade.Empregador LerEmpregador(DbDataReader dr)
         {
             Entidade.Empregador empregador = new Entidade.Empregador();
-            empregador.EmpregadorId = Inteiro(dr, "EmpregadorId");
+            empregador.EmpregadorId = LerInteiro(dr, "EmpregadorId");
             empregador.EmpregadorDesc = Texto(dr, "EmpregadorDesc");
             empregador.RazaoSocial = Texto(dr, "RazaoSocial");
             empregador.Cnpj = Texto(dr, "Cnpj");
             empregador.Cpf = Texto(dr, "Cpf");
-            empregador.isCnpj = Booleano(dr, "isCnpj");
+            empregador.isCnpj = LerBIT(dr, "isCnpj");
             empregador.Cei = Texto(dr, "Cei");
             empregador.Local = Texto(dr, "Local");
             return empregador;

@@ -402,7 +402,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
             usuario.IdEnvioTemplate = LerInteiro(dr, "IdEnvioTemplate");
             usuario.EmpregadoId = LerInteiro(dr, "empregadoID");
             usuario.EmpregadorID = LerInteiro(dr, "empregadorID");
-            usuario.IdBiometria = dr["Cartao"] is DBNull ? 0 : Convert.ToUInt64(dr["Cartao"]);
+            usuario.IdBiometria = Cartao(dr, "Cartao");
             usuario.Nome = LerString(dr, "Nome");
             usuario.Senha = LerString(dr, "Senha");
             usuario.Acao = LerString(dr, "Acao");

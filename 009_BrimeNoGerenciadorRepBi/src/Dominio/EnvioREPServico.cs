@@ -11,19 +11,22 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
     /// </summary>
     public partial class EnvioREP
     {
+        /// <summary>
+        /// Como PesquisarEnvioTemplatesREPPorRepSenior (o tipo de terminal não muda a fila).
+        /// </summary>
         public SortableBindingList<UsuarioBio> PesquisarEnvioTemplatesREPPorRepPlusSenior(int repId)
         {
-            return PesquisarPendentes(repId, null, "TemplatesNitgen");
+            return PesquisarEnvioTemplatesREPPorRepSenior(repId, 0);
         }
 
         public SortableBindingList<UsuarioBio> PesquisarEnvioTemplatesCamaREPPorRepPlusSenior(int repId)
         {
-            return PesquisarPendentes(repId, null, "TemplatesCama");
+            return PesquisarEnvioTemplatesCamaREPPorRepSenior(repId);
         }
 
         public SortableBindingList<UsuarioBio> PesquisarEnvioTemplatesSagemREPPorRepPlusSenior(int repId)
         {
-            return PesquisarPendentes(repId, null, "TemplatesSagem");
+            return PesquisarEnvioTemplatesSagemREPPorRepSenior(repId);
         }
 
         /// <summary>

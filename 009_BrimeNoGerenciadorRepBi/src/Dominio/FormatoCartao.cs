@@ -78,14 +78,15 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
 
         /// <summary>
         /// The format as the configuration keeps it, or as the list offers it when the
-        /// configuration keeps another one.
+        /// configuration keeps another one (Origem puts the configuration's row first).
         /// </summary>
         private static Entidade.FormatoCartao Pesquisar(int tipo, int formatoCartaoID, int configId)
         {
             FormatoCartao dao = new FormatoCartao();
-            List<Entidade.FormatoCartao> lista = dao.Consultar("SELECT formatoCartaoID, formatoCartao, numDigitosFixos FROM FormatoCartaoConfiguracao"
+            List<Entidade.FormatoCartao> lista = dao.Consultar("SELECT formatoCartaoID, formatoCartao, numDigitosFixos, 0 AS Origem FROM FormatoCartaoConfiguracao"
                 + " WHERE ConfiguracaoId = @ConfiguracaoId AND Tipo = @Tipo AND formatoCartaoID = @formatoCartaoID"
-                + " UNION ALL SELECT formatoCartaoID, formatoCartao, numDigitosFixos FROM FormatoCartao WHERE Tipo = @Tipo AND formatoCartaoID = @formatoCartaoID",
+                + " UNION ALL SELECT formatoCartaoID, formatoCartao, numDigitosFixos, 1 FROM FormatoCartao WHERE Tipo = @Tipo AND formatoCartaoID = @formatoCartaoID"
+                + " ORDER BY Origem",
                 LerFormato, dao.ValidaInteiro("@ConfiguracaoId", configId), dao.ValidaInteiro("@Tipo", tipo), dao.ValidaInteiro("@formatoCartaoID", formatoCartaoID));
             return lista.Count > 0 ? lista[0] : new Entidade.FormatoCartao();
         }
@@ -103,9 +104,9 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         private static Entidade.FormatoCartao LerFormato(DbDataReader dr)
         {
             Entidade.FormatoCartao formato = new Entidade.FormatoCartao();
-            formato.formatoCartaoID = Inteiro(dr, "formatoCartaoID");
+            formato.formatoCartaoID = LerInteiro(dr, "formatoCartaoID");
             formato.formatoCartao = Texto(dr, "formatoCartao");
-            formato.numDigitosFixos = Inteiro(dr, "numDigitosFixos");
+            formato.numDigitosFixos = LerInteiro(dr, "numDigitosFixos");
             return formato;
         }
     }

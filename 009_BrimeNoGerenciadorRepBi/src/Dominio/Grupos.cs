@@ -74,10 +74,10 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         private static Entidade.GrupoRep LerGrupo(DbDataReader dr)
         {
             Entidade.GrupoRep grupo = new Entidade.GrupoRep();
-            grupo.grupoID = Inteiro(dr, "grupoID");
+            grupo.grupoID = LerInteiro(dr, "grupoID");
             grupo.nomeGrupo = Texto(dr, "nomeGrupo");
             grupo.descGrupo = Texto(dr, "descGrupo");
-            grupo.empregadorId = Inteiro(dr, "empregadorId");
+            grupo.empregadorId = LerInteiro(dr, "empregadorId");
             return grupo;
         }
     }

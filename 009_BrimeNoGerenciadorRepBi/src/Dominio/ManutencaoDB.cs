@@ -44,14 +44,14 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         /// </summary>
         public static Entidade.ManutencaoDB PesquisarManutencaoDB()
         {
-            List<Entidade.ManutencaoDB> lista = new ManutencaoDB().Pesquisar("SELECT ManutencaoHabilitada, CaminhoBackup FROM ManutencaoDB LIMIT 1",
+            List<Entidade.ManutencaoDB> lista = new ManutencaoDB().Pesquisar("SELECT ManutencaoHabilitada FROM ManutencaoDB LIMIT 1",
                 "Não foi possível pesquisar a manutenção do banco.",
-                dr => new Entidade.ManutencaoDB() { ManutencaoHabilitada = LerBIT(dr, "ManutencaoHabilitada"), CaminhoBackup = LerString(dr, "CaminhoBackup") });
+                dr => new Entidade.ManutencaoDB() { ManutencaoHabilitada = LerBIT(dr, "ManutencaoHabilitada") });
             return lista.Count > 0 ? lista[0] : new Entidade.ManutencaoDB();
         }
 
         /// <summary>
-        /// Cópia de segurança do banco do servidor (tipoConexao 1) na pasta configurada.
+        /// Cópia de segurança do banco do servidor (tipoConexao 1) na pasta Backup ao lado do programa.
         /// </summary>
         public static void CriarBKPSqlServer()
         {
@@ -59,15 +59,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         }
 
         /// <summary>
-        /// Grava uma cópia do banco (pg_dump, formato custom) na pasta da manutenção, ou na pasta
-        /// Backup ao lado do programa, com a data e a hora no nome. Uma falha do pg_dump lança a
-        /// mensagem dele.
+        /// Grava uma cópia do banco (pg_dump, formato custom) na pasta Backup ao lado do programa,
+        /// com a data e a hora no nome. Uma falha do pg_dump lança a mensagem dele.
         /// </summary>
         public static void CopiarBase(Entidade.ManutencaoDB manutencao)
         {
             ConfigBD_Entidade config = ConfigBD_BI.getInstance();
-            string pasta = string.IsNullOrEmpty(manutencao.CaminhoBackup)
-                ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup") : manutencao.CaminhoBackup;
+            string pasta = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup");
             Directory.CreateDirectory(pasta);
             string arquivo = Path.Combine(pasta, config.NomeBD + "_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".backup");
 

@@ -55,15 +55,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         }
 
         /// <summary>
-        /// A senha é a do operador do CPF?
-        /// </summary>
-        public bool VerificarSenha(string cpf, string senha)
-        {
-            return ConsultarInteiro("SELECT COUNT(*) FROM Operador WHERE Cpf = @Cpf AND Senha = @Senha",
-                ValidaString("@Cpf", cpf), ValidaString("@Senha", Resumo(senha))) > 0;
-        }
-
-        /// <summary>
         /// Troca a senha do operador quando a atual confere; devolve se trocou.
         /// </summary>
         public bool AlterarSenha(string cpf, string senhaAtual, string novaSenha)
@@ -83,7 +74,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         private static Entidade.Operador LerOperador(DbDataReader dr)
         {
             Entidade.Operador operador = new Entidade.Operador();
-            operador.OperadorId = Inteiro(dr, "OperadorId");
+            operador.OperadorId = LerInteiro(dr, "OperadorId");
             operador.Nome = Texto(dr, "Nome");
             operador.Cpf = Texto(dr, "Cpf");
             operador.PrivilegiosCadastro = Convert.ToInt64(dr["PrivilegiosCadastro"]);

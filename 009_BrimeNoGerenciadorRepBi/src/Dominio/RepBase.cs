@@ -189,7 +189,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         /// </summary>
         public Entidade.RepBase PesquisarRepPorIDRepSenior(int repId)
         {
-            return PesquisarUm(SqlRep + " WHERE r.RepId = @RepId", ValidaInteiro("@RepId", repId));
+            return PesquisarRepPorID(repId);
         }
 
         /// <summary>
@@ -403,63 +403,63 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         internal static Entidade.RepBase LerRep(DbDataReader dr)
         {
             Entidade.RepBase rep = new Entidade.RepBase();
-            rep.RepId = Inteiro(dr, "RepId");
-            rep.RepIdSenior = Inteiro(dr, "RepIdSenior");
-            rep.RepIdLeitoraSenior = Inteiro(dr, "RepIdLeitoraSenior");
-            rep.EmpregadorId = Inteiro(dr, "EmpregadorId");
-            rep.grupoId = Inteiro(dr, "grupoId");
-            rep.TerminalId = Inteiro(dr, "TerminalId");
+            rep.RepId = LerInteiro(dr, "RepId");
+            rep.RepIdSenior = LerInteiro(dr, "RepIdSenior");
+            rep.RepIdLeitoraSenior = LerInteiro(dr, "RepIdLeitoraSenior");
+            rep.EmpregadorId = LerInteiro(dr, "EmpregadorId");
+            rep.grupoId = LerInteiro(dr, "grupoId");
+            rep.TerminalId = LerInteiro(dr, "TerminalId");
             rep.Desc = Texto(dr, "Descricao");
             rep.CAEPF = Texto(dr, "CAEPF");
             rep.Ip = Texto(dr, "Ip");
             rep.Host = Texto(dr, "Host");
-            rep.TipoConexao = Inteiro(dr, "TipoConexao");
+            rep.TipoConexao = LerInteiro(dr, "TipoConexao");
             rep.ChaveComunicacao = Texto(dr, "ChaveComunicacao");
-            rep.FormatoCartaoId = Inteiro(dr, "FormatoCartaoId");
-            rep.FormatoCartaoProxId = Inteiro(dr, "FormatoCartaoProxId");
-            rep.Ativo = Booleano(dr, "Ativo");
-            rep.Online = Inteiro(dr, "Online");
-            rep.StatusEnviado = Booleano(dr, "StatusEnviado");
-            rep.Sincronizado = Booleano(dr, "Sincronizado");
-            rep.RepAtualizado = Booleano(dr, "RepAtualizado");
-            rep.ProcessandoLista = Booleano(dr, "ProcessandoLista");
-            rep.EstadoEnvioTemplate = Inteiro(dr, "EstadoEnvioTemplate");
+            rep.FormatoCartaoId = LerInteiro(dr, "FormatoCartaoId");
+            rep.FormatoCartaoProxId = LerInteiro(dr, "FormatoCartaoProxId");
+            rep.Ativo = LerBIT(dr, "Ativo");
+            rep.Online = LerInteiro(dr, "Online");
+            rep.StatusEnviado = LerBIT(dr, "StatusEnviado");
+            rep.Sincronizado = LerBIT(dr, "Sincronizado");
+            rep.RepAtualizado = LerBIT(dr, "RepAtualizado");
+            rep.ProcessandoLista = LerBIT(dr, "ProcessandoLista");
+            rep.EstadoEnvioTemplate = LerInteiro(dr, "EstadoEnvioTemplate");
             rep.Modelo = Texto(dr, "Modelo");
             rep.Serial = Texto(dr, "Serial");
             rep.VersaoFWCompleto = Texto(dr, "VersaoFWCompleto");
-            rep.ModeloFim = Inteiro(dr, "ModeloFim");
-            rep.TecnologiaBiometrica = Inteiro(dr, "TecnologiaBiometrica");
-            rep.TecnologiaCartaoProx = Inteiro(dr, "TecnologiaCartaoProx");
+            rep.ModeloFim = LerInteiro(dr, "ModeloFim");
+            rep.TecnologiaBiometrica = LerInteiro(dr, "TecnologiaBiometrica");
+            rep.TecnologiaCartaoProx = LerInteiro(dr, "TecnologiaCartaoProx");
             rep.ConfiguracaoLeitorCpf = Texto(dr, "ConfiguracaoLeitorCpf");
             rep.ConfiguracaoLeitorDataHora = Data(dr, "ConfiguracaoLeitorDataHora");
-            rep.DuplaVerificacao = Booleano(dr, "DuplaVerificacao");
-            rep.idLeitorFacialSenior = Inteiro(dr, "idLeitorFacialSenior");
+            rep.DuplaVerificacao = LerBIT(dr, "DuplaVerificacao");
+            rep.idLeitorFacialSenior = LerInteiro(dr, "idLeitorFacialSenior");
             rep.numeroSerieFacial = Texto(dr, "numeroSerieFacial");
-            rep.NsrInicial = Inteiro(dr, "NsrInicial");
-            rep.UltimoNSR = Inteiro(dr, "UltimoNSR");
+            rep.NsrInicial = LerInteiro(dr, "NsrInicial");
+            rep.UltimoNSR = LerInteiro(dr, "UltimoNSR");
             rep.DataInicioRep = Data(dr, "DataInicioRep");
-            rep.Gmt = Inteiro(dr, "Gmt");
-            rep.ConfiguracaoId = Inteiro(dr, "ConfiguracaoId");
+            rep.Gmt = LerInteiro(dr, "Gmt");
+            rep.ConfiguracaoId = LerInteiro(dr, "ConfiguracaoId");
             rep.Local = Texto(dr, "Local");
             rep.SenhaComunic = Texto(dr, "SenhaComunic");
             rep.SenhaRelogio = Texto(dr, "SenhaRelogio");
             rep.SenhaBio = Texto(dr, "SenhaBio");
             rep.SenhaEmpregado = Texto(dr, "SenhaEmpregado");
-            rep.Porta = Inteiro(dr, "Porta");
-            rep.Numero = (ushort)Inteiro(dr, "Numero");
-            rep.repClient = Booleano(dr, "repClient");
-            rep.redeRemota = Booleano(dr, "redeRemota");
-            rep.portaVariavel = Booleano(dr, "portaVariavel");
+            rep.Porta = LerInteiro(dr, "Porta");
+            rep.Numero = (ushort)LerInteiro(dr, "Numero");
+            rep.repClient = LerBIT(dr, "repClient");
+            rep.redeRemota = LerBIT(dr, "redeRemota");
+            rep.portaVariavel = LerBIT(dr, "portaVariavel");
             rep.ipServidor = Texto(dr, "ipServidor");
-            rep.portaServidor = Inteiro(dr, "portaServidor");
+            rep.portaServidor = LerInteiro(dr, "portaServidor");
             rep.nomeServidor = Texto(dr, "nomeServidor");
             rep.mascaraRede = Texto(dr, "mascaraRede");
             rep.Gateway = Texto(dr, "Gateway");
             rep.DNS = Texto(dr, "DNS");
-            rep.TipoConexaoDNS = Inteiro(dr, "TipoConexaoDNS");
+            rep.TipoConexaoDNS = LerInteiro(dr, "TipoConexaoDNS");
             rep.NomeRep = Texto(dr, "NomeRep");
-            rep.intervaloConexao = Inteiro(dr, "intervaloConexao");
-            rep.tempoEspera = Inteiro(dr, "tempoEspera");
+            rep.intervaloConexao = LerInteiro(dr, "intervaloConexao");
+            rep.tempoEspera = LerInteiro(dr, "tempoEspera");
             rep.InicioHorarioVerao = Data(dr, "InicioHorVerao");
             rep.FimHorarioVerao = Data(dr, "FimHorVerao");
             return rep;

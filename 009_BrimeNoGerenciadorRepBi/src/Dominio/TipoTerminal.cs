@@ -132,8 +132,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         /// </summary>
         public void InserirRepConfiguracalGeralSenior(Entidade.RepBase rep)
         {
-            rep.ConfiguracaoId = ConsultarInteiro("INSERT INTO ConfiguracaoGeral (RepId, " + ColunasConfiguracao + ") VALUES (@RepId, "
-                + ValoresConfiguracao + ") RETURNING ConfiguracaoId", ParametrosConfiguracao(rep));
+            InserirConfiguracoesRepSenior(rep);
         }
 
         public int AtualizarConfiguracoesRep(Entidade.RepBase repEnt)
@@ -225,7 +224,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
             return Consultar("SELECT TerminalId, Descricao FROM TipoTerminal ORDER BY TerminalId", dr =>
             {
                 Entidade.TipoTerminal tipo = new Entidade.TipoTerminal();
-                tipo.TerminalId = Inteiro(dr, "TerminalId");
+                tipo.TerminalId = LerInteiro(dr, "TerminalId");
                 tipo.Descricao = Texto(dr, "Descricao");
                 return tipo;
             });

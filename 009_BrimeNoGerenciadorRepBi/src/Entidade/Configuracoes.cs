@@ -94,11 +94,9 @@ namespace BrimeNo.GerenciadorRep.Bi.Entidade
     }
 
     /// <summary>
-    /// Horário de geração do arquivo AFD, quando habilitada.
+    /// Horário de geração do arquivo AFD: o gerenciador só o guarda, sem ler nada dele.
     /// </summary>
     public class HorarioGerarArquivoAFD
     {
-        public bool Habilitado { get; set; }
-        public TimeSpan Horario { get; set; }
     }
 }

@@ -84,7 +84,7 @@ CREATE TABLE IF NOT EXISTS ColetaAFD (
     PRIMARY KEY (RepId, NSR)
 );
 
--- AFD files generated per employer and REP, their schedule, and the Telematica CFG file per REP.
+-- AFD files generated per employer and REP, and the Telematica CFG file per REP.
 CREATE TABLE IF NOT EXISTS ArquivoBilhete (
     ArquivoId serial PRIMARY KEY,
     EmpregadorId integer NOT NULL,
@@ -92,8 +92,6 @@ CREATE TABLE IF NOT EXISTS ArquivoBilhete (
     NomeArquivo varchar(255),
     DataGeracao timestamp
 );
-CREATE TABLE IF NOT EXISTS HorarioGerarArquivoAFD (Habilitado boolean NOT NULL DEFAULT false, Horario time NOT NULL DEFAULT '00:00');
-INSERT INTO HorarioGerarArquivoAFD (Habilitado) SELECT false WHERE NOT EXISTS (SELECT 1 FROM HorarioGerarArquivoAFD);
 CREATE TABLE IF NOT EXISTS ArquivoCFG (ID serial PRIMARY KEY, RepId integer NOT NULL, NomeEmpresa varchar(150), CFG text);
 
 -- Last paper status read from each REP's printers, and the employee changes not yet sent to a REP.
@@ -123,9 +121,9 @@ CREATE TABLE IF NOT EXISTS MultiGerenciador (
     AtualizaArquivoAFD boolean NOT NULL DEFAULT false
 );
 
--- Backup when the manager closes (an empty path means the Backup folder next to the program), and
--- the version of this schema.
-CREATE TABLE IF NOT EXISTS ManutencaoDB (ManutencaoHabilitada boolean NOT NULL DEFAULT true, CaminhoBackup varchar(255));
+-- Backup when the manager closes (to the Backup folder next to the program), and the version of
+-- this schema.
+CREATE TABLE IF NOT EXISTS ManutencaoDB (ManutencaoHabilitada boolean NOT NULL DEFAULT true);
 INSERT INTO ManutencaoDB (ManutencaoHabilitada) SELECT true WHERE NOT EXISTS (SELECT 1 FROM ManutencaoDB);
 CREATE TABLE IF NOT EXISTS VersaoBD (Versao varchar(20) NOT NULL);
 INSERT INTO VersaoBD (Versao) SELECT '2.0.0.0' WHERE NOT EXISTS (SELECT 1 FROM VersaoBD);
@@ -335,7 +333,7 @@ CREATE TABLE IF NOT EXISTS LeitorDispositivo (
     PRIMARY KEY (LeitorId, RepId)
 );
 
--- Facial readers and the employees' cards (with photos) each one holds.
+-- Facial readers and the employees' cards each one holds.
 CREATE TABLE IF NOT EXISTS LeitorFacial (
     idLeitorFacial serial PRIMARY KEY,
     RepId integer NOT NULL,
@@ -346,7 +344,6 @@ CREATE TABLE IF NOT EXISTS CartaoEmpregado (
     EmpregadoId integer NOT NULL,
     EmpregadorId integer NOT NULL,
     Cartao varchar(20) NOT NULL,
-    Foto bytea,
     PRIMARY KEY (idLeitorFacial, EmpregadoId, Cartao)
 );
 

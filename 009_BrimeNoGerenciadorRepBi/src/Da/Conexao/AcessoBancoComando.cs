@@ -83,6 +83,15 @@ namespace BrimeNo.GerenciadorRep.Da.Conexao
         }
 
         /// <summary>
+        /// The first column of the first row as an int; 0 when there is no row or it is NULL.
+        /// </summary>
+        protected int ConsultarInteiro(string sql, string mensagem, params DbParameter[] parametros)
+        {
+            List<int> valores = Pesquisar(sql, mensagem, dr => LerInteiro(dr, 0), parametros);
+            return valores.Count > 0 ? valores[0] : 0;
+        }
+
+        /// <summary>
         /// DateTime.MinValue (a date never set) is stored as NULL.
         /// </summary>
         protected DbParameter ValidaData(string nome, DateTime valor)
@@ -124,16 +133,46 @@ namespace BrimeNo.GerenciadorRep.Da.Conexao
             return valor is DBNull ? null : Convert.ToString(valor);
         }
 
+        /// <summary>
+        /// As LerString, with NULL as "".
+        /// </summary>
+        protected static string Texto(DbDataReader dr, string coluna)
+        {
+            return LerString(dr, coluna) ?? "";
+        }
+
+        protected static int LerInteiro(DbDataReader dr, int i)
+        {
+            return dr.IsDBNull(i) ? 0 : Convert.ToInt32(dr.GetValue(i));
+        }
+
         protected static int LerInteiro(DbDataReader dr, string coluna)
         {
-            object valor = dr[coluna];
-            return valor is DBNull ? 0 : Convert.ToInt32(valor);
+            return LerInteiro(dr, dr.GetOrdinal(coluna));
         }
 
         protected static bool LerBIT(DbDataReader dr, string coluna)
         {
             object valor = dr[coluna];
             return !(valor is DBNull) && Convert.ToBoolean(valor);
+        }
+
+        /// <summary>
+        /// NULL is DateTime.MinValue (a date never set).
+        /// </summary>
+        protected static DateTime Data(DbDataReader dr, string coluna)
+        {
+            int i = dr.GetOrdinal(coluna);
+            return dr.IsDBNull(i) ? DateTime.MinValue : dr.GetDateTime(i);
+        }
+
+        /// <summary>
+        /// NULL is 0 (no card).
+        /// </summary>
+        protected static ulong Cartao(DbDataReader dr, string coluna)
+        {
+            int i = dr.GetOrdinal(coluna);
+            return dr.IsDBNull(i) ? 0 : Convert.ToUInt64(dr.GetValue(i));
         }
     }
 }
