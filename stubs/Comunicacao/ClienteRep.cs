@@ -30,9 +30,9 @@ namespace BrimeNo.Framework.Comunicacao
     /// A connection to one REP. Every failure to reach or talk to it, and every command the REP
     /// refuses, is thrown as AppBrimenoComunicacaoException; nothing waits longer than the timeout.
     /// </summary>
-    public class ClienteRep : IDisposable
+    public class ClienteRep
     {
-        public const int TIMEOUT_PADRAO = 5000;
+        private const int TIMEOUT_PADRAO = 5000;
 
         private readonly string host;
         private readonly int porta;
@@ -41,15 +41,11 @@ namespace BrimeNo.Framework.Comunicacao
         private StreamReader leitor;
         private StreamWriter escritor;
 
-        public ClienteRep(string host, int porta) : this(host, porta, TIMEOUT_PADRAO)
-        {
-        }
-
-        public ClienteRep(string host, int porta, int timeout)
+        public ClienteRep(string host, int porta)
         {
             this.host = host;
             this.porta = porta;
-            this.timeout = timeout;
+            this.timeout = TIMEOUT_PADRAO;
         }
 
         private ClienteRep(TcpClient conexao, int timeout)
@@ -95,7 +91,7 @@ namespace BrimeNo.Framework.Comunicacao
             get { return conexao != null && conexao.Connected; }
         }
 
-        public void Conectar()
+        private void Conectar()
         {
             if (Conectado)
             {
@@ -133,11 +129,6 @@ namespace BrimeNo.Framework.Comunicacao
                 conexao.Close();
                 conexao = null;
             }
-        }
-
-        public void Dispose()
-        {
-            Desconectar();
         }
 
         private static string Mensagem(Exception ex)
@@ -266,7 +257,7 @@ namespace BrimeNo.Framework.Comunicacao
         /// Sets configuration items by name: formatoCartao, senhaMenu, senhaComunicacao, senhaBio,
         /// nivelBiometria, repClient (0/1), hostServidor, portaServidor.
         /// </summary>
-        public void Configurar(IDictionary<string, string> itens)
+        private void Configurar(IDictionary<string, string> itens)
         {
             Executar("CONFIG" + string.Concat(itens.Select(kv => "|" + kv.Key + "=" + kv.Value)));
         }

@@ -60,19 +60,12 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         /// <summary>
         /// Starts the job on a background thread and returns at once.
         /// </summary>
-        public virtual void IniciarProcesso()
+        public void IniciarProcesso()
         {
-            lock (trava)
+            if (Comecar())
             {
-                if (executando)
-                {
-                    return;
-                }
-                executando = true;
-                encerrada = false;
+                new Thread(Executar) { IsBackground = true, Name = GetType().Name + " " + Rep.RepId }.Start();
             }
-            StatusProcesso = STATUS_PROCESSO_TAREFA.EXECUTANDO;
-            new Thread(Executar) { IsBackground = true, Name = GetType().Name + " " + Rep.RepId }.Start();
         }
 
         /// <summary>
@@ -81,17 +74,28 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         /// </summary>
         protected void ExecutarNaThreadAtual()
         {
+            if (Comecar())
+            {
+                Executar();
+            }
+        }
+
+        /// <summary>
+        /// Marks the job running; false when it already is.
+        /// </summary>
+        private bool Comecar()
+        {
             lock (trava)
             {
                 if (executando)
                 {
-                    return;
+                    return false;
                 }
                 executando = true;
                 encerrada = false;
             }
             StatusProcesso = STATUS_PROCESSO_TAREFA.EXECUTANDO;
-            Executar();
+            return true;
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
     /// </summary>
     public class GerenciadorConfigFormatoCartaoREPRepPlus : TarefaAbstrata
     {
-        public GerenciadorConfigFormatoCartaoREPRepPlus(RepBase rep)
+        private GerenciadorConfigFormatoCartaoREPRepPlus(RepBase rep)
             : base(rep)
         {
         }
@@ -68,7 +68,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
     /// </summary>
     public class GerenciadorConfigSenhasREPRepPlus : TarefaAbstrata
     {
-        public GerenciadorConfigSenhasREPRepPlus(RepBase rep)
+        private GerenciadorConfigSenhasREPRepPlus(RepBase rep)
             : base(rep)
         {
         }
@@ -145,7 +145,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
     /// </summary>
     public class GerenciadorChavePublica : TarefaAbstrata
     {
-        public GerenciadorChavePublica(RepBase rep)
+        private GerenciadorChavePublica(RepBase rep)
             : base(rep)
         {
         }

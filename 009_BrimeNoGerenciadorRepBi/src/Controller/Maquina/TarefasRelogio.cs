@@ -56,7 +56,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         /// </summary>
         public static GerenciadorConfigFusoHorarioREPRepPlus getInstance(RepBase rep)
         {
-            return new GerenciadorConfigFusoHorarioREPRepPlus(rep, (rep.Gmt * -1) / 60) { EquipamentoV5 = rep.VersaoFW >= 5 };
+            return new GerenciadorConfigFusoHorarioREPRepPlus(rep, (rep.Gmt * -1) / 60);
         }
 
         /// <summary>

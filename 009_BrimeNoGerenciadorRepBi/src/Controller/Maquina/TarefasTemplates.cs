@@ -170,7 +170,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 usuario.EnviadoEquipamento = true;
                 feitos++;
             }
-            return Final(EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso, string.Format("{0} de {1} usuários {2} no REP", feitos, lista.Count,
+            return Final(string.Format("{0} de {1} usuários {2} no REP", feitos, lista.Count,
                 executar == Operacao.Gravar ? "gravados" : "excluídos"), lista);
         }
 
@@ -232,16 +232,17 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 return CriarNotificacao(EnumEstadoNotificacaoParaUsuario.NenhumUsuarioBioCadastrado,
                     EnumEstadoResultadoFinalProcesso.nenhumUsuarioBioCadastrados, "Nenhum usuário biométrico no REP");
             }
-            return Final(EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso, lidos.Count + " usuários biométricos lidos do REP", lidos);
+            return Final(lidos.Count + " usuários biométricos lidos do REP", lidos);
         }
 
         /// <summary>
-        /// The final notification of the REP's reader, with the users it handled (AtribuidoSucesso,
-        /// in the synchronous mode, is FinalizadoComSucesso).
+        /// The final (successful) notification of the REP's reader, with the users it handled
+        /// (AtribuidoSucesso, in the synchronous mode, is FinalizadoComSucesso).
         /// </summary>
-        private NotificarParaUsuarioEventArgs Final(EnumEstadoResultadoFinalProcesso resultado, string msg, SortableBindingList<UsuarioBio> usuarios)
+        private NotificarParaUsuarioEventArgs Final(string msg, SortableBindingList<UsuarioBio> usuarios)
         {
-            NotificarParaUsuarioEventArgs fim = CriarNotificacao(EnumEstadoNotificacaoParaUsuario.EnviadoPorRepBio, resultado, msg);
+            NotificarParaUsuarioEventArgs fim = CriarNotificacao(EnumEstadoNotificacaoParaUsuario.EnviadoPorRepBio,
+                EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso, msg);
             fim.ListaUsuarios = usuarios;
             return fim;
         }
