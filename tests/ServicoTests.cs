@@ -452,17 +452,17 @@ namespace DriverRep.Tests
             f.Pronto();
             DbTests.Executar("UPDATE RepBase SET RepAtualizado = false WHERE RepId = " + f.RepId);
             f.R.RepEnt.RepAtualizado = false;
-            Assert.True(f.Passar(() => f.R.TarefaAbstrata.Any(t => t is GerenciadorConfigEmpregadosRepPlus)));
+            Assert.True(f.Passar(() => f.R.TarefaAbstrata.ToArray().Any(t => t is GerenciadorConfigEmpregadosRepPlus)));
 
             // A list for the REP is being stored when the HR server sends the next command.
             DbTests.Executar("UPDATE RepBase SET ProcessandoLista = true WHERE RepId = " + f.RepId);
             bool livre = true;
             Assert.True(GerenciadorMeldaLix.getInstance().RecebendoComando(f.RepId, ref livre));
             Assert.False(livre);
-            Assert.True(f.R.TarefaAbstrata.All(t => t.ListaRecebidaDuranteTarefa));
+            Assert.True(f.R.TarefaAbstrata.ToArray().All(t => t.ListaRecebidaDuranteTarefa));
             DbTests.Executar("UPDATE RepBase SET ProcessandoLista = false WHERE RepId = " + f.RepId);
 
-            Assert.True(f.Passar(() => !f.R.TarefaAbstrata.Any(t => t is GerenciadorConfigEmpregadosRepPlus)));
+            Assert.True(f.Passar(() => !f.R.TarefaAbstrata.ToArray().Any(t => t is GerenciadorConfigEmpregadosRepPlus)));
             Assert.False(f.R.RepEnt.RepAtualizado);
             Assert.Equal("false", f.Coluna("RepAtualizado::text"));
         }
