@@ -26,6 +26,7 @@ namespace DriverRep.Tests
         private readonly int empregadorId;
         private readonly RepServico inner;
         private readonly RepServico plus;
+        private readonly int grupoId;
 
         public ManagerRepTests()
         {
@@ -37,7 +38,7 @@ namespace DriverRep.Tests
             new Empregador().InserirEmpregadorSenior(empregador);
             empregadorId = empregador.EmpregadorId;
             GrupoRepBI.InserirGrupoRepSenior(new Ent.GrupoRep { descGrupo = "Grupo Rep - 981001", nomeGrupo = "Grupo", empregadorId = empregadorId });
-            int grupoId = GrupoRepBI.PesquisarUltimoGrupoIdPorEmpregador("Grupo Rep - 981001");
+            grupoId = GrupoRepBI.PesquisarUltimoGrupoIdPorEmpregador("Grupo Rep - 981001");
             for (int i = 1; i <= 2; i++)
             {
                 int id = new Empregado().InserirEmpregadoPorEmpregadorSenior(new Ent.Empregado { EmpregadorId = empregadorId, Nome = "Empregado " + i,
@@ -113,15 +114,16 @@ namespace DriverRep.Tests
         }
 
         /// <summary>
-        /// The REP screen shows the REP as the HR server registered it (those fields are read-only);
-        /// its advanced screen edits the port and the network, and Gravar stores them. Opened again,
-        /// it shows the card formats saved with them.
+        /// The REP screen, opened after the main window's start, shows the REP as the HR server
+        /// registered it (those fields are read-only); its advanced screen edits the port and the
+        /// network, and Gravar stores them with the REP's group. Opened again, it shows the card
+        /// formats saved with them.
         /// </summary>
         [Fact]
         public void EditarRep_PortaEARedeDoAvancadoGravadas()
         {
             string formato = null;
-            Tela.Executar(() =>
+            Tela.Executar(() => ManagerTelasTests.ComATelaPrincipal(new frmMainMulti(), principal =>
             {
                 using (Roteiro roteiro = new Roteiro(f =>
                     {
@@ -152,9 +154,10 @@ namespace DriverRep.Tests
                     Assert.Equal(new[] { "O IP informado já está sendo utilizado por outro REP.", "O IP informado já está sendo utilizado por outro REP. Deseja continuar?",
                         "Alteração realizada com sucesso" }, roteiro.Mensagens.Skip(1));
                 }
-            });
+            }));
             Ent.RepBase gravado = new RepBase().PesquisarRepPorID(plus.RepId);
-            Assert.Equal(new object[] { "REP 981002", 3999, "255.255.255.0", "127.0.0.254" }, new object[] { gravado.Desc, gravado.Porta, gravado.mascaraRede, gravado.Gateway });
+            Assert.Equal(new object[] { "REP 981002", 3999, "255.255.255.0", "127.0.0.254", grupoId },
+                new object[] { gravado.Desc, gravado.Porta, gravado.mascaraRede, gravado.Gateway, gravado.grupoId });
             Assert.Equal("Barras 2 de 5 intercalado", formato);
         }
 

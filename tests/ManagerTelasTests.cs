@@ -162,7 +162,7 @@ namespace DriverRep.Tests
         /// The main window as the program opens it (its Load ran), and its refresh timer stopped at
         /// the end.
         /// </summary>
-        private static void ComATelaPrincipal(frmMainMulti principal, Action<frmMainMulti> acao)
+        internal static void ComATelaPrincipal(frmMainMulti principal, Action<frmMainMulti> acao)
         {
             try
             {

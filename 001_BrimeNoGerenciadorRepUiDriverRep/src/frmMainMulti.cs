@@ -525,6 +525,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                 AtualizarListaStatusEmpregado();
                 ColetaAutomaticaSenior.PesquisarColetaAutomatica();
                 RegistrySingleton.GetInstance().PINGINATIVO = 1;
+                RegistrySingleton.GetInstance().UTILIZA_GRUPOS = true;
             }
             catch (AppBrimenoException ex)
             {
