@@ -338,21 +338,32 @@ namespace DriverRep.Tests
             }
         }
 
+        /// <summary>
+        /// The REP has firmware 5.2: a queued template row goes to it under the employee's CPF, as
+        /// its employees do. An HR template insert (M05_36: technology 4, two templates of four
+        /// bytes) goes whole, under the PIS of the employer's first employee, which its handler takes.
+        /// </summary>
         [Fact]
-        public void Templates_DaFilaVaoParaORep()
+        public void Templates_DaFilaEDoRhVaoParaORep()
         {
             f.Pronto();
-            string[] empregado = ConexaoMeldaLix.Texto("SELECT concat_ws('|', e.EmpregadoId, e.EmpregadorId, ltrim(e.Pis, '0')) FROM GrupoRepXempregados g"
+            string[] empregado = ConexaoMeldaLix.Texto("SELECT concat_ws('|', e.EmpregadoId, e.EmpregadorId, ltrim(e.Cpf, '0')) FROM GrupoRepXempregados g"
                 + " JOIN Empregado e ON e.EmpregadoId = g.empregadoId WHERE g.grupoID = (SELECT grupoId FROM RepBase WHERE RepId = " + f.RepId + ")"
-                + " AND e.Pis <> '000000000000' LIMIT 1").Split('|');
-            string pis = empregado[2].PadLeft(11, '0');
+                + " AND ltrim(e.Cpf, '0') <> '' LIMIT 1").Split('|');
+            string cpf = empregado[2].PadLeft(11, '0');
             new BrimeNo.GerenciadorRep.Da.EnvioRep().InserirTemplatesEnvioREPSenior(new Ent.EnvioTemplatesRep { Rep = f.RepId, empregadorID = int.Parse(empregado[1]),
                 empregadoID = int.Parse(empregado[0]), Acao = "I", Template1 = "00000003A1B2C3", Template2 = "00000003D4E5F6" });
             ClienteRep cliente = f.Cliente();
             f.R.AguardaTemplate = DateTime.MinValue;
-            Assert.True(f.Passar(() => cliente.ListarTemplates().Contains(pis)));
-            Assert.Equal(new[] { "00000003A1B2C3", "00000003D4E5F6" }, cliente.LerTemplates(pis));
+            Assert.True(f.Passar(() => cliente.ListarTemplates().Contains(cpf)));
+            Assert.Equal(new[] { "00000003A1B2C3", "00000003D4E5F6" }, cliente.LerTemplates(cpf));
             Assert.True(f.Passar(() => ConexaoMeldaLix.Texto("SELECT count(*) FROM TemplatesEnvioRep WHERE Rep = " + f.RepId) == "0", 5));
+            cliente.ExcluirTemplates(cpf);
+
+            string pis = ConexaoMeldaLix.Texto("SELECT ltrim(Pis, '0') FROM Empregado WHERE EmpregadorId = " + empregado[1] + " ORDER BY Nome LIMIT 1").PadLeft(11, '0');
+            f.Servidor.Comando("raw 5 36 00" + ServicoRodando.Dispositivo.ToString("X8") + "00000001" + "01" + "040002" + "0004A1B2C3D4" + "0004E5F60718");
+            Assert.True(ServicoRodando.Esperar(() => cliente.ListarTemplates().Contains(pis), 10));
+            Assert.Equal(new[] { "A1B2C3D4", "E5F60718" }, cliente.LerTemplates(pis));
             cliente.ExcluirTemplates(pis);
         }
 

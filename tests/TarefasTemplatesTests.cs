@@ -35,11 +35,12 @@ namespace DriverRep.Tests
         }
 
         /// <summary>
-        /// The device key of employee i (its PIS in 11 digits) and the templates given to it.
+        /// The device key of employee i on the REP Plus, firmware 5 (its CPF in 11 digits), and the
+        /// templates given to it.
         /// </summary>
-        private string Pis(int i)
+        private string Cpf(int i)
         {
-            return empregados[i].Pis.TrimStart('0').PadLeft(11, '0');
+            return empregados[i].Cpf.TrimStart('0').PadLeft(11, '0');
         }
 
         private static string[] Templates(int i)
@@ -68,14 +69,14 @@ namespace DriverRep.Tests
             Assert.Equal(EnumEstadoNotificacaoParaUsuario.EnviadoPorRepBio, fim.EstadoNotificacao);
             Assert.Equal(EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso, fim.EstadoResultadoProcesso);
             Assert.True(fim.ListaUsuarios.Count == 2 && fim.ListaUsuarios.All(u => u.EnviadoEquipamento && u.IdEnvioTemplate > 0));
-            Assert.Equal(new[] { Pis(0), Pis(1) }, TarefasConfigTests.Cliente(reps.plus).ListarTemplates());
-            Assert.Equal(Templates(1), TarefasConfigTests.Cliente(reps.plus).LerTemplates(Pis(1)));
+            Assert.Equal(new[] { Cpf(0), Cpf(1) }, TarefasConfigTests.Cliente(reps.plus).ListarTemplates());
+            Assert.Equal(Templates(1), TarefasConfigTests.Cliente(reps.plus).LerTemplates(Cpf(1)));
 
             GerenciadorTemplatesBioRepPlus excluir = GerenciadorTemplatesBioRepPlus.getInstance(reps.plus);
             excluir.ListaUsuariosBio = Pedidos("E", 0);
             excluir.TipoTarefa = TIPO_TAREFA.lTarefaExcluirTemplate;
             Assert.Equal(EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso, TarefasConfigTests.Rodar(excluir).EstadoResultadoProcesso);
-            Assert.Equal(new[] { Pis(1) }, TarefasConfigTests.Cliente(reps.plus).ListarTemplates());
+            Assert.Equal(new[] { Cpf(1) }, TarefasConfigTests.Cliente(reps.plus).ListarTemplates());
         }
 
         [Fact]
@@ -83,7 +84,7 @@ namespace DriverRep.Tests
         {
             foreach (int i in new[] { 0, 2 })
             {
-                TarefasConfigTests.Cliente(reps.plus).GravarTemplates(Pis(i), Templates(i)[0], Templates(i)[1]);
+                TarefasConfigTests.Cliente(reps.plus).GravarTemplates(Cpf(i), Templates(i)[0], Templates(i)[1]);
             }
             TarefasConfigTests.Cliente(reps.plus).GravarTemplates("99988877766", "0A", "0B");
             List<Ent.NotificarTemplateRecebidoEventArgs> recebidos = new List<Ent.NotificarTemplateRecebidoEventArgs>();
@@ -92,7 +93,7 @@ namespace DriverRep.Tests
             lerTodos.TipoTarefa = TIPO_TAREFA.LEITURA_TEMPLATES;
             Assert.Equal(EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso, TarefasConfigTests.Rodar(lerTodos).EstadoResultadoProcesso);
             // Each user the REP has comes back with its templates; those of the REP's employer with the employee.
-            Assert.Equal(new[] { Pis(0), Pis(2), "99988877766" }, recebidos.Select(e => e.Pis));
+            Assert.Equal(new[] { Cpf(0), Cpf(2), "99988877766" }, recebidos.Select(e => e.Pis));
             Assert.Equal(new[] { Templates(0)[0], Templates(2)[1] }, new[] { recebidos[0].Template1, recebidos[1].Template2 });
             Assert.Equal(new[] { empregados[0].EmpregadoId, empregados[2].EmpregadoId, 0 }, lerTodos.ListaUsuariosBio.Select(u => u.EmpregadoId));
             Assert.True(recebidos.All(e => e.Tabela == "TemplatesCama" && e.RepId == reps.plus.RepId));
@@ -153,7 +154,7 @@ namespace DriverRep.Tests
             Sincrono(rep, ProcessoTemplates.SelecionarMenorVersaoTemplates, new List<Ent.UsuarioBio> { usuario }, EnumEstadoResultadoFinalProcesso.AtribuidoSucesso);
             SortableBindingList<Ent.UsuarioBio> comVersao = Sincrono(rep, ProcessoTemplates.SelecionarEmpregadosComVersao, new List<Ent.UsuarioBio>(),
                 EnumEstadoResultadoFinalProcesso.AtribuidoSucesso);
-            Assert.Equal(Pis(1), comVersao.Single().Pis);
+            Assert.Equal(empregados[1].Pis.TrimStart('0').PadLeft(11, '0'), comVersao.Single().Pis);
             Ent.UsuarioBio lido = Sincrono(rep, ProcessoTemplates.SelecionarTodosEmpregados, new List<Ent.UsuarioBio> { new Ent.UsuarioBio { Pis = comVersao[0].Pis } },
                 EnumEstadoResultadoFinalProcesso.AtribuidoSucesso).Single();
             Assert.Equal(new[] { "0A", "0B" }, new[] { lido.Template1, lido.Template2 });

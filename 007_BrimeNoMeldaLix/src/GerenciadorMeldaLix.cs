@@ -1883,11 +1883,11 @@ namespace BrimeNo.MeldaLix
 
                                 foreach (var item in tecBio.Biometria[0].Template)
                                 {
-                                    empBio.Template1 = item.ToString("X");
+                                    empBio.Template1 += item.ToString("X2");
                                 }
                                 foreach (var item in tecBio.Biometria[1].Template)
                                 {
-                                    empBio.Template2 = item.ToString("X");
+                                    empBio.Template2 += item.ToString("X2");
                                 }
 
                                 LstUsuarioBio.Add(empBio);

@@ -48,12 +48,12 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         {
             try
             {
+                MeldaLix.SeniorRep.AtualizaTerminoNotificacoes += new EventHandler<NotificarSeniorEventArgs>(AvisaRepAtualizacao);
+                MeldaLix.SeniorRep.SolicitaRepDicionario += new EventHandler<NotificarSeniorEventArgs>(SolicitaRepDicionario);
                 // If loading fails, configSenior stays null, and AtualizarCPFInner373 loads it
                 // lazily later.
                 CallaRa.CallaRa callaRa = new CallaRa.CallaRa();
                 configSenior = callaRa.PesquisarConfiguracoes();
-                MeldaLix.SeniorRep.AtualizaTerminoNotificacoes += new EventHandler<NotificarSeniorEventArgs>(AvisaRepAtualizacao);
-                MeldaLix.SeniorRep.SolicitaRepDicionario += new EventHandler<NotificarSeniorEventArgs>(SolicitaRepDicionario);
                 tempoAtualizacao = System.DateTime.Now;
             }
             catch (Exception ex)

@@ -90,9 +90,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             List<EmpregadoRep> lista = new List<EmpregadoRep>();
             foreach (Entidade.Empregado empregado in doBanco)
             {
-                string pis = GerenciadorConfigEmpregador.Digitos(empregado.Pis).TrimStart('0');
-                string cpf = GerenciadorConfigEmpregador.Digitos(empregado.Cpf).TrimStart('0');
-                string identificador = Rep.VersaoFW >= 5 ? (cpf != "" ? cpf : pis) : (pis != "" ? pis : cpf);
+                string identificador = Identificador(Rep, empregado.Pis, empregado.Cpf);
                 if (identificador == "" || lista.Any(e => e.Identificador == identificador))
                 {
                     continue;
@@ -116,6 +114,17 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             // FINALIZADO_COM_SUCESSO, the name the REP Plus handler reads, is this same value.
             return CriarNotificacao(EnumEstadoNotificacaoParaUsuario.Sucesso, EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso,
                 string.Format("{0} empregados no REP: {1} incluídos, {2} alterados, {3} excluídos", lista.Count, total[0], total[1], total[2]));
+        }
+
+        /// <summary>
+        /// The id an employee has on the REP: the PIS, or the CPF from firmware 5 on (the other when
+        /// that one is missing), in digits without leading zeros; "" when it has neither.
+        /// </summary>
+        internal static string Identificador(RepBase rep, string pis, string cpf)
+        {
+            pis = GerenciadorConfigEmpregador.Digitos(pis).TrimStart('0');
+            cpf = GerenciadorConfigEmpregador.Digitos(cpf).TrimStart('0');
+            return rep.VersaoFW >= 5 ? (cpf != "" ? cpf : pis) : (pis != "" ? pis : cpf);
         }
     }
 

@@ -248,14 +248,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         }
 
         /// <summary>
-        /// The user as the REP keeps its templates: PIS, else CPF, else biometric id, in 11 digits;
-        /// "" when it has none.
+        /// The user as the REP keeps its templates: under its id as the employee send gives it, else
+        /// its biometric id, in 11 digits; "" when it has none.
         /// </summary>
-        private static string Usuario(UsuarioBio usuario)
+        private string Usuario(UsuarioBio usuario)
         {
-            string id = Identificador(usuario.Pis);
-            id = id != "" ? id : Identificador(usuario.Cpf);
-            return id != "" ? id : Identificador(usuario.IdBiometria.ToString());
+            string id = GerenciadorConfigEmpregados.Identificador(Rep, usuario.Pis, usuario.Cpf);
+            return Identificador(id != "" ? id : usuario.IdBiometria.ToString());
         }
 
         private static string Identificador(string documento)
