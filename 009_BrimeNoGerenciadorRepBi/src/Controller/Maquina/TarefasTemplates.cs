@@ -15,8 +15,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
     /// (lTarefaGravarTemplatesTodosEmpregados, CarregarMsgSolicitInclusaoUsuarioBio), delete those
     /// of the users in ListaUsuariosBio (lTarefaExcluirTemplate, CarregarMsgSolicitExclusaoUsuarioBio);
     /// any other job reports the reader's model and board type. The REP keeps a user's templates
-    /// under the user's PIS, else CPF, else biometric id, in 11 digits. A REP without a reader (board
-    /// type 255) fails every job but the report.
+    /// under the id its employee has there (PIS, or CPF from firmware 5 on), else the biometric id,
+    /// in 11 digits. A REP without a reader (board type 255) fails every job but the report.
     /// </summary>
     public abstract class TarefasBioAbstract : TarefaAbstrata
     {
