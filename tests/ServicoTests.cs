@@ -360,11 +360,17 @@ namespace DriverRep.Tests
             Assert.True(f.Passar(() => ConexaoMeldaLix.Texto("SELECT count(*) FROM TemplatesEnvioRep WHERE Rep = " + f.RepId) == "0", 5));
             cliente.ExcluirTemplates(cpf);
 
-            string pis = ConexaoMeldaLix.Texto("SELECT ltrim(Pis, '0') FROM Empregado WHERE EmpregadorId = " + empregado[1] + " ORDER BY Nome LIMIT 1").PadLeft(11, '0');
-            f.Servidor.Comando("raw 5 36 00" + ServicoRodando.Dispositivo.ToString("X8") + "00000001" + "01" + "040002" + "0004A1B2C3D4" + "0004E5F60718");
-            Assert.True(ServicoRodando.Esperar(() => cliente.ListarTemplates().Contains(pis), 10));
-            Assert.Equal(new[] { "A1B2C3D4", "E5F60718" }, cliente.LerTemplates(pis));
-            cliente.ExcluirTemplates(pis);
+            // From HR (M05_36, then M05_37 for the same device): the first employee's templates,
+            // under the id the REP has for that employee on firmware 5, its CPF.
+            cpf = ConexaoMeldaLix.Texto("SELECT ltrim(Cpf, '0') FROM Empregado WHERE EmpregadorId = " + empregado[1] + " ORDER BY Nome LIMIT 1").PadLeft(11, '0');
+            string dispositivo = ServicoRodando.Dispositivo.ToString("X8");
+            f.Servidor.Comando("raw 5 36 00" + dispositivo + "00000001" + "01" + "040002" + "0004A1B2C3D4" + "0004E5F60718");
+            Assert.True(ServicoRodando.Esperar(() => cliente.ListarTemplates().Contains(cpf), 10));
+            Assert.Equal(new[] { "A1B2C3D4", "E5F60718" }, cliente.LerTemplates(cpf));
+            f.Servidor.Comando("raw 5 37 " + dispositivo + "00000001" + "00");
+            Assert.True(f.Passar(() => ConexaoMeldaLix.Texto("SELECT count(*) FROM TemplatesEnvioRep WHERE Rep = " + f.RepId) == "1", 10));
+            f.R.AguardaTemplate = DateTime.MinValue;
+            Assert.True(f.Passar(() => !cliente.ListarTemplates().Contains(cpf)));
         }
 
         /// <summary>

@@ -1686,6 +1686,8 @@ namespace BrimeNo.MeldaLix
             senior = callaRa.PesquisarConfiguracoes();
             BrimeNo.GerenciadorRep.Bi.Dominio.RepBase rep = new BrimeNo.GerenciadorRep.Bi.Dominio.RepBase(entRep.Ip, entRep.Porta, entRep.Numero, entRep.ChaveComunicacao,
                                       (BrimeNo.GerenciadorRep.Bi.Dominio.Empregador)null, entRep.Local, entRep.SenhaRelogio, entRep.SenhaComunic, entRep.SenhaBio, entRep.repClient, entRep.portaServidor, entRep.tempoEspera, senior.CpfResponsavel);
+            int versao;
+            rep.VersaoFW = int.TryParse((entRep.VersaoFWCompleto ?? "").Split('.')[0], out versao) ? versao : 0;
 
 
             gerenciadorTemplate = new GerenciadorTemplatesBio(rep, 2);
@@ -1755,6 +1757,8 @@ namespace BrimeNo.MeldaLix
 
             BrimeNo.GerenciadorRep.Bi.Dominio.RepBase rep = new BrimeNo.GerenciadorRep.Bi.Dominio.RepBase(entRep.Ip, entRep.Porta, entRep.Numero, entRep.ChaveComunicacao,
                                       (BrimeNo.GerenciadorRep.Bi.Dominio.Empregador)null, entRep.Local, entRep.SenhaRelogio, entRep.SenhaComunic, entRep.SenhaBio, entRep.repClient, entRep.portaServidor, entRep.tempoEspera, senior.CpfResponsavel);
+            int versao;
+            rep.VersaoFW = int.TryParse((entRep.VersaoFWCompleto ?? "").Split('.')[0], out versao) ? versao : 0;
 
 
             gerenciadorTemplate = new GerenciadorTemplatesBioRepPlus(rep, 2);
@@ -1877,6 +1881,7 @@ namespace BrimeNo.MeldaLix
                                    {
                                        empBio.IdBiometria = UInt64.Parse(item.Pis.ToString());
                                        empBio.Pis = item.Pis;
+                                       empBio.Cpf = item.Cpf;
                                        break;
                                    }
                                 }
