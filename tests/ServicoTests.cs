@@ -341,7 +341,8 @@ namespace DriverRep.Tests
         /// <summary>
         /// The REP has firmware 5.2: a queued template row goes to it under the employee's CPF, as
         /// its employees do. An HR template insert (M05_36: technology 4, two templates of four
-        /// bytes) goes whole, under the PIS of the employer's first employee, which its handler takes.
+        /// bytes) goes whole, under the CPF of the employer's first employee, which its handler takes,
+        /// and an HR template delete (M05_37) for the same device takes it off the REP.
         /// </summary>
         [Fact]
         public void Templates_DaFilaEDoRhVaoParaORep()

@@ -16,7 +16,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             {
                 return REP_EM_USO;
             }
-            LerVersaoFirmware(rep);
+            rep.LerVersaoFirmware();
             return Mostrar(rep, "Enviar configurações", true, fecharAutomaticamente, () => RodarTodas(GerenciadorConfigEmpregador.getInstance(rep),
                 GerenciadorConfigEmpregados.getInstance(rep), GerenciadorConfigGeraisREP.getInstance(rep)));
         }

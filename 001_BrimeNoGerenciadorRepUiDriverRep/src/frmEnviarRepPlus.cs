@@ -21,7 +21,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             {
                 return REP_EM_USO;
             }
-            LerVersaoFirmware(rep);
+            rep.LerVersaoFirmware();
             List<TarefaAbstrata> tarefas = new List<TarefaAbstrata>();
             if (soAlteracoes)
             {

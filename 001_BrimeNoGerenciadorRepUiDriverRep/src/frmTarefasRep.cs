@@ -190,16 +190,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             return fim;
         }
 
-        /// <summary>
-        /// A versão principal do firmware do REP, como o serviço a lê (o número antes do primeiro
-        /// ponto; 0 quando não se sabe): as tarefas mandam o CPF dos empregados a partir da 5.
-        /// </summary>
-        protected static void LerVersaoFirmware(RepBase rep)
-        {
-            int versao;
-            rep.VersaoFW = int.TryParse((rep.VersaoFWCompleto ?? "").Split('.')[0], out versao) ? versao : 0;
-        }
-
         protected static bool Sucesso(NotificarParaUsuarioEventArgs fim)
         {
             return fim.EstadoResultadoProcesso == EnumEstadoResultadoFinalProcesso.FinalizadoComSucesso

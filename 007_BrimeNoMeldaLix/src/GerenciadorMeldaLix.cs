@@ -1686,8 +1686,8 @@ namespace BrimeNo.MeldaLix
             senior = callaRa.PesquisarConfiguracoes();
             BrimeNo.GerenciadorRep.Bi.Dominio.RepBase rep = new BrimeNo.GerenciadorRep.Bi.Dominio.RepBase(entRep.Ip, entRep.Porta, entRep.Numero, entRep.ChaveComunicacao,
                                       (BrimeNo.GerenciadorRep.Bi.Dominio.Empregador)null, entRep.Local, entRep.SenhaRelogio, entRep.SenhaComunic, entRep.SenhaBio, entRep.repClient, entRep.portaServidor, entRep.tempoEspera, senior.CpfResponsavel);
-            int versao;
-            rep.VersaoFW = int.TryParse((entRep.VersaoFWCompleto ?? "").Split('.')[0], out versao) ? versao : 0;
+            rep.VersaoFWCompleto = entRep.VersaoFWCompleto;
+            rep.LerVersaoFirmware();
 
 
             gerenciadorTemplate = new GerenciadorTemplatesBio(rep, 2);
@@ -1757,8 +1757,8 @@ namespace BrimeNo.MeldaLix
 
             BrimeNo.GerenciadorRep.Bi.Dominio.RepBase rep = new BrimeNo.GerenciadorRep.Bi.Dominio.RepBase(entRep.Ip, entRep.Porta, entRep.Numero, entRep.ChaveComunicacao,
                                       (BrimeNo.GerenciadorRep.Bi.Dominio.Empregador)null, entRep.Local, entRep.SenhaRelogio, entRep.SenhaComunic, entRep.SenhaBio, entRep.repClient, entRep.portaServidor, entRep.tempoEspera, senior.CpfResponsavel);
-            int versao;
-            rep.VersaoFW = int.TryParse((entRep.VersaoFWCompleto ?? "").Split('.')[0], out versao) ? versao : 0;
+            rep.VersaoFWCompleto = entRep.VersaoFWCompleto;
+            rep.LerVersaoFirmware();
 
 
             gerenciadorTemplate = new GerenciadorTemplatesBioRepPlus(rep, 2);

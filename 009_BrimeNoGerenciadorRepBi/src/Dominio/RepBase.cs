@@ -164,6 +164,16 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio
         public string Serial { get; set; }
         public int VersaoFW { get; set; }
         public string VersaoFWCompleto { get; set; }
+
+        /// <summary>
+        /// Sets VersaoFW as the service reads it: the number before the first dot of
+        /// VersaoFWCompleto, 0 when it has none. The jobs send employees by CPF from version 5 on.
+        /// </summary>
+        public void LerVersaoFirmware()
+        {
+            int versao;
+            VersaoFW = int.TryParse((VersaoFWCompleto ?? "").Split('.')[0], out versao) ? versao : 0;
+        }
         public int ModeloFim { get; set; }
         public int TecnologiaBio { get; set; }
 
