@@ -43,6 +43,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
                 // The control's range is 0..999999, so the decimal always fits in an int.
                 objConfigGerais.PortaleitorFacial = Convert.ToInt32(numPortaFacial.Value);
 
+                if (!ValidarTempoStatusPapel())
+                    return;
                 // The returned count gates the success branch below. A value of zero skips the
                 // messages, the cleanup and Close.
                 cont = _dominioConfiguracoesGerais.AtualizarConfiguracoesGeraisSenior(objConfigGerais);
@@ -56,7 +58,6 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
                     _objColetaAuto.Servidor = true;
                     _objColetaAuto.VerificarStatusPapel = chkVerificarStatusPapel.Checked;
                     _objColetaAuto.TempoEnvioStatusPapel = int.Parse(txtTempoVerificaPapel.Text);                                                           
-                    Close();
                 }
 
                 _objColetaAuto.VerificarStatusPapel = chkVerificarStatusPapel.Checked;
@@ -291,7 +292,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin.FormsEnhanced
             try
             {
                 int a = int.Parse(txtTempoVerificaPapel.Text);
-                if (a > 1 || a < 60)
+                if (a > 1 && a <= 60)
                     return true;
             }
             catch (Exception)
