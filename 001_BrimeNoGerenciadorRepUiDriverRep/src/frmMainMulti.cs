@@ -374,6 +374,8 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             }
             catch (Exception)
             {
+                try
+                {
                 //ROTINA CASO O REP FALHE
                 //Atualiza status online da tabela RepBase
                 TipoTerminal tipoTerminalBi = new TipoTerminal();
@@ -406,6 +408,10 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                     }
                 }
                 //FIM DA ROTINA CASO O REP FALHE
+                }
+                catch (Exception)
+                {
+                }
             }
 
         }
