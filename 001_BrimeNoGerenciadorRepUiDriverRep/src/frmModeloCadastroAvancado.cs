@@ -530,7 +530,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                 index++;
             }
 
-            result = (newItems[0] + "." + newItems[1] + "." + newItems[2] + "." + newItems[3]);
+            result = string.Join(".", newItems);
 
             return result;
         }
