@@ -1228,7 +1228,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
                 arrayResult[i] = short.Parse(nro).ToString();
                 i++;
             }
-            ipResult = arrayResult[0] + "." + arrayResult[1] + "." + arrayResult[2] + "." + arrayResult[3];
+            ipResult = string.Join(".", arrayResult);
             return ipResult;
         }
 
