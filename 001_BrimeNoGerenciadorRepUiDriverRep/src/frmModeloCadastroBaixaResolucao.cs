@@ -1793,7 +1793,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
           if (rdbIp.Checked)
           {
             _rep.IpAddress = FormatarIpAddressSemZero(txtIpHost.Text);
-            _rep.TipoConexao = 2;
+            _rep.TipoConexao = 1;
           }
           else
           {
@@ -1933,15 +1933,22 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
           // _identificacaoAutomatica set only when both saves succeed.
           if (AtualizarTipoTerminalMostrarTerminal(idTipoTerminal))
           {
-            if (AtualizarIPTerminal(FormatarIpAddressSemZero(txtIP.Text)))
+            if (AtualizarIPTerminal(FormatarIpAddressSemZero((_configEnt.TipoConexaoIpHost == 1 && rdbIp.Checked) ? txtIpHost.Text : txtIP.Text)))
             {
               CarregarImagemTerminal(idTipoTerminal);
-              // The identified type id is used directly as a cboModelo position. This, and the
+              // The cboModelo item whose TerminalId equals the identified type id is selected. The
               // position tests in AtualizarConfiguracoes, InserirConfiguracoes,
-              // ValidarConfiguracoes and btnTestarConexao_Click, hold only while each terminal
-              // sits at the position equal to its id. Setting it also raises
+              // ValidarConfiguracoes and btnTestarConexao_Click hold only while each terminal
+              // sits at the position equal to its id. Selecting it also raises
               // cboModelo_SelectedIndexChanged.
-              cboModelo.SelectedIndex = idTipoTerminal;
+              for (int i = 0; i < cboModelo.Items.Count; i++)
+              {
+                if (((TipoTerminal)cboModelo.Items[i]).TerminalId == idTipoTerminal)
+                {
+                  cboModelo.SelectedIndex = i;
+                  break;
+                }
+              }
               MostrarSenhaBio(idTipoTerminal);
               _identificacaoAutomatica = true;
             }
@@ -2191,6 +2198,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 
             Close();
           }
+          else { return; }
         }
         else
         {
@@ -2209,6 +2217,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
 
             Close();
           }
+          else { return; }
         }
 
         // Close() only starts closing the form and returns. This method carries on, so the
@@ -2418,7 +2427,7 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
             gbMarcaraCartaoProxRepPlus.Text = gbMarcaraCartaoProxRepPlus.Text.Replace("6", "5");
         }
 
-        if (UIValidacoes.RepPlus(ent.TerminalId))
+        if (ent.TerminalId != 14 && ent.TerminalId != 15)
         {
           gbMascaraCartao.Visible = true;
           cboFormatoCartao.SelectedIndex = 0;
@@ -2426,10 +2435,10 @@ namespace BrimeNo.GerenciadorRep.Ui.DriverRepWin
           gbMarcaraCartaoProxRepPlus.Visible = true;
           cboFormatoCartaoProx.SelectedIndex = 0;
           gbMarcaraCartaoProxRepPlus.Text = gbMarcaraCartaoProxRepPlus.Text.Replace("5", "6");
-
-          btnConfigNivelBio.Visible = true;
-          btnConfirmarLeitores.Visible = true;
         }
+
+        btnConfigNivelBio.Visible = true;
+        btnConfirmarLeitores.Visible = true;
       }
       else
       {
