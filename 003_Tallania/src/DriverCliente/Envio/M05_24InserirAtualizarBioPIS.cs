@@ -79,22 +79,24 @@ namespace Tallania.DriverCliente.Envio
 
         public override IEnumerator GetEnumerator()
         {
-            // Length arrays come from BitConverter and are reversed in place here, so they are
+            // Length arrays come from BitConverter and are reversed on a copy here, so they are
             // sent most significant byte first on a little-endian machine.
-            Array.Reverse(Tamanho);
-            for (Int32 posicao = 0; posicao < Tamanho.Length; posicao++)
+            Byte[] tamanhoInvertido = (Byte[])Tamanho.Clone();
+            Array.Reverse(tamanhoInvertido);
+            for (Int32 posicao = 0; posicao < tamanhoInvertido.Length; posicao++)
             {
-                yield return Tamanho[posicao];
+                yield return tamanhoInvertido[posicao];
             }
 
             yield return Numero;
             yield return Tipo;
             yield return Codigo;
 
-            Array.Reverse(TamanhoCabecalho);
-            for (Int32 posicao = 0; posicao < TamanhoCabecalho.Length; posicao++)
+            Byte[] tamanhoCabecalhoInvertido = (Byte[])TamanhoCabecalho.Clone();
+            Array.Reverse(tamanhoCabecalhoInvertido);
+            for (Int32 posicao = 0; posicao < tamanhoCabecalhoInvertido.Length; posicao++)
             {
-                yield return TamanhoCabecalho[posicao];
+                yield return tamanhoCabecalhoInvertido[posicao];
             }
 
             for (Int32 posicao = 0; posicao < this.pis.Length; posicao++)
@@ -107,11 +109,12 @@ namespace Tallania.DriverCliente.Envio
 
             for (Int32 postTemplate = 0; postTemplate < templates.Count; postTemplate++)
             {
-                Array.Reverse(templates[postTemplate].Tamanhotemplate);
+                Byte[] tamanhoTemplateInvertido = (Byte[])templates[postTemplate].Tamanhotemplate.Clone();
+                Array.Reverse(tamanhoTemplateInvertido);
 
-                for (Int32 posicao = 0; posicao < templates[postTemplate].Tamanhotemplate.Length; posicao++)
+                for (Int32 posicao = 0; posicao < tamanhoTemplateInvertido.Length; posicao++)
                 {
-                    yield return templates[postTemplate].Tamanhotemplate[posicao];
+                    yield return tamanhoTemplateInvertido[posicao];
                 }
 
                 for (Int32 posicao = 0; posicao < templates[postTemplate].Template.Length; posicao++)
