@@ -19,19 +19,21 @@ namespace Tallania.DriverCliente.Envio
         }
         public override IEnumerator GetEnumerator()
         {
-            // Reverses the stored arrays in place. On little-endian hosts, 09 00 00 00 is emitted
-            // as 00 00 00 09, and each further enumeration flips the order again.
-            Array.Reverse(Tamanho);
-            for (int posicao = 0; posicao < Tamanho.Length; posicao++)
-                yield return Tamanho[posicao];
+            // Reverses copies of the stored arrays. On little-endian hosts, 09 00 00 00 is emitted
+            // as 00 00 00 09 on every enumeration.
+            byte[] tamanho = (byte[])Tamanho.Clone();
+            Array.Reverse(tamanho);
+            for (int posicao = 0; posicao < tamanho.Length; posicao++)
+                yield return tamanho[posicao];
 
             yield return Numero;
             yield return Tipo;
             yield return Codigo;
 
-            Array.Reverse(TamanhoCabecalho);
-            for (int posicao = 0; posicao < TamanhoCabecalho.Length; posicao++)
-                yield return TamanhoCabecalho[posicao];
+            byte[] tamanhoCabecalho = (byte[])TamanhoCabecalho.Clone();
+            Array.Reverse(tamanhoCabecalho);
+            for (int posicao = 0; posicao < tamanhoCabecalho.Length; posicao++)
+                yield return tamanhoCabecalho[posicao];
         }
 
         /// <summary>
