@@ -76,7 +76,7 @@ namespace Tallania.DriverCliente.Recepcao
             catch (System.Exception e)
             {
                 LOGManager.GetInstance().GravaLogException(new System.Exception("R01_01DriverAutenticado -> " + e.Message));
-                throw e;
+                return;
             }
             finally
             {
