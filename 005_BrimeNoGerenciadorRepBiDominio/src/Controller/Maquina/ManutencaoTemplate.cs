@@ -759,6 +759,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     envio.Rep = entRepAux.RepId;
                     envio.Cpf_responsavel = configSenior.CpfResponsavel;
                     envio.Enviado = false;
+                    DefinirAcaoTemplate(envio, "M");
                     if (!this.envio.ExisteEnvioRep(envio))
                     {
                         this.envio.InserirEnvioREP(envio);
