@@ -440,7 +440,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                             if (e.EstadoResultadoProcesso == EnumEstadoResultadoFinalProcesso.FinalizadoComSucessoSemTemplates)
                             {
                                 SeniorLogs.getInstance().GravarLog("[ExcluirTemplatesPlus] Equipamento sem usuarios BIO cadastrados.", entRep.RepIdSenior);
-                                this.FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");                                
 
                                 EnvioRep envioRep = new EnvioRep();
                                 EnvioREP envioBase = new EnvioREP();
@@ -458,6 +457,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                                     this.AtualizarEnvioREP(e.RepId, "");
                                 }
                                 CarregarListaDeTemplates(e);                                
+                                this.FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                             }
                             break;
                     }
@@ -725,7 +725,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             EnvioRep envioRep = new EnvioRep();
             EnvioREP envioBase=new EnvioREP();
 
-            // Only Rep is assigned before the ModeloFim update is written.
+            // ModeloFim and Rep are assigned before the ModeloFim update is written.
+            envioRep.ModeloFim = this.modeloBIO;
             envioRep.Rep = Convert.ToInt32(e.RepId);
             envioBase.AtualizarEnvioREPModeloFim(envioRep);
         }
