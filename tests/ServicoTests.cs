@@ -438,6 +438,7 @@ namespace DriverRep.Tests
             f.Pronto();
             RepUtilizado rep = f.R;
             Tarefas tarefas = new Tarefas();
+            int nsrInicial = rep.RepEnt.NsrInicial;
             try
             {
                 for (int i = 0; i < 3; i++)
@@ -457,10 +458,25 @@ namespace DriverRep.Tests
                 Assert.Same(comProgresso, rep.TarefaAbstrata.Single());
                 tarefas.ExecutarTarefas(rep);
                 Assert.Same(comProgresso, rep.TarefaAbstrata.Single());
+
+                // A REP Plus employee update that has just started counts from its creation.
+                rep.TarefaAbstrata.Clear();
+                tarefas.PrepararAtualizacaoEmpregados(rep);
+                rep.TarefaAbstrata[0].StatusProcesso = STATUS_PROCESSO_TAREFA.EXECUTANDO;
+                tarefas.ExecutarTarefas(rep);
+                Assert.Single(rep.TarefaAbstrata);
+
+                // The starting-NSR fetch is queued once, however many passes ask for it.
+                rep.TarefaAbstrata.Clear();
+                rep.RepEnt.NsrInicial = rep.RepEnt.UltimoNSR + 10;
+                Assert.True(tarefas.VerificarColetaNSRInicial(rep));
+                tarefas.VerificarColetaNSRInicial(rep);
+                Assert.Single(rep.TarefaAbstrata);
             }
             finally
             {
                 rep.TarefaAbstrata.Clear();
+                rep.RepEnt.NsrInicial = nsrInicial;
             }
         }
 

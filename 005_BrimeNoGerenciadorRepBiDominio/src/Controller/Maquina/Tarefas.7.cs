@@ -65,7 +65,16 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             }
             catch (Exception ex)
             {
-
+                BrimeNo.MeldaLix.SeniorLogs.getInstance().GravarLog("exception", "SolicitarRelogio REP " + e.RepId + ": " + ex.Message);
+                try
+                {
+                    EnvironmentHelper.LiberarRep(e.RepId);
+                    FinalizarTarefa(e.RepId, "SolicitarRelogio -> erro: " + ex.Message);
+                }
+                catch (Exception exFinalizar)
+                {
+                    BrimeNo.MeldaLix.SeniorLogs.getInstance().GravarLog("exception", "SolicitarRelogio REP " + e.RepId + ": " + exFinalizar.Message);
+                }
             }
         }
         #endregion
@@ -325,15 +334,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 && repDominio.RepEnt.Online == Convert.ToByte(TipoEventoSenior.Online))
             {
                 BrimeNo.MeldaLix.SeniorLogs.getInstance().GravarLog("[VerificarColetaNSRInicial] NSR inicial pendente. NsrInicial=" + repDominio.RepEnt.NsrInicial + " UltimoNSR=" + repDominio.RepEnt.UltimoNSR, repDominio.RepIdSenior);
-                // This object is used here only for its RepId in the ExisteTarefa checks below.
-                RepBase repSenior = new RepBase(repDominio.RepEnt.Ip, repDominio.RepEnt.Porta, repDominio.RepEnt.Numero,
-                                                ((ushort)(repDominio.RepEnt.TerminalId)), repDominio.RepEnt.ChaveComunicacao,
-                                                null, repDominio.RepEnt.Local, repDominio.RepEnt.Desc, repDominio.RepEnt.SenhaRelogio,
-                                                repDominio.RepEnt.SenhaComunic, repDominio.RepEnt.SenhaBio, repDominio.RepEnt.Host,
-                                                repDominio.RepEnt.TipoConexao);
-
-                if (!ExisteTarefa(repSenior.RepId, TIPO_TAREFA.COLETAR_REG_AFD) &&
-                    !ExisteTarefa(repSenior.RepId, TIPO_TAREFA.COLETAR_NSR_SENIOR))
+                if (!ExisteTarefa(repDominio.RepId, TIPO_TAREFA.COLETAR_REG_AFD) &&
+                    !ExisteTarefa(repDominio.RepId, TIPO_TAREFA.COLETAR_NSR_SENIOR))
                 {
                     if (MaquinaUtils.isRepPlus(repDominio.RepEnt.TerminalId))
                     {
@@ -550,7 +552,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     GerenciadorConfigEmpregadosRepPlus configEmpregados = GerenciadorConfigEmpregadosRepPlus.getInstance(repUtilizado);
                     configEmpregados.ChamadaPeloSenior = true;
                     configEmpregados.OnNotificarParaUsuario += new EventHandler<NotificarParaUsuarioEventArgs>(this.EmpregadosConfigGerais_OnNotificarParaUsuario);
-                    configEmpregados.DataCriacao = new DateTime();
+                    configEmpregados.DataCriacao = DateTime.Now;
                     repUtilizado.TarefaAbstrata.Add(configEmpregados);
                 }
                 else
