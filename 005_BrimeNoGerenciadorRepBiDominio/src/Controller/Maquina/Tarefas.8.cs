@@ -1262,7 +1262,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                         default:
                             if (e.EstadoResultadoProcesso == EnumEstadoResultadoFinalProcesso.NENHUM_USUARIO_BIO)
                             {
-                                FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                                 EnvioRep envioAux = new EnvioRep();
                                 EnvioREP envioBaseAux = new EnvioREP();
                                 envioAux.ModeloFim = modeloBIO;
@@ -1274,6 +1273,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                                     AtualizarEnvioREP(e.RepId, "");
                                 }
                                 CarregarListaDeTemplates(e);
+                                FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                             }
                             break;
                     }
@@ -1584,7 +1584,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                         default:
                             if (e.EstadoResultadoProcesso == EnumEstadoResultadoFinalProcesso.NENHUM_USUARIO_BIO)
                             {
-                                FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                                 EnvioRep envioAux = new EnvioRep();
                                 EnvioREP envioBaseAux = new EnvioREP();
                                 envioAux.ModeloFim = modeloBIO;
@@ -1596,6 +1595,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                                     AtualizarEnvioREP(e.RepId, "");
                                 }
                                 CarregarListaDeTemplates(e);
+                                FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                             }
                             break;
                     }                    
@@ -3470,7 +3470,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             if (repDominio.RepEnt.NsrInicial > repDominio.RepEnt.UltimoNSR && repDominio.RepEnt.Online == (Convert.ToByte(TipoEventoSenior.Integracao)))
             {
                 RepBase repAux = new RepBase(repDominio.RepEnt.Ip, repDominio.RepEnt.Porta, repDominio.RepEnt.Numero, (ushort)repDominio.RepEnt.TerminalId, repDominio.RepEnt.ChaveComunicacao, (Empregador)null, repDominio.RepEnt.Local, repDominio.RepEnt.Desc, repDominio.RepEnt.SenhaRelogio, repDominio.RepEnt.SenhaComunic, repDominio.RepEnt.SenhaBio, repDominio.RepEnt.Host, repDominio.RepEnt.TipoConexao);
-                if (!ExisteTarefa(repAux.RepId, TIPO_TAREFA.COLETA_NSRINICIAL) && !ExisteTarefa(repAux.RepId, TIPO_TAREFA.COLETA_NSRINICIAL))
+                if (!ExisteTarefa(repDominio.RepId, TIPO_TAREFA.COLETA_NSRINICIAL) && !ExisteTarefa(repDominio.RepId, TIPO_TAREFA.COLETA_NSRINICIAL))
                 {
                     if (MaquinaUtils.isRepPlus(repDominio.RepEnt.TerminalId))
                     {
@@ -3649,9 +3649,9 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                         GerenciadorConfigEmpregadosRepPlus gerenciadorConfigEmpregados = GerenciadorConfigEmpregadosRepPlus.getInstance(repUtilizado);
                         gerenciadorConfigEmpregados.ChamadaPeloSenior = true;
                         gerenciadorConfigEmpregados.OnNotificarParaUsuario += new EventHandler<NotificarParaUsuarioEventArgs>(EmpregadosConfigGerais_OnNotificarParaUsuario);
-                        // The Rep Plus employee task gets DataCriacao = DateTime.MinValue, while
+                        // The Rep Plus employee task gets DataCriacao = DateTime.Now, while
                         // the other branch leaves it unset here.
-                        gerenciadorConfigEmpregados.DataCriacao = DateTime.MinValue;
+                        gerenciadorConfigEmpregados.DataCriacao = DateTime.Now;
                         //Adiciona as tarefas para inserir os empregados nos aparelhos
                         repUtilizado.TarefaAbstrata.Add(gerenciadorConfigEmpregados);
                     }
