@@ -35,9 +35,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 EnvioRep envioRepEnt = repDominio.EnvioRep.PesquisarEnvioREPPorRepNaoIniciadoSenior(repDominio.RepId);
                 envioBase.AtualizarEnvioREPIniciado(envioRepEnt);
 
-                // Only isRepPlus is tested here, not isRepPlus373, so for 373 terminals
-                // CpfResponsavel keeps its previous value even though the preparers send them down
-                // the RepPlus path.
+                // isRepPlus also takes the 373 terminals (24, 25 and 28 to 35), so they too get
+                // CpfResponsavel from the request, as the preparers send them down the RepPlus path.
                 if (MaquinaUtils.isRepPlus(repDominio.TipoTerminalId))
                 {
                     repDominio.CpfResponsavel = envioRepEnt.Cpf_responsavel;                    
@@ -459,9 +458,9 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                         // The length test runs on trimmed text and comes before Substring, so
                         // short-circuiting keeps Substring(0, 8) from throwing: a trimmed length
                         // of 808 or more means the raw string has at least 8 characters. Both
-                        // templates must pass. A null template throws, and the catch below then
-                        // returns only the items approved so far.
-                        if (itemValido.Template1.Trim().Length < 808 || itemValido.Template2.Trim().Length < 808
+                        // templates must pass. A null template is rejected the same way.
+                        if (itemValido.Template1 == null || itemValido.Template2 == null
+                            || itemValido.Template1.Trim().Length < 808 || itemValido.Template2.Trim().Length < 808
                             || !itemValido.Template1.Substring(0, 8).Equals("00000003") || !itemValido.Template2.Substring(0, 8).Equals("00000003"))
                         {
                             SeniorLogs.getInstance().GravarLog("EMPREGADO COM O PIS: " + itemValido.Pis + " ESTÁ COM O TEMPLATE INVALIDO. VERIFICAR CADASTRO NA SENIOR", repDominio.RepIdSenior);
