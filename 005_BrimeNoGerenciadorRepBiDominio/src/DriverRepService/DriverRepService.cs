@@ -523,7 +523,14 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.DriverRepService
 			// OnStop does not wait for the worker. Both this method and the worker, after
 			// Finalizar, clear the send table.
 			executando = false;
-			LimpaTabelaEnvioRep();
+			try
+			{
+				LimpaTabelaEnvioRep();
+			}
+			catch (Exception erro)
+			{
+				SeniorLogs.getInstance().GravarLog("exception", erro.Message);
+			}
 			GerenciadorMeldaLix.getInstance().Desconectar();
 			ManutencaoLogs.Parar();
 		}
@@ -548,8 +555,15 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.DriverRepService
 					SeniorLogs.getInstance().GravarLog("exception", mensagem);
 				}
 			}
-			maquina.Finalizar();
-			LimpaTabelaEnvioRep();
+			try
+			{
+				maquina.Finalizar();
+				LimpaTabelaEnvioRep();
+			}
+			catch (Exception erro)
+			{
+				SeniorLogs.getInstance().GravarLog("exception", erro.Message);
+			}
 		}
 
 		private bool LimpaTabelaEnvioRep()
