@@ -16,7 +16,7 @@ namespace BrimeNo.MeldaLix
         /// </summary>
         [DispId(1)]
         void AtualizarHora([In][Out] ref bool atualizada, [In] ref RepBase rep, DateTime hora);
-        [DispId(1)]
+        [DispId(2)]
         void VerificaEquipamento([In][Out] ref bool disponivel, [In] ref RepBase rep);     
     }
 }
