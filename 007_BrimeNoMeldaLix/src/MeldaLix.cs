@@ -91,7 +91,7 @@ namespace BrimeNo.MeldaLix
                 {
                     // Skips the clock while disconnected or while a previous sending thread for it
                     // is still running.
-                    if (GerenciadorMeldaLix.getInstance().Conectado && !NotificandoAcesso.ContainsKey(entRep.RepId))
+                    if (GerenciadorMeldaLix.getInstance().Conectado && !EstaNotificando(entRep.RepId))
                     {
                         RepAFD repAfd = BrimeNo.GerenciadorRep.Bi.Dominio.RepAFD.RecuperaRepAFD(entRep.RepId);
 
@@ -108,7 +108,12 @@ namespace BrimeNo.MeldaLix
                         // pending records never stays marked as busy.
                         if (lstRegsRepAFD.Count > 0)
                         {
-                            NotificandoAcesso.Add(entRep.RepId, true); // Flag para evitar de criar mais de uma thread caso a rotina rode novamente 
+                            lock (NotificandoAcesso)
+                            {
+                                if (NotificandoAcesso.ContainsKey(entRep.RepId))
+                                    return false;
+                                NotificandoAcesso.Add(entRep.RepId, true); // Flag para evitar de criar mais de uma thread caso a rotina rode novamente 
+                            }
 
                             Thread notificando = new Thread(NotificarAcesso);
                             notificando.Start(lstRegsRepAFD);
@@ -145,7 +150,18 @@ namespace BrimeNo.MeldaLix
 
             // Runs after sending even when sending fails, since EnviarNotificacoesRepAFD catches
             // its own exceptions, so the clock becomes free for the next round.
-            NotificandoAcesso.Remove(acessos[0].RepId);
+            lock (NotificandoAcesso)
+            {
+                NotificandoAcesso.Remove(acessos[0].RepId);
+            }
+        }
+
+        private bool EstaNotificando(int repId)
+        {
+            lock (NotificandoAcesso)
+            {
+                return NotificandoAcesso.ContainsKey(repId);
+            }
         }
 
         /// <summary>
