@@ -521,7 +521,7 @@ namespace BrimeNo.MeldaLix
             }
             catch (Exception)
             {
-                return ok;
+                return false;
             }
         }
 
