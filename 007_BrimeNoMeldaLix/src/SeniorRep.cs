@@ -198,12 +198,11 @@ namespace BrimeNo.MeldaLix
 										  domRep.Empregador, entRep.Local,entRep.SenhaRelogio,entRep.SenhaComunic, entRep.SenhaBio, 
 											entRep.repClient, entRep.portaServidor, entRep.tempoEspera,configSenior.CpfResponsavel);
 				domRepAux.TipoTerminalId = entRep.TerminalId;
-				if (SeniorTerminal.getInstance().RepPlus(entRep.TerminalId))
-					InserirConfiguracoesBio(entRep);
-
 				// The configuration id is read after InserirConfiguracoes, so it refers to the row
 				// just created.
 				entRep.ConfiguracaoId = domRep.PesquisarUltimoIdConfiguracaoGeralSenior();
+				if (SeniorTerminal.getInstance().RepPlus(entRep.TerminalId))
+					InserirConfiguracoesBio(entRep);
 				SeniorLogs.getInstance().GravarLog(ResourceSenior.COMUNIC_ATUALIZAR_DISPOSITIVO + " InserirRep", dispositivo.DeveciId);
 				CriarLeitorFacial(entRep, domRep);
 			}
@@ -788,7 +787,7 @@ namespace BrimeNo.MeldaLix
 					{
 						GerenciadorRep.Bi.Entidade.GrupoRep grupoSenior = GerenciadorRep.Bi.Dominio.GrupoRepBI.PesquisarPorGrupoId(repEntidade.grupoId);
 						grupoSenior.empregadorId = repEntidade.EmpregadorId;
-						GerenciadorRep.Bi.Dominio.GrupoRepBI.AtualizaGrupoRepSenior(grupoRepEnt);
+						GerenciadorRep.Bi.Dominio.GrupoRepBI.AtualizaGrupoRepSenior(grupoSenior);
 					}
 			}
 			catch
