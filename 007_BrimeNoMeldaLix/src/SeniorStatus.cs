@@ -105,9 +105,10 @@ namespace BrimeNo.MeldaLix
                 GerenciadorMeldaLix.getInstance().RetornaStatus(solStatus.NumeroMensagem, lstReturn);
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                SeniorLogs.getInstance().GravarLog(ResourceSenior.EXCEPTION_COMUNIC_SOLICITA_STATUS + ex.Message, solStatus.Dispositivo);
+                GerenciadorMeldaLix.getInstance().EnviarNack(0, ex.Message, solStatus.NumeroMensagem);
             }
         }
 
