@@ -120,7 +120,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                             {
                                 SeniorLogs.getInstance().GravarLog("[ExportacaoTemplates] nenhumUsuarioBioCadastrados no equipamento.", repBase.RepIdSenior);
 
-                                FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                                 var conexao = new ENT.EnvioRep();
                                 var services = new EnvioREP();
                                 // modeloBIO is stored as the end model of the send record before
@@ -128,15 +127,15 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                                 conexao.ModeloFim = modeloBIO;
                                 conexao.Rep = e.RepId;
                                 services.AtualizarEnvioREPModeloFim(conexao);
-                                // TarefaAbstrata[0] is read without a count check. An empty list
-                                // throws and lands in the catch below, which releases the REP and
-                                // sets EstadoConectar.
+                                // TarefaAbstrata[0] is still this task: it is finalized only after
+                                // CarregarListaDeTemplates has read its list.
                                 if (Maquina.dicRepsDominio[e.RepId].TarefaAbstrata[0].TipoTarefa == Constantes.TIPO_TAREFA.TEMPLATES_RECUPERAR)
                                 {
                                     AtualizarEnvioREP(e.RepId, "");
                                 }
 
                                 CarregarListaDeTemplates(e);
+                                FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
 
                                 break;
                             }
@@ -390,7 +389,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                         }
                     case EnumEstadoResultadoFinalProcesso.nenhumUsuarioBioCadastrados:
                         {
-                            FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                             var conexao = new ENT.EnvioRep();
                             var services = new EnvioREP();
                             conexao.ModeloFim = modeloBIO;
@@ -403,6 +401,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                             }
 
                             CarregarListaDeTemplates(e);
+                            FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                             break;
                         }
                     default:
@@ -490,7 +489,6 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     }
                 case EnumEstadoResultadoFinalProcesso.nenhumUsuarioBioCadastrados:
                     {
-                        FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                         var conexao = new ENT.EnvioRep();
                         var services = new EnvioREP();
                         conexao.ModeloFim = modeloBIO;
@@ -503,6 +501,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                         }
 
                         CarregarListaDeTemplates(e);
+                        FinalizarTarefa(e.RepId, "GerenciadorTemplate nenhumUsuarioBioCadastrados");
                         break;
                     }
             }
