@@ -125,6 +125,14 @@ namespace Tallania.DriverCliente
 
                     AcrescentarBufferRecepcao(objStateClient.Dados, receivedNum);
                     TratarPacoteRecebido();
+                    // A teardown on another thread (a handler or a send that failed) empties the
+                    // buffer without this lock, and a parse running then writes its count back.
+                    // Once this socket is torn down, its bytes are dropped here, under the lock.
+                    if (object.ReferenceEquals(client, socketFinalizado))
+                    {
+                        LimparBufferRecepcao();
+                        return;
+                    }
                     AguardandoPacote();
                 }
 
