@@ -211,11 +211,11 @@ namespace DriverRep.Tests
             {
                 c.Sincronizados.Clear();
             }
-            c.Responder("list 970001 " + Arquivo("7001;Maria Souza;12345678903;52998224725;1001:1,5551001:2\n7002;Joao Lima;;11144477735;1002:1\n"),
+            c.Responder("list 970001 " + Arquivo("7001;Maria Souza;12345678900;52998224725;1001:1,5551001:2\n7002;Joao Lima;;11144477735;1002:1\n"),
                 "0/0 M00_00");
 
             Assert.Equal("Joao Lima,Maria Souza", Grupo(rep));
-            Assert.Equal("012345678903|52998224725|1001|5551001", ConexaoMeldaLix.Texto("SELECT concat_ws('|', Pis, Cpf, CartaoBarras, CartaoProx)"
+            Assert.Equal("012345678900|52998224725|1001|5551001", ConexaoMeldaLix.Texto("SELECT concat_ws('|', Pis, Cpf, CartaoBarras, CartaoProx)"
                 + " FROM Empregado WHERE Nome = 'Maria Souza' AND EmpregadorId = (SELECT EmpregadorId FROM RepBase WHERE RepId = " + rep + ")"));
             Assert.True(ConexaoMeldaLix.Ate(() => { lock (c.Sincronizados) return c.Sincronizados.Contains(rep); }));
             Assert.Equal("False", ConexaoMeldaLix.Texto("SELECT ProcessandoLista FROM RepBase WHERE RepId = " + rep));

@@ -35,6 +35,7 @@ namespace DriverRep.Tests
         public const string Bruno = "9602;Bruno Servico;96000000021;96000000260;9602:1\n";
         public const string Carla = "9603;Carla Servico;;96000000340;9603:1\n";
         public const string Davi = "9604;Davi Servico;96000000030;96000000421;9604:1\n";
+        public const string EvaPisInvalido = "9605;Eva Servico;96000000049;96000000502;9605:1\n";
 
         /// <summary>
         /// OnStart's steps after its first line, which logs the entry assembly's version (a test
@@ -313,7 +314,8 @@ namespace DriverRep.Tests
         public void ListaNova_RecarregaOsEmpregadosDoRep()
         {
             f.Pronto();
-            f.Lista(ServicoRodando.Carla + ServicoRodando.Davi);
+            // Eva's PIS fails its check digit and is not 12 digits long, so the list rejects her.
+            f.Lista(ServicoRodando.Carla + ServicoRodando.Davi + ServicoRodando.EvaPisInvalido);
             Assert.True(f.Passar(() => f.R.RepEnt.RepAtualizado && f.R.TarefaAbstrata.Count == 0
                 && EmpregadosNoRep().SequenceEqual(new[] { "96000000340", "96000000421" }), 30));
         }

@@ -898,8 +898,8 @@ namespace BrimeNo.MeldaLix
         /// <summary>
         /// PIS check digit: the first 10 digits are weighted 3,2,9,8,7,6,5,4,3,2 and summed, and
         /// the sum is taken mod 11. A remainder below 2 gives digit 0; otherwise the digit is 11
-        /// minus the remainder. For example, 1234567890 sums to 261, 261 mod 11 is 8, the digit is
-        /// 3, so "12345678903" passes.
+        /// minus the remainder. For example, 1234567890 sums to 231, 231 mod 11 is 0, the digit is
+        /// 0, so "12345678900" passes.
         /// </summary>
         public bool IsPis(string pis)
         {
@@ -1583,29 +1583,34 @@ namespace BrimeNo.MeldaLix
                     RetornoProcessoColeta(coleta, lstRegistros);
 
 
-                    if (!GerenciadorMeldaLix.getInstance().registrosAFDNotificacao.ContainsKey(entRep.RepId))
+                    // Same lock as AtualizarNSR and ProcessarAcessoOffline, which remove and read
+                    // these queues when an ACK arrives.
+                    lock (balanceLock)
                     {
-
-                        SeniorLogs.getInstance().GravarLog("Incluido Registro no dicionario para notificação, total de " + lstRegistros.Count + " NSR incluidos", entRep.RepIdSenior);
-                        GerenciadorMeldaLix.getInstance().registrosAFDNotificacao.Add(entRep.RepId, lstRegistros);
-
-
-                        GerenciadorMeldaLix.getInstance().registrosAFDNotificacao[entRep.RepId][0].UltimoEnvioSenior = DateTime.Now;
-                        GerenciadorMeldaLix.getInstance().NotificaAcessoOffLine(entRep.RepId);
-                    }
-                    else
-                    {
-
-                        SeniorLogs.getInstance().GravarLog("Existem  " + GerenciadorMeldaLix.getInstance().registrosAFDNotificacao[entRep.RepId].Count + " registros no dicionário para notificação.", entRep.RepIdSenior);
-
-                        DateTime dynamicEnvio = GerenciadorMeldaLix.getInstance().registrosAFDNotificacao[entRep.RepId][0].UltimoEnvioSenior;
-                        if (Math.Abs(DateTime.Now.Subtract(dynamicEnvio).TotalMinutes) > 3)
+                        if (!GerenciadorMeldaLix.getInstance().registrosAFDNotificacao.ContainsKey(entRep.RepId))
                         {
 
-                            SeniorLogs.getInstance().GravarLog(" Devido ao tempo, reinviado notificação para Concentradora Senior.", entRep.RepIdSenior);
+                            SeniorLogs.getInstance().GravarLog("Incluido Registro no dicionario para notificação, total de " + lstRegistros.Count + " NSR incluidos", entRep.RepIdSenior);
+                            GerenciadorMeldaLix.getInstance().registrosAFDNotificacao.Add(entRep.RepId, lstRegistros);
+
+
                             GerenciadorMeldaLix.getInstance().registrosAFDNotificacao[entRep.RepId][0].UltimoEnvioSenior = DateTime.Now;
                             GerenciadorMeldaLix.getInstance().NotificaAcessoOffLine(entRep.RepId);
+                        }
+                        else
+                        {
 
+                            SeniorLogs.getInstance().GravarLog("Existem  " + GerenciadorMeldaLix.getInstance().registrosAFDNotificacao[entRep.RepId].Count + " registros no dicionário para notificação.", entRep.RepIdSenior);
+
+                            DateTime dynamicEnvio = GerenciadorMeldaLix.getInstance().registrosAFDNotificacao[entRep.RepId][0].UltimoEnvioSenior;
+                            if (Math.Abs(DateTime.Now.Subtract(dynamicEnvio).TotalMinutes) > 3)
+                            {
+
+                                SeniorLogs.getInstance().GravarLog(" Devido ao tempo, reinviado notificação para Concentradora Senior.", entRep.RepIdSenior);
+                                GerenciadorMeldaLix.getInstance().registrosAFDNotificacao[entRep.RepId][0].UltimoEnvioSenior = DateTime.Now;
+                                GerenciadorMeldaLix.getInstance().NotificaAcessoOffLine(entRep.RepId);
+
+                            }
                         }
                     }
 

@@ -163,12 +163,13 @@ namespace BrimeNo.MeldaLix
         private void InserirListaEmpregados(Object objeto)
         {
             int repIdLista = 0;
+            bool aguardou = false;
             try
             {
                 AtualizaListaCartoesEmpregado e = (AtualizaListaCartoesEmpregado)objeto;
                 GerenciadorMeldaLix.getInstance().Recebeu(e.NumeroMensagem);
 
-                Pool.WaitOne();
+                aguardou = Pool.WaitOne();
 
                 SeniorLogs.getInstance().GravarLog("Iniciando tratamento de lista.", e.Dispositivo);
                 DA.Empregado domEmpregado = new DA.Empregado();
@@ -203,7 +204,7 @@ namespace BrimeNo.MeldaLix
                         SeniorLogs.getInstance().GravarLog("Verificando Empregado: " + e.ListaEmpregado[i].Nome, e.Dispositivo);
 
                         if ((Utils.IsPis(pis.Substring(1, 11))) ||
-                            (Convert.ToInt64(pis).ToString().Length != 12))
+                            (Convert.ToInt64(pis).ToString().Length == 12))
                         {
                             // An employee with an empty name is rejected without touching the
                             // database.
@@ -280,10 +281,12 @@ namespace BrimeNo.MeldaLix
                 {
                     listasEmProcessamento.Remove(repIdLista);
                 }
-                // Released even when the list throws, so later commands are not blocked. The
-                // release can also run when WaitOne was never reached, for example when the cast
-                // or Recebeu throws.
-                Pool.Release();
+                // Released even when the list throws, so later commands are not blocked, but only
+                // when WaitOne was reached: a cast or Recebeu that throws took no permit.
+                if (aguardou)
+                {
+                    Pool.Release();
+                }
             }
         }
 
@@ -294,12 +297,13 @@ namespace BrimeNo.MeldaLix
         private void AtualizarListaEmpregados(Object objeto)
         {
             AtualizaEmpregado e = (AtualizaEmpregado)objeto;
+            bool aguardou = false;
             
             try
             {
                 GerenciadorMeldaLix.getInstance().Recebeu(e.NumeroMensagem);
 
-                Pool.WaitOne();
+                aguardou = Pool.WaitOne();
 
                 // Same 12-character PIS normalisation as in the list path. The condition below is
                 // what decides acceptance.
@@ -397,8 +401,12 @@ namespace BrimeNo.MeldaLix
             }
             finally
             {
-                // Released on every path, including the NACK paths and exceptions.
-                Pool.Release();
+                // Released on every path that reached WaitOne, including the NACK paths and
+                // exceptions.
+                if (aguardou)
+                {
+                    Pool.Release();
+                }
             }
         }
 
