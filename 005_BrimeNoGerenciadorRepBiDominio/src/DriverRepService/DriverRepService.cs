@@ -94,42 +94,45 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.DriverRepService
 		/// <param name="args"></param>
 		protected override void OnStart(string[] args)
 		{
-			try
+			new Thread(() =>
 			{
-				// Order matters: TestarBanco blocks until the database answers, so the steps after
-				// it may assume a reachable database. OnStart does not return while it and
-				// IniciarComunicacaoSenior are still retrying.
-				string retorno = "Iniciando Driver Rep Service - " + System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
+				try
+				{
+					// Order matters: TestarBanco blocks until the database answers, so the steps after
+					// it may assume a reachable database. They run on their own thread, so OnStart
+					// returns to the service control manager while they are still retrying.
+					string retorno = "Iniciando Driver Rep Service - " + System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
 
-				SeniorLogs.getInstance().GravarLog("comunic", retorno);
+					SeniorLogs.getInstance().GravarLog("comunic", retorno);
 
-				TestarBanco();
+					TestarBanco();
 
-				BrimeNo.GerenciadorRep.Bi.Entidade.RegistrySingleton.GetInstance().PINGINATIVO = 1;
+					BrimeNo.GerenciadorRep.Bi.Entidade.RegistrySingleton.GetInstance().PINGINATIVO = 1;
 
-				// verificar se o driver precisa ser atualizado
-				AtualizadorBI.VerificaAtualizacaoDriverSenior();
+					// verificar se o driver precisa ser atualizado
+					AtualizadorBI.VerificaAtualizacaoDriverSenior();
 
-				// zerar ProcessandoLista de listas interrompidas
-				ZerarProcessandoListaInicializacao();
+					// zerar ProcessandoLista de listas interrompidas
+					ZerarProcessandoListaInicializacao();
 
-				// iniciar Comunicação com a Senior
-				IniciarComunicacaoSenior();
+					// iniciar Comunicação com a Senior
+					IniciarComunicacaoSenior();
 
-				// Handlers are attached only after the worker thread has started and the transient
-				// send table has been cleared.
-				ConfiguracaoInicialServico();
+					// Handlers are attached only after the worker thread has started and the transient
+					// send table has been cleared.
+					ConfiguracaoInicialServico();
 
-				// The LOG folder beside the executable (BaseDirectory has no final separator under
-				// mono-service).
-				ManutencaoLogs.Iniciar(new String[] { System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LOG") });
-			}
-			catch (Exception erro)
-			{
-				// A failing step skips the remaining ones, but the exception is swallowed, so the
-				// service still reports as started.
-				SeniorLogs.getInstance().GravarLog("exception", erro.Message + "\n\r " + erro.StackTrace);
-			}
+					// The LOG folder beside the executable (BaseDirectory has no final separator under
+					// mono-service).
+					ManutencaoLogs.Iniciar(new String[] { System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LOG") });
+				}
+				catch (Exception erro)
+				{
+					// A failing step skips the remaining ones, but the exception is swallowed, so the
+					// service still reports as started.
+					SeniorLogs.getInstance().GravarLog("exception", erro.Message + "\n\r " + erro.StackTrace);
+				}
+			}) { IsBackground = true }.Start();
 		}
 
 		// Na partida do serviço avisa a Senior sobre as listas interrompidas e zera o ProcessandoLista dos reps.

@@ -412,7 +412,12 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     return;
                 }
 
-                InicializarDicionarioRep();
+                // The refresh removes and re-adds entries. PassoConexao reads and writes them from
+                // the thread pool under the same lock, so its result lands on the current entry.
+                lock (dicRepsDominio)
+                {
+                    InicializarDicionarioRep();
+                }
 
                 ExecutarGC();
 
@@ -679,7 +684,11 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 
         private void AtualizarRelogio(RepUtilizado repDominio)
         {
-            AtualizarCPFInner373(repDominio);
+            // Only a 373 or a version 5 rep takes the configured CPF; others keep their own.
+            if (MaquinaUtils.isRepPlus373(repDominio.TipoTerminalId) || repDominio.VersaoFW >= 5)
+            {
+                AtualizarCPFInner373(repDominio);
+            }
             // Adds 2 seconds to the time before sending it to the device. This is done on each
             // pass through this state.
             repDominio.DataHoraAtual = repDominio.DataHoraAtual.AddSeconds(2);
@@ -852,23 +861,32 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             try
             {
                 int item = (int)o;
-                if (valida.TestarConexao(dicRepsDominio[item]))
+                RepUtilizado rep;
+                lock (dicRepsDominio)
                 {
-                    dicRepsDominio[item].RepEnt.Online = MaquinaUtils.StatusOnline.Conectado;
-                    // A device with a pending template send skips the tax ID check and goes
-                    // straight to task generation.
-                    if (valida.ProcessoEnvioRepTemplates(lstEnviados.Find(a => a.Rep == dicRepsDominio[item].RepId)))
-                        dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoGerarTarefas;
+                    rep = dicRepsDominio[item];
+                }
+                bool conectado = valida.TestarConexao(rep);
+                lock (dicRepsDominio)
+                {
+                    if (conectado)
+                    {
+                        dicRepsDominio[item].RepEnt.Online = MaquinaUtils.StatusOnline.Conectado;
+                        // A device with a pending template send skips the tax ID check and goes
+                        // straight to task generation.
+                        if (valida.ProcessoEnvioRepTemplates(lstEnviados.Find(a => a.Rep == dicRepsDominio[item].RepId)))
+                            dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoGerarTarefas;
+                        else
+                            dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoValidarCPF;
+                    }
                     else
-                        dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoValidarCPF;
-                }
-                else
-                {
-                    dicRepsDominio[item].RepEnt.Online = MaquinaUtils.StatusOnline.Parado;
-                    dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
-                }
+                    {
+                        dicRepsDominio[item].RepEnt.Online = MaquinaUtils.StatusOnline.Parado;
+                        dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
+                    }
 
-                dicRepsDominio[item].Aguarda = DateTime.Now;
+                    dicRepsDominio[item].Aguarda = DateTime.Now;
+                }
             }
             catch (Exception e)
             {

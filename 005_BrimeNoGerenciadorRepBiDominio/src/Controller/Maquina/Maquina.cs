@@ -471,7 +471,12 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     VerificaReiniciaTallania();
                     return;
                 }
-                InicializarDicionarioRep();
+                // The refresh removes and re-adds entries. PassoConexao reads and writes them from
+                // the thread pool under the same lock, so its result lands on the current entry.
+                lock (dicRepsDominio)
+                {
+                    InicializarDicionarioRep();
+                }
                 ExecutarGC();
                 // Only property values change inside the loop. The dictionary itself is not
                 // modified while its keys are enumerated.
@@ -704,9 +709,13 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
 
         private void AtualizarRelogio(Dominio.Controller.Entidades.RepUtilizado repDominio)
         {
-            // The state set inside AtualizarCPFInner373 is replaced by EstadoValidarCPF at the end
-            // of this method.
-            AtualizarCPFInner373(repDominio);
+            // As in ValidarCPF, only a 373 or a version 5 rep takes the configured CPF; others keep
+            // the one set on their readers screen. The state set inside AtualizarCPFInner373 is
+            // replaced by EstadoValidarCPF at the end of this method.
+            if (MaquinaUtils.isRepPlus373(repDominio.TipoTerminalId) || repDominio.VersaoFW >= 5)
+            {
+                AtualizarCPFInner373(repDominio);
+            }
             // Each call moves the stored time forward by 2 s, so 10:00:00 is sent as 10:00:02.
             repDominio.DataHoraAtual = repDominio.DataHoraAtual.AddSeconds(2);
 
@@ -903,27 +912,36 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             try
             {
                 int item = (int)o;
-                if (valida.TestarConexao(dicRepsDominio[item]))
+                RepUtilizado rep;
+                lock (dicRepsDominio)
                 {
-                    dicRepsDominio[item].RepEnt.Online = 2;
-
-                    // lstEnviados is the snapshot taken at the last dictionary refresh. Find
-                    // returns null when this rep has no sent record.
-                    if (valida.ProcessoEnvioRepTemplates(lstEnviados.Find(a => a.Rep == dicRepsDominio[item].RepId)))
+                    rep = dicRepsDominio[item];
+                }
+                bool conectado = valida.TestarConexao(rep);
+                lock (dicRepsDominio)
+                {
+                    if (conectado)
                     {
-                        dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoGerarTarefas;
+                        dicRepsDominio[item].RepEnt.Online = 2;
+
+                        // lstEnviados is the snapshot taken at the last dictionary refresh. Find
+                        // returns null when this rep has no sent record.
+                        if (valida.ProcessoEnvioRepTemplates(lstEnviados.Find(a => a.Rep == dicRepsDominio[item].RepId)))
+                        {
+                            dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoGerarTarefas;
+                        }
+                        else
+                        {
+                            dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoValidarCPF;
+                        }
                     }
                     else
                     {
-                        dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoValidarCPF;
+                        dicRepsDominio[item].RepEnt.Online = 3;
+                        dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
                     }
+                    dicRepsDominio[item].Aguarda = System.DateTime.Now;
                 }
-                else
-                {
-                    dicRepsDominio[item].RepEnt.Online = 3;
-                    dicRepsDominio[item].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
-                }
-                dicRepsDominio[item].Aguarda = System.DateTime.Now;
             }
             catch (Exception ec)
             {

@@ -1029,8 +1029,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 try
                 {
                     Maquina.dicRepsDominio[e.RepId].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
-                    Maquina.dicRepsDominio[e.RepId].RepEnt = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     EnvironmentHelper.LiberarRep(e.RepId);
+                    Maquina.dicRepsDominio[e.RepId].RepEnt = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     SeniorLogs.getInstance().GravarLog("exception", ex.Message);
                     Maquina.dicRepsDominio[e.RepId].RepEnt.EstadoEnvioTemplate = 1;
                     SeniorLogs.getInstance().GravarLog("exception", ex.Message);
@@ -1604,11 +1604,11 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 {
                     // This recovery reloads the entity and sends the rep back to reconnect. It
                     // does not finish the head task.
-                    entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     EnvironmentHelper.LiberarRep(e.RepId);
+                    Maquina.dicRepsDominio[e.RepId].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
+                    entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     SeniorLogs.getInstance().GravarLog("exception", ex.Message);
                     entRep.EstadoEnvioTemplate = 1;
-                    Maquina.dicRepsDominio[e.RepId].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
                 }
             }
             catch (Exception)
@@ -2929,8 +2929,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         /// </summary>
         private Entidade.RepBase TratarExcecaoNotificacaoUsuario(NotificarParaUsuarioEventArgs e, Entidade.RepBase entRep, Exception ex)
         {
-            entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
             EnvironmentHelper.LiberarRep(e.RepId);
+            entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
             SeniorLogs.getInstance().GravarLog("exception", ex.Message);
             entRep.EstadoEnvioTemplate = 1;
             return entRep;
@@ -3329,8 +3329,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 }
                 catch (Exception ex)
                 {
-                    entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     EnvironmentHelper.LiberarRep(e.RepId);
+                    entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     SeniorLogs.getInstance().GravarLog("exception", ex.Message);
                     entRep.EstadoEnvioTemplate = 1;
                 }

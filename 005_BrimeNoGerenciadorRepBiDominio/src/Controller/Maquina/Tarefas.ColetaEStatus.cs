@@ -149,8 +149,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 }
                 catch (Exception ex)
                 {
-                    repSenior = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     EnvironmentHelper.LiberarRep(e.RepId);
+                    repSenior = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     BrimeNo.MeldaLix.SeniorLogs.getInstance().GravarLog("exception", ex.Message);
                 }
             }

@@ -513,8 +513,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         /// </summary>
         private BrimeNo.GerenciadorRep.Bi.Entidade.RepBase TratarExcecaoNotificacaoUsuario(NotificarParaUsuarioEventArgs e, BrimeNo.GerenciadorRep.Bi.Entidade.RepBase entRep, Exception ex)
         {
-            entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
             EnvironmentHelper.LiberarRep(e.RepId);
+            entRep = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
             BrimeNo.MeldaLix.SeniorLogs.getInstance().GravarLog("exception", ex.Message);
             return entRep;
         }

@@ -147,14 +147,14 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 }
                 catch (Exception ex)
                 {
-                    // If this lookup throws too, the outer catch swallows it. LiberarRep and the
-                    // EstadoConectar reset below are then skipped.
-                    repBase = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     EnvironmentHelper.LiberarRep(e.RepId);
                     SeniorLogs.getInstance().GravarLog("exception", ex.Message);
                     // Sending the REP back to EstadoConectar makes the machine reconnect instead
                     // of staying in a half-finished task.
                     Maquina.dicRepsDominio[e.RepId].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
+                    // The lookup comes last: when the database is down it throws too, and the
+                    // outer catch swallows that after the REP is already released and reset.
+                    repBase = repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                 }
             }
             catch (Exception)

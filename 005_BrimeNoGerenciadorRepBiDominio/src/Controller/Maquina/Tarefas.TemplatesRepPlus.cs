@@ -137,8 +137,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
         {
             try
             {
-                // On failure the REP is sent back to EstadoConectar, its entity is reloaded, and
-                // it is released. An error during that recovery is swallowed.
+                // On failure the REP is sent back to EstadoConectar, released, and its entity
+                // is reloaded. An error during that recovery is swallowed.
                 Maquina.dicRepsDominio[e.RepId].AtualizarModeloBio(e.RepId, e.ModeloBIO);
             }
             catch (Exception ex)
@@ -146,8 +146,8 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                 try
                 {
                     Maquina.dicRepsDominio[e.RepId].EstadoAtual = MaquinaUtils.Estados.EstadoConectar;
-                    Maquina.dicRepsDominio[e.RepId].RepEnt = this.repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     EnvironmentHelper.LiberarRep(e.RepId);
+                    Maquina.dicRepsDominio[e.RepId].RepEnt = this.repPesquisa.PesquisarRepPorIDRepSenior(e.RepId);
                     SeniorLogs.getInstance().GravarLog("exception", ex.Message);
                     SeniorLogs.getInstance().GravarLog("exception", ex.Message);
 

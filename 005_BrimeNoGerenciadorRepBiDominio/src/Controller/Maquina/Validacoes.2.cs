@@ -211,7 +211,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
                     if (envioAux.Rep == 0 || envioAux.Enviado)
                     {
                         envioAux = new EnvioRep();
-                        ConfigSenior configAux = MeldaLix.getInstance().PesquisarConfiguracoes();
+                        ConfigSenior configAux = MeldaLix.MeldaLix.getInstance().PesquisarConfiguracoes();
 
                         envioRep.ExcluirEnvioREPPorREP(RepAux.RepId);
 
@@ -257,7 +257,7 @@ namespace BrimeNo.GerenciadorRep.Bi.Dominio.Controller.Maquina
             envioAux.AcaoTemplate = AcaoTemplate;
             envioAux.Enviado = false;
 
-            ConfigSenior configAux = MeldaLix.getInstance().PesquisarConfiguracoes();
+            ConfigSenior configAux = MeldaLix.MeldaLix.getInstance().PesquisarConfiguracoes();
             envioAux.Cpf_responsavel = configAux.CpfResponsavel;
 
             if (!uEnviorep.ExisteEnvioRep(envioAux))
